@@ -1,0 +1,51 @@
+using System;
+using ALROLIO.Db.Common;
+
+namespace ALROLIO.UI.Functionality.Common.ChangeConnection
+{
+	using Localization = ALROLIO.Localization.LocalizationFiles.Shell;
+
+	/// <summary>
+	/// Turns a connection check result into a localized message for the user.
+	/// </summary>
+	internal class ConnectionSelectHelper
+	{
+		public const string PasswordStub = "***";
+
+		public static string ToString(CheckConnectionError error)
+		{
+			// A null error means there is nothing to report, so null comes back rather than a
+			// message.
+			if (error == null)
+			{
+				return null;
+			}
+			switch (error.Type)
+			{
+				case CheckConnectionErrorType.ConnectionStringIsNotValid:
+					return Localization.MigrationShellStrings.EnteredPathIsIncorrectError;
+				case CheckConnectionErrorType.FileExists:
+					return Localization.MigrationShellStrings.DatabaseFileExistsError;
+				case CheckConnectionErrorType.DatabaseInvalid:
+					return Localization.MigrationShellStrings.DatabaseFileCorruptedError;
+				case CheckConnectionErrorType.FileNotFoundError:
+					return Localization.MigrationShellStrings.DatabaseFileNotFoundError;
+				case CheckConnectionErrorType.DatabasePasswordIsIncorrect:
+					return Localization.MigrationShellStrings.DatabaseIncorrectPasswordError;
+				case CheckConnectionErrorType.DatabaseWithNameExists:
+					return Localization.MigrationShellStrings.DatabaseNameExistsError;
+				case CheckConnectionErrorType.ServerUnavailable:
+					return Localization.MigrationShellStrings.ServerUnavailableError;
+				case CheckConnectionErrorType.ServerLoginFiled:
+					return Localization.MigrationShellStrings.LoginFailedError;
+				case CheckConnectionErrorType.OpenConnectionError:
+					return Localization.MigrationShellStrings.OpenDatabaseError;
+				case CheckConnectionErrorType.DataBaseVersionIsNotValid:
+					return Localization.MigrationShellStrings.DatabaseFormatInvalidError;
+				// Any other error type falls back to the generic check-failure message.
+				default:
+					return Localization.MigrationShellStrings.CheckConnectionError;
+			}
+		}
+	}
+}

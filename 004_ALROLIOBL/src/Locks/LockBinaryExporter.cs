@@ -1,0 +1,118 @@
+using Microsoft.Practices.ObjectBuilder2;
+using Microsoft.Practices.Unity;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Xml.Linq;
+using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.Dal;
+using ALROLIO.Dal.Entities;
+using ALROLIO.Versioning;
+
+namespace ALROLIO.BL.Locks
+{
+    class LockBinaryExporter : ILockBinaryExporter
+    {
+        private readonly AlrolioContext _context;
+        private readonly IVersionStrategy _versionStrategy;
+
+        public LockBinaryExporter([Dependency] AlrolioContext context, [Dependency] IVersionStrategy versionStrategy)
+        {
+            _context = context;
+            _versionStrategy = versionStrategy;
+        }
+
+        private string AlrolioVersion() => _versionStrategy.CurrentVersion.ToString();
+        private string CurrentTime() => String.Format(@"{0:dd-MM-yyyy hh:mm:ss}", DateTime.Now);
+        /// <summary>
+        /// Pads to ten digits, so Next() returning 42 gives "0000000042".
+        /// </summary>
+        private string Salt() => _random.Next().ToString("D10");
+        private void ResetLockIndex() => _lockIndex = 0;
+
+        private int _lockIndex;
+        private readonly Random _random = new Random();
+
+        public void Export(List<Lock> locks, string folderPath)
+        {
+            // Numbering restarts for each Export call, so each batch's files start at lock-01.xml.
+            ResetLockIndex();
+            locks.ForEach(@lock =>
+            {
+                ExportLock(@lock, folderPath);
+            });
+        }
+
+        private void ExportLock(Lock @lock, string folderPath)
+        {
+            // The index is incremented before use, so numbering is 1-based and follows list order.
+            int num = ++_lockIndex;
+            string hash = CreateXml(@lock, num, folderPath);
+            CreateBinaryFiles(@lock, hash, folderPath);
+        }
+
+        private void CreateBinaryFiles(Lock @lock, string hash, string folderPath)
+        {
+
+        }
+
+        private string CreateXml(Lock @lock, int num, string folderPath)
+        {
+            string alrolioVersion = AlrolioVersion();
+            string currentTime = CurrentTime();
+            string salt = Salt();
+            // One hash per lock. It prefixes every file name listed in that lock's XML.
+            string hash = ComputeHash(alrolioVersion, currentTime, salt);
+            // A two-digit minimum: 3 gives lock-03.xml and 120 gives lock-120.xml. A file with the
+            // same name in the folder is replaced on save.
+            string xmlFileName = $"lock-{num:00}.xml";
+            XElement filesElement = new XElement("Files",
+             new XElement("File",
+                 new XAttribute("type", "Lock"), $"{hash}.Lock.bin"));
+            @lock.Units.ForEach(unit =>
+            {
+                string typeStr = unit.ProductTypeTyped.ToString();
+                filesElement.Add(new XElement("File",
+                        new XAttribute("type", typeStr), $"{hash}.{typeStr}.bin"));
+            });
+            XDocument xdoc = new XDocument(
+                 new XElement("LockExportInfo",
+                     new XAttribute("AlrolioVersion", alrolioVersion),
+                     new XAttribute("CreationTime", currentTime),
+                     new XAttribute("Salt", salt),
+                     new XElement("Lock",
+                        new XElement("Name", @lock.Name),
+                        new XElement("MAC", @lock.MacAddress)
+                     ), filesElement
+                ));
+            xdoc.Save(Path.Combine(folderPath, xmlFileName));
+            return hash;
+        }
+
+        //appVersion + current time + salt
+        private string ComputeHash(string appVersion, string currentTime, string salt)
+        {
+            MD5 md5 = MD5.Create();
+            // The parts are joined without separators before hashing, for example version +
+            // "05-03-2020 02:15:09" + "0000000042".
+            string arr = $"{appVersion}{currentTime}{salt}";
+
+            byte[] input = Encoding.ASCII.GetBytes(arr);
+
+            byte[] hash = md5.ComputeHash(input);
+
+            StringBuilder sBuilder = new StringBuilder();
+            // Each byte becomes two uppercase hex digits, so the 16-byte MD5 gives a 32-character
+            // name prefix.
+            hash.ForEach(b => { sBuilder.Append(b.ToString("X2")); });
+            return sBuilder.ToString();
+        }
+
+        public void Dispose()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,432 @@
+namespace ALROLIO.Localization.LocalizationFiles.UI
+{
+	using System;
+	using System.Diagnostics;
+	using System.IO;
+	using System.Linq;
+	using System.Reflection.Emit;
+	using System.Xml.Linq;
+
+
+	/// <summary>Provides access to localizable string resources.</summary>
+	[DebuggerNonUserCode]
+	public static class IntervalsViewStrings
+	{
+		/// <summary>Gets the localized string 'NumericColumnHeader'.</summary>
+		public static string NumericColumnHeader
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("NumericColumnHeader"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRangeColumnHeader'.</summary>
+		public static string DaysRangeColumnHeader
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRangeColumnHeader"); }
+		}
+
+		/// <summary>Gets the localized string 'TimeRangeColumnHeader'.</summary>
+		public static string TimeRangeColumnHeader
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("TimeRangeColumnHeader"); }
+		}
+
+		/// <summary>Gets the localized string 'AddButtonCaption'.</summary>
+		public static string AddButtonCaption
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("AddButtonCaption"); }
+		}
+
+		/// <summary>Gets the localized string 'RemoveButtonCaption'.</summary>
+		public static string RemoveButtonCaption
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("RemoveButtonCaption"); }
+		}
+
+		/// <summary>Gets the localized string 'ApplyButtonCaption'.</summary>
+		public static string ApplyButtonCaption
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("ApplyButtonCaption"); }
+		}
+
+		/// <summary>Gets the localized string 'SaveButtonCaption'.</summary>
+		public static string SaveButtonCaption
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("SaveButtonCaption"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Nothing'.</summary>
+		public static string DaysRange_Nothing
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Nothing"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Monday'.</summary>
+		public static string DaysRange_Monday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Monday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Tuesday'.</summary>
+		public static string DaysRange_Tuesday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Tuesday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Wednesday'.</summary>
+		public static string DaysRange_Wednesday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Wednesday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Thursday'.</summary>
+		public static string DaysRange_Thursday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Thursday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Friday'.</summary>
+		public static string DaysRange_Friday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Friday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Saturday'.</summary>
+		public static string DaysRange_Saturday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Saturday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Sunday'.</summary>
+		public static string DaysRange_Sunday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Sunday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_MondayFriday'.</summary>
+		public static string DaysRange_MondayFriday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_MondayFriday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_MondaySunday'.</summary>
+		public static string DaysRange_MondaySunday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_MondaySunday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_SaturdaySunday'.</summary>
+		public static string DaysRange_SaturdaySunday
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_SaturdaySunday"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Nothing_Short'.</summary>
+		public static string DaysRange_Nothing_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Nothing_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Monday_Short'.</summary>
+		public static string DaysRange_Monday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Monday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Tuesday_Short'.</summary>
+		public static string DaysRange_Tuesday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Tuesday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Wednesday_Short'.</summary>
+		public static string DaysRange_Wednesday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Wednesday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Thursday_Short'.</summary>
+		public static string DaysRange_Thursday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Thursday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Friday_Short'.</summary>
+		public static string DaysRange_Friday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Friday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Saturday_Short'.</summary>
+		public static string DaysRange_Saturday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Saturday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_Sunday_Short'.</summary>
+		public static string DaysRange_Sunday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_Sunday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_MondayFriday_Short'.</summary>
+		public static string DaysRange_MondayFriday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_MondayFriday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_MondaySunday_Short'.</summary>
+		public static string DaysRange_MondaySunday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_MondaySunday_Short"); }
+		}
+
+		/// <summary>Gets the localized string 'DaysRange_SaturdaySunday_Short'.</summary>
+		public static string DaysRange_SaturdaySunday_Short
+		{
+			[DebuggerStepThrough]
+			get { return __ResourceManager.ReadString("DaysRange_SaturdaySunday_Short"); }
+		}
+
+		/// <summary>Provides access to localizable string resources (direct read from a file).</summary>
+		[DebuggerNonUserCode]
+		private static class __ResourceManager
+		{
+			#region Private constants
+
+			/// <summary>The name of the XML file containing strings.</summary>
+			private const string ResourceFileName = "IntervalsViewStrings";
+
+			/// <summary>Path to the directory containing strings XML files, it is relative from the application folder.</summary>
+			private const string ResourceRelativeFolder = @"LocalizationFiles\UI";
+
+			/// <summary>The name of the root XML element.</summary>
+			private const string RootElement = "Strings";
+
+			/// <summary>The name of the attribute containing a translation / text for an element.</summary>
+			private const string ItemTextAttribute = "Text";
+
+			/// <summary>The name of the XML sub-element containing one of the values for a collection element.</summary>
+			private const string ValueElementName = "Value";
+
+			/// <summary>The name of the attribute contining a name of the default culture (for a specific XML file).</summary>
+			private const string DefaultCultureAttribute = "DefaultCulture";
+
+			/// <summary>Error message template. Is used to indicate that we faield to read an item.</summary>
+			private const string ReadItemError = "Error while reading the item '{0}'";
+
+			/// <summary>Error message template. Is used to indicate that we faield to read strings file.</summary>
+			private const string ReadFileError = "Error while reading the file '{0}'";
+
+			#endregion
+
+
+			#region Private fields
+
+			/// <summary>Application's startup directory.</summary>
+			private static readonly string _applicationDirectory;
+
+			/// <summary>The name of the default culture (as specified in the corresponding XML file).</summary>
+			private static string _defaultCultureName;
+
+			/// <summary>The name of the XML file containing texts for the default culture.</summary>
+			private static string _defaultCultureResFile;
+
+			/// <summary>An XDocument for the default culture resource file.</summary>
+			private static XDocument _defaultLangDoc;
+
+			/// <summary>An XML root element for the default culture resource file.</summary>
+			private static XElement _defaultLangDocRoot;
+
+			/// <summary>The name of the current culture (the current UI language).</summary>
+			private static string _currentCultureName;
+
+			/// <summary>The name of the XML file containing texts for the current culture (current UI language).</summary>
+			private static string _currentCultureResFile;
+
+			/// <summary>An XDocument for the current culture resource file (current culture != default culture).</summary>
+			private static XDocument _currentLangDoc;
+
+			/// <summary>An XML root element for the current culture resource file (current culture != default culture).</summary>
+			private static XElement _currentLangDocRoot;
+
+			#endregion
+
+
+			/// <summary>Initializes the static fields of this class.</summary>
+			static __ResourceManager()
+			{
+				_applicationDirectory = AppDomain.CurrentDomain.GetAssemblies().
+				                                  Where(assembly => !assembly.IsDynamic &&
+				                                                    !(assembly is AssemblyBuilder) &&
+				                                                    (assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder") &&
+				                                                    assembly.CodeBase.EndsWith(".exe")).
+				                                  Select(assembly => Path.GetDirectoryName(assembly.CodeBase.Replace(@"file:///", ""))).
+				                                  FirstOrDefault();
+				Initialize();
+			}
+
+			/// <summary>(Re)Initializes the resource manager.</summary>
+			private static void Initialize()
+			{
+				_currentLangDoc     = null;
+				_currentLangDocRoot = null;
+
+				try
+				{
+					_defaultCultureResFile = Path.Combine(_applicationDirectory, ResourceRelativeFolder, $"{ResourceFileName}.xml");
+					_defaultLangDoc        = XDocument.Load(_defaultCultureResFile);
+
+					_defaultLangDocRoot = _defaultLangDoc.Element(RootElement);
+					_defaultCultureName = (string)_defaultLangDocRoot.Attribute(DefaultCultureAttribute);
+
+					_currentCultureName = System.Globalization.CultureInfo.CurrentUICulture.Name;
+
+					if (String.Compare(_currentCultureName, _defaultCultureName, true) == 0)
+					{
+						_currentCultureResFile = _defaultCultureResFile;
+					}
+					else
+					{
+						_currentCultureResFile = Path.Combine(_applicationDirectory, ResourceRelativeFolder, $"{ResourceFileName}.{_currentCultureName}.xml");
+					}
+
+					if (File.Exists(_currentCultureResFile))
+					{
+						try
+						{
+							_currentLangDoc     = XDocument.Parse(File.ReadAllText(_currentCultureResFile));
+							_currentLangDocRoot = _currentLangDoc.Element(RootElement);
+						}
+						catch (Exception)
+						{
+						}
+					}
+				}
+				catch (Exception)
+				{
+					_defaultLangDoc = null; //To prevent any further attempts
+				}
+			}
+
+			/// <summary>Reads a specified string from the resources.</summary>
+			/// <param name="itemName">Name of the string to be read from a resources file.</param>
+			/// <returns>A string value.</returns>
+			public static string ReadString(string itemName)
+			{
+				try
+				{
+					string postfix;
+					var    element = ReadItem(itemName, out var error, out postfix);
+					if (error != null)
+					{
+						return error;
+					}
+
+					var result = (string)element.Attribute(ItemTextAttribute);
+					if (postfix != null)
+					{
+						result += " " + postfix;
+					}
+
+					return result;
+				}
+				catch (Exception)
+				{
+					return String.Format(ReadItemError, itemName);
+				}
+			}
+
+			/// <summary>Reads a collection of strings from the resources.</summary>
+			/// <param name="itemName">Name of the string (with values) to be read from a resources file.</param>
+			/// <returns>A collection of string values.</returns>
+			public static string[] ReadStrings(string itemName)
+			{
+				try
+				{
+					string postfix;
+					var    element = ReadItem(itemName, out var error, out postfix);
+					if (error != null)
+					{
+						return new string[] { error };
+					}
+
+					var result = element.Elements(ValueElementName).Select(v => (string)v.Attribute(ItemTextAttribute)).ToArray();
+					if (postfix != null)
+					{
+						for (var i = 0; i < result.Length; i++)
+						{
+							result[i] += " " + postfix;
+						}
+					}
+
+					return result;
+				}
+				catch (Exception)
+				{
+					return new string[] { String.Format(ReadItemError, itemName) };
+				}
+			}
+
+			/// <summary>Reads an element corresponding to a specified resource item (and makes sure that we use the right resources file
+			/// depending on the current culture).</summary>
+			/// <param name="itemName"> Name of a resource item to be read.</param>
+			/// <param name="error">  [out] An error message (if any) reading the resource item.</param>
+			/// <param name="postfix">[out] An optional resource item postfix (currently always <c>null</c>).</param>
+			/// <returns>An XElement corresponding to a resource item (suitable for reading different attributes if any). <c>null</c> is returned if an
+			/// element (<c>resourceItem</c>) has not been found neither in the default culture nor in the current (but both resource files have been read
+			/// successfully).</returns>
+			private static XElement ReadItem(string itemName, out string error, out string postfix)
+			{
+				if (_currentCultureName != System.Globalization.CultureInfo.CurrentUICulture.Name)
+				{
+					//We need to re-initialize resource manager. Someone changed UI language.
+					Initialize();
+				}
+
+				error   = null;
+				postfix = null;
+
+				if (_defaultLangDocRoot == null)
+				{
+					error = String.Format(ReadFileError, _defaultCultureResFile);
+					return null;
+				}
+
+				if ((_currentLangDocRoot != null) && (_currentLangDocRoot.Element(itemName) != null))
+				{
+					return _currentLangDocRoot.Element(itemName);
+				}
+
+				return _defaultLangDocRoot.Element(itemName);
+			}
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using ALROLIO.Common.Modularity;
+
+namespace ALROLIO.UI.Common
+{
+    /// <summary>
+    /// Carries no members.
+    /// </summary>
+    public class ViewModelClosingIndicatorType
+    {
+    }
+}
