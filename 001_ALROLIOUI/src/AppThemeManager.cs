@@ -24,7 +24,17 @@ namespace ALROLIO.UI
                                                            Theme.Office2007Black,
                                                            Theme.Office2007Blue,
                                                            Theme.Office2007Silver,
+                                                           // The installer's and the new database's default theme.
+                                                           new Theme("MetropolisDark"),
                                                        });
+        }
+
+        /// <summary>
+        /// Called once at start, before any window: runs the static constructor, which fixes the
+        /// theme list, on the UI thread.
+        /// </summary>
+        public static void Initialize()
+        {
         }
 
         private const string ThemePathTemplate = "/ALROLIO.UI;component/Styles/Themes/{0}.xaml";

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal.Entities;
 using ALROLIO.UI.Common;

@@ -15,7 +15,7 @@ using Microsoft.Win32;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules.Common;
 
 namespace ALROLIO.UI

@@ -1,5 +1,5 @@
 using DevExpress.Xpf.Core;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.AppServices;
 using ALROLIO.HW;
 using ALROLIO.Localization.LocalizationFiles.Shell;

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
+using Unity.Lifetime;
 using Prism.Modularity;
 using Prism.Unity;
 using ALROLIO.AppServices;
@@ -308,7 +309,7 @@ namespace ALROLIO
             var navigationInitializer = new NavigationInitializer(navigationService,
                      Container.Resolve<IVersionStrategy>(), Container.Resolve<IClientsManager>())
             {
-                CheckUsbStateFunc = () => usbDeviceWatcher.State == UsbState.Connected
+                CheckUsbStateFunc = () => usbDeviceWatcher.State == UsbState.Ok
             };
             navigationInitializer.Initialize();
             navigationService.Attach(window);

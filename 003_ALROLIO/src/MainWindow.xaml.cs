@@ -3,8 +3,8 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Core;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using ALROLIO.AppServices;
 using ALROLIO.DXLocalization;
 using ALROLIO.Localization.LocalizationFiles.Shell;
@@ -32,6 +32,9 @@ namespace ALROLIO
             // localized strings.
             DXLocalizer.Localize();
             InitializeComponent();
+            // The navigation control's "?" and "i" buttons run these.
+            navControl.HelpCommand = HelpCommand;
+            navControl.InfoCommand = InfoCommand;
 
             AutomationFixer.StartRemoveAutomationClients(Dispatcher);
 

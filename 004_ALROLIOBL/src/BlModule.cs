@@ -8,7 +8,8 @@ using ALROLIO.BL.Timers;
 using ALROLIO.BL.Users;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace ALROLIO.BL
 {

@@ -9,7 +9,7 @@ using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using System.Reflection;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Dal.Common;
 using ALROLIO.Dal.Exceptions;
 using ALROLIO.Dal.Helpers;

@@ -119,7 +119,7 @@ namespace ALROLIO.HW
         /// <summary>
         /// databaseIdentifier is accepted for the interface but not forwarded to management.
         /// </summary>
-        public bool FindUnitDongle(byte comPortNumber, string adminCode, string databaseIdentifier, int channelId, byte[] unitSerialNumber, out UnitType unitType)
+        public bool FindUnitDongle(byte comPortNumber, string adminCode, string databaseIdentifier, int channelId, byte[] unitSerialNumber, ref UnitType unitType)
         {
             return this.management.FindUnitDongle(comPortNumber, adminCode, channelId, unitSerialNumber, out unitType);
         }
@@ -138,13 +138,15 @@ namespace ALROLIO.HW
             return this.management.GetLockHistory(this.DonglePlugged, this.NetWorkPlugged, comPortNumber, adminCode, databaseIndentifier, unitSerialNumber, channelId, startDate, historyDirectory, overwriteFingerscans, transmitResult);
         }
 
-        public bool ExportLock(string folderPath, string adminCode, string databaseIndentifier, byte[] unitSerialNumber, bool overwriteFingerscans, ICommonProgrammingData programmingData, ILock lockToProgram, IHardwareTransmissionAsyncResult transmitResult, IDictionary<string, string> keypadStrings, AppVersion version, bool adminCodeChange, string oldAdminCode, string newAdminCode, ICollection<string> fileNames)
+        public bool ExportLock(string folderPath, string adminCode, string databaseIndentifier, byte[] unitSerialNumber, bool overwriteFingerscans, ICommonProgrammingData programmingData, ILock lockToProgram, IHardwareTransmissionAsyncResult transmitResult, IDictionary<string, string> keypadStrings, AppVersion version, bool adminCodeChange, string oldAdminCode, string newAdminCode, ICollection<string> fileNames, bool useReadHistoryPassword, bool useDisplayHistoryPassword, string displayHistoryPassword, out string error)
         {
+            error = null;
             return this.management.ExportLock(folderPath, adminCode, databaseIndentifier, unitSerialNumber, overwriteFingerscans, programmingData, lockToProgram, transmitResult, keypadStrings, version, adminCodeChange, oldAdminCode, newAdminCode, fileNames);
         }
 
-        public bool ExportLockDelta(string folderPath, string adminCode, string databaseIndentifier, byte[] unitSerialNumber, bool overwriteFingerscans, ICommonProgrammingData programmingData, ILockDelta lockToProgram, IHardwareTransmissionAsyncResult transmitResult, IDictionary<string, string> keypadStrings, AppVersion version, bool adminCodeChange, string oldAdminCode, string newAdminCode, ICollection<string> fileNames)
+        public bool ExportLockDelta(string folderPath, string adminCode, string databaseIndentifier, byte[] unitSerialNumber, bool overwriteFingerscans, ICommonProgrammingData programmingData, ILockDelta lockToProgram, IHardwareTransmissionAsyncResult transmitResult, IDictionary<string, string> keypadStrings, AppVersion version, bool adminCodeChange, string oldAdminCode, string newAdminCode, ICollection<string> fileNames, bool useReadHistoryPassword, bool useDisplayHistoryPassword, string displayHistoryPassword, out string error)
         {
+            error = null;
             return this.management.ExportLockDelta(folderPath, adminCode, databaseIndentifier, unitSerialNumber, overwriteFingerscans, programmingData, lockToProgram, transmitResult, keypadStrings, version, adminCodeChange, oldAdminCode, newAdminCode, fileNames);
         }
 
@@ -153,7 +155,7 @@ namespace ALROLIO.HW
             return this.management.ProgramLock(this.DonglePlugged, comPortNumber, adminCode, databaseIndentifier, unitSerialNumber, unitMacAddress, overwriteFingerscans, programmingData, lockToProgram, transmitResult, keypadStrings, version);
         }
 
-        public bool CheckDataSet(byte comPortNumber, string adminCode, string databaseIndentifier, byte[] unitSerialNumber, byte[] unitMacAddress, bool overwriteFingerscans, ICommonProgrammingData programmingData, ILock lockToProgram, IHardwareVerificationAsyncResult verifyResult, IDictionary<string, string> keypadStrings, out string dataSetErrorMessage)
+        public bool CheckDataSet(byte comPortNumber, string adminCode, string databaseIndentifier, byte[] unitSerialNumber, byte[] unitMacAddress, bool overwriteFingerscans, ICommonProgrammingData programmingData, ILock lockToProgram, IHardwareVerificationAsyncResult verifyResult, IDictionary<string, string> keypadStrings, ref string dataSetErrorMessage)
         {
             return this.management.CheckDataSet(this.DonglePlugged, comPortNumber, adminCode, databaseIndentifier, unitSerialNumber, unitMacAddress, overwriteFingerscans, programmingData, lockToProgram, verifyResult, keypadStrings, out dataSetErrorMessage);
         }
@@ -263,6 +265,21 @@ namespace ALROLIO.HW
         {
             management.FileTransmission_UsbAdapter( adapter, comPortNumber, macAddressBytes, md5, adminCode, bytes, length, unitType, progressPercentageCallback);
         }
+        public bool ExportHotelSetup(IEnumerable<ILevel> levels, string pathToFile)
+        {
+            return this.management.ExportHotelSetup(levels, pathToFile);
+        }
+
+        public string GenerateHotelKey(ref ushort counter, ushort level, ushort room, byte[] lockSerialNumber)
+        {
+            return this.management.GenerateHotelKey(ref counter, level, room, lockSerialNumber);
+        }
+
+        public byte[] GetAccessKey(byte[] serialNumber, byte[] identifierForVendor, byte[] randomKey)
+        {
+            return this.management.GetAccessKey(serialNumber, identifierForVendor, randomKey);
+        }
+
         #region Private Members
 
         private readonly CManage management;

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using ALROLIO.HW.SerialComPort;
 using ALROLIO.HW.Interfaces;
 using ALROLIO.Versioning;
-using ALROLIO.HW.DataAccess;
 using System.IO;
 using ALROLIO.Localization;
 using Microsoft.VisualBasic;
 using ALROLIO.HW.Data;
 using System.Linq;
-using ALROLIO.CommunicationInformation;
 
 namespace ALROLIO.HW
 {
@@ -79,7 +77,7 @@ namespace ALROLIO.HW
         /// <param name="unitSerialNumber">11 digit serial number arriving in binary AA AA 0C XX XX XX XX XX XX XX</param>
         /// <param name="unitType">controller, lock or keypad</param>
         /// <returns>true on sucess</returns>
-        bool FindUnitDongle(byte comPortNumber, string adminCode, string databaseIdentifier, int channelId, byte[] unitSerialNumber, out UnitType unitType);
+        bool FindUnitDongle(byte comPortNumber, string adminCode, string databaseIdentifier, int channelId, byte[] unitSerialNumber, ref UnitType unitType);
 
         /// <summary>
         /// @see SerialMethods.FindUnitNetworkAdapter
@@ -141,7 +139,11 @@ namespace ALROLIO.HW
         bool adminCodeChange,
         string oldAdminCode,
         string newAdminCode,
-        ICollection<string> fileNames);
+        ICollection<string> fileNames,
+        bool useReadHistoryPassword,
+        bool useDisplayHistoryPassword,
+        string displayHistoryPassword,
+        out string error);
 
         /// <summary>
         /// Same file export as ExportLock, but takes an ILockDelta, which carries only the changed
@@ -161,7 +163,11 @@ namespace ALROLIO.HW
             bool adminCodeChanger,
             string oldAdminCode,
             string newAdminCode,
-            ICollection<string> fileNames);
+            ICollection<string> fileNames,
+            bool useReadHistoryPassword,
+            bool useDisplayHistoryPassword,
+            string displayHistoryPassword,
+            out string error);
 
         /// <summary>
         /// unit programming
@@ -203,7 +209,7 @@ namespace ALROLIO.HW
              ILock lockToProgram,
              IHardwareVerificationAsyncResult verifyResult,
              IDictionary<string, string> keypadStrings,
-             out string dataSetErrorMessage);
+             ref string dataSetErrorMessage);
 
         /// <summary>
         /// Delta form of ProgramLock; the lock carries added and deleted users and units plus
@@ -289,6 +295,22 @@ namespace ALROLIO.HW
         /// The caller passes the adapter explicitly, unlike the other operations.
         /// </summary>
         void ReadLockHistory(Adapter adapter, byte comPortNumber, string adminCode, byte[] macAddressBytes, DateTime startDate, string historyFolder, Action<bool, bool, string> progressCallback);
+
+        /// <summary>
+        /// Writes the hotel setup (levels and rooms) as a binary file; false when it is not written.
+        /// </summary>
+        bool ExportHotelSetup(IEnumerable<ILevel> levels, string pathToFile);
+
+        /// <summary>
+        /// Advances counter and returns a new six-digit hotel key for the room's lock.
+        /// </summary>
+        string GenerateHotelKey(ref ushort counter, ushort level, ushort room, byte[] lockSerialNumber);
+
+        /// <summary>
+        /// The 16-byte access key of a mobile client from the key serial number, the client's
+        /// identifier for vendor and its random key.
+        /// </summary>
+        byte[] GetAccessKey(byte[] serialNumber, byte[] identifierForVendor, byte[] randomKey);
 
         /// <summary>
         /// length is given separately from bytes; md5 goes along with the data.

@@ -1,15 +1,14 @@
 using System;
 using System.Linq;
 using System.Threading;
-using ALROLIO.HW.Core.Exceptions;
 using ALROLIO.HW.Data;
 using ALROLIO.Localization.Resources;
 using C = System.Convert;
-using ALROLIO.HW.HardwareEntry;
+using static ALROLIO.HW.HardwareEntry;
 
 namespace ALROLIO.HW
 {
-	partial class Library : BaseLibrary
+	partial class d
 	{
 		public byte EgSetAlRdLamp(byte ComPort, ref byte[] Data, ref byte ALA, ref byte ALB, ref byte Lampe)
 		{
@@ -513,7 +512,7 @@ namespace ALROLIO.HW
 			byte ComPort = pluggedDongle.ComPortNumber;
 			// The code is sent only after both preparatory steps return 1. nm runs only when that
 			// branch was entered.
-			if (nk(ComPort, tmpLock) == 1 && nl(ComPort, ln, 0) == 1)
+			if (scan_Locks(ComPort, tmpLock) == 1 && get_ListenMode(ComPort, ln, 0) == 1)
 			{
 				Thread.Sleep(1000);
 				// Pairing succeeds only when the 4 bytes returned by the lock match the e-key
@@ -523,7 +522,7 @@ namespace ALROLIO.HW
 				{
 					mc = true;
 				}
-				nm(ComPort);
+				stopListenMode(ComPort);
 			}
 			return mc;
 		}
@@ -535,7 +534,7 @@ namespace ALROLIO.HW
 			return lb.Next(4) != 2;
 		}
 
-		private void OpenComPortIfChanged(string portName)
+		private void RestoreCommSetting(string portName)
 		{
 			// An empty name or an unchanged port leaves the current port open.
 			if (portName != RS232.PortName && portName != "")

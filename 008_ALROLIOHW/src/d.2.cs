@@ -660,9 +660,9 @@ namespace ALROLIO.HW
 
 
         /// <summary>
-        /// _random is not used by the code shown; random card bytes come from _cryptoRandom.
+        /// Random outcomes of the simulated paths; random card bytes come from _cryptoRandom.
         /// </summary>
-        private readonly Random _random = new Random(DateTime.Now.Millisecond);
+        private readonly Random lb = new Random(DateTime.Now.Millisecond);
         private static readonly RNGCryptoServiceProvider _cryptoRandom = new RNGCryptoServiceProvider();
 
         /// <summary>
@@ -679,9 +679,9 @@ namespace ALROLIO.HW
             } while (buffer[0] == 0 || buffer[0] == 255);
             return buffer[0];
         }
-        private readonly ALROLIO.HW.Data.UnitType[] unittypes = new ALROLIO.HW.Data.UnitType[] { UnitType.Control, UnitType.Executive };
+        private readonly ALROLIO.HW.Data.UnitType[] lt = new ALROLIO.HW.Data.UnitType[] { UnitType.Control, UnitType.Executive };
 
-        private readonly Dictionary<string, Guid> _keysToGuidsMapper = new Dictionary<string, Guid>();
+        private readonly Dictionary<string, Guid> lv = new Dictionary<string, Guid>();
 
         /// <summary>
         /// Starts the fingerprint scanning on the specified fingerscan adapter.

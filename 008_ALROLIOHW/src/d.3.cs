@@ -12,14 +12,14 @@ using Microsoft.VisualBasic;
 
 
 
-
+namespace ALROLIO.HW {
 partial class d : p
 {
     public UnitType GetUnitType(byte[] serialNumber)
     {
         Unit unit = mj().SingleOrDefault(new Func<Unit, bool>(delegate (Unit candidate)
         {
-            byte[] unitSerialNumber = candidate.UnitSerialNumber;
+            byte[] unitSerialNumber = candidate.SerialNumber;
             return new Func<byte, byte, bool>(delegate (byte o, byte i)
             {
                 return o == i;
@@ -117,7 +117,7 @@ partial class d : p
 
     public bool ExportLock(string folderPath, string adminCode, string databaseIndentifier, byte[] unitSerialNumber, bool overwriteFingerscans, ICommonProgrammingData programmingData, ILock lockToProgram, IHardwareTransmissionAsyncResult transmitResult, IDictionary<string, string> keypadStrings, AppVersion version, bool adminCodeChange, string oldAdminCode, string newAdminCode, ICollection<string> fileNames)
     {
-        byte[] item = mu(adminCode, databaseIndentifier, unitSerialNumber, overwriteFingerscans, programmingData, lockToProgram, transmitResult, keypadStrings, version, adminCodeChange, oldAdminCode, newAdminCode);
+        byte[] item = GetFileContent(adminCode, databaseIndentifier, unitSerialNumber, overwriteFingerscans, programmingData, lockToProgram, transmitResult, keypadStrings, version, adminCodeChange, oldAdminCode, newAdminCode);
         byte[] array = item;
         if (array.Length == 0)
         {
@@ -132,7 +132,7 @@ partial class d : p
         string file = na(array2);
         EncryptBlocks(ref array2, aesCode_n);
         string text = na(array2);
-        mw(folderPath, file, array2);
+        file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
             jo = true;
@@ -142,7 +142,7 @@ partial class d : p
             {
                 transmitResult.SetTramsmissionUnitStatus(item2, LockItemTransmissionStatus.Ok);
             }
-            string text2 = mv(lockToProgram);
+            string text2 = macString(lockToProgram);
             nb(folderPath, lockToProgram, version, file, text, list, text2);
             fileNames.Add(string.Format(t.rf(31217), file));
             fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
@@ -150,7 +150,7 @@ partial class d : p
             {
                 fileNames.Add(e.ux);
             }
-            ng(unitSerialNumber, lockToProgram.DataSetId);
+            SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
             transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
             return true;
         }
@@ -161,7 +161,7 @@ partial class d : p
         {
             transmitResult.SetTramsmissionUnitStatus(item3, LockItemTransmissionStatus.Ok);
         }
-        string text3 = mv(lockToProgram);
+        string text3 = macString(lockToProgram);
         nb(folderPath, lockToProgram, version, file, text, list2, text3);
         fileNames.Add(string.Format(t.rf(31217), file));
         fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
@@ -169,14 +169,14 @@ partial class d : p
         {
             fileNames.Add(e2.ux);
         }
-        ng(unitSerialNumber, lockToProgram.DataSetId);
+        SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
         transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
         return true;
     }
 
     public bool ExportLockDelta(string folderPath, string adminCode, string databaseIndentifier, byte[] unitSerialNumber, bool overwriteFingerscans, ICommonProgrammingData programmingData, ILockDelta lockToProgram, IHardwareTransmissionAsyncResult transmitResult, IDictionary<string, string> keypadStrings, AppVersion version, bool adminCodeChange, string oldAdminCode, string newAdminCode, ICollection<string> fileNames)
     {
-        byte[] item = ne(adminCode, databaseIndentifier, unitSerialNumber, overwriteFingerscans, programmingData, lockToProgram, transmitResult, keypadStrings, version, adminCodeChange, oldAdminCode, newAdminCode);
+        byte[] item = BuildLockDataSet(adminCode, databaseIndentifier, unitSerialNumber, overwriteFingerscans, programmingData, lockToProgram, transmitResult, keypadStrings, version, adminCodeChange, oldAdminCode, newAdminCode);
         byte[] array = item;
         jo = false;
         jp = null;
@@ -187,7 +187,7 @@ partial class d : p
         string file = na(array2);
         EncryptBlocks(ref array2, aesCode_n);
         string text = na(array2);
-        mw(folderPath, file, array2);
+        file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
             jo = true;
@@ -197,7 +197,7 @@ partial class d : p
             {
                 transmitResult.SetTramsmissionUnitStatus(item2, LockItemTransmissionStatus.Ok);
             }
-            string text2 = mv(lockToProgram);
+            string text2 = macString(lockToProgram);
             nb(folderPath, lockToProgram, version, file, text, list, text2);
             fileNames.Add(string.Format(t.rf(31217), file));
             fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
@@ -205,7 +205,7 @@ partial class d : p
             {
                 fileNames.Add(e.ux);
             }
-            ng(unitSerialNumber, lockToProgram.DataSetId);
+            SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
             transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
             return true;
         }
@@ -216,7 +216,7 @@ partial class d : p
         {
             transmitResult.SetTramsmissionUnitStatus(item3, LockItemTransmissionStatus.Ok);
         }
-        string text3 = mv(lockToProgram);
+        string text3 = macString(lockToProgram);
         nb(folderPath, lockToProgram, version, file, text, list2, text3);
         fileNames.Add(string.Format(t.rf(31217), file));
         fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
@@ -224,7 +224,7 @@ partial class d : p
         {
             fileNames.Add(e2.ux);
         }
-        ng(unitSerialNumber, lockToProgram.DataSetId);
+        SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
         transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
         return true;
     }
@@ -262,4 +262,5 @@ partial class d : p
         }
         return (byte)b.EcoNode_v07_DELTA;
     }
+}
 }

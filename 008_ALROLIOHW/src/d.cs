@@ -20,9 +20,9 @@ namespace ALROLIO.HW
     internal partial class d : p
     {
         /** Тестовая переменная, содержимое которой отображается в тестовых формах. */
-        public static FaceDataSet jm;
+        public static FaceDataSet jm = new FaceDataSet();
         /** Класс для данных, переданных в IC DUO */
-        public static List<FaceDataSet> jn;
+        public static List<FaceDataSet> jn = new List<FaceDataSet>();
         /** Статус получения списка данных WSK DUO */
         public static bool jo;
         /** Тестовая переменная для отображения содержимого в тестовых формах. */
@@ -70,7 +70,7 @@ namespace ALROLIO.HW
         private const int la = 50;
 
         private static String lc;
-        private static byte[] ld;
+        private static byte[] ld = new byte[511];
         private static Int32 le;
 
         private Int32 lf;
@@ -81,8 +81,8 @@ namespace ALROLIO.HW
         private Int32 lk;
 
         private Byte ll; //статус связи: 0-  не подключен к COM-порту; 1 - подключен
-        private static byte[,] lm;
-        private static byte[] ln; //Массив для записи адреса локации и принятых с нее данных
+        private static byte[,] lm = new byte[13, 7];
+        private static byte[] ln = new byte[6]; //Массив для записи адреса локации и принятых с нее данных
 
         private Byte lo;    //трансляционный адрес Комбоксов
 
@@ -130,8 +130,8 @@ namespace ALROLIO.HW
         {
             return lp ?? (lp = Enumerable.Range(1, 12).Select(number => new Channel
             {
-                ChannelId = number,
-                Name = string.Format("Канал {0}", number),
+                ChannelId = (byte)number,
+                ChannelName = string.Format("Канал {0}", number),
                 Description = string.Format("Вход {0}{1} №{2}", number > 6 ? "010." : "009.", number + 3, number)
             }).ToArray());
         }
@@ -415,8 +415,8 @@ namespace ALROLIO.HW
                                                     ComPortNumber = Convert.ToByte(new string(portName.ToString().Where(Char.IsDigit).ToArray())),
                                                     SerialNumber = GetKey,
                                                     Name = name,
-                                                    AdapterType = adapterKind == 0x00 ? AdapterType.Local : adapterKind == 0x01 ? AdapterType.NetworkExtended : AdapterType.Network,
-                                                    UsbDongleVersion = dongleVersion == 0x02 ? ALROLIO.Versioning.AppVersion.Professional : dongleVersion == 0x01 ? ALROLIO.Versioning.AppVersion.Standard : dongleVersion == 0x00 ? ALROLIO.Versioning.AppVersion.Lite : ALROLIO.Versioning.AppVersion.Enterprise,
+                                                    AdapterType = adapterKind == 0x00 ? AdapterType.Dongle : AdapterType.Network,
+                                                    UsbDongleVersion = dongleVersion == 0x02 ? ALROLIO.Versioning.AppVersion.SystemPlus : dongleVersion == 0x01 ? ALROLIO.Versioning.AppVersion.System : dongleVersion == 0x00 ? ALROLIO.Versioning.AppVersion.Light : ALROLIO.Versioning.AppVersion.Enterprise,
                                                     Connected = true,
                                                     AESKeyNetworkunit = UnitKey,
                                                     AdapterVersion = version
@@ -443,8 +443,8 @@ namespace ALROLIO.HW
                                                     ComPortNumber = Convert.ToByte(new string(portName.ToString().Where(Char.IsDigit).ToArray())),
                                                     SerialNumber = GetKey,
                                                     Name = name,
-                                                    AdapterType = adapterKind == 0x00 ? AdapterType.Local : adapterKind == 0x01 ? AdapterType.NetworkExtended : AdapterType.Network,
-                                                    UsbDongleVersion = dongleVersion == 0x02 ? ALROLIO.Versioning.AppVersion.Professional : dongleVersion == 0x01 ? ALROLIO.Versioning.AppVersion.Standard : dongleVersion == 0x00 ? ALROLIO.Versioning.AppVersion.Lite : ALROLIO.Versioning.AppVersion.Enterprise,
+                                                    AdapterType = adapterKind == 0x00 ? AdapterType.Dongle : AdapterType.Network,
+                                                    UsbDongleVersion = dongleVersion == 0x02 ? ALROLIO.Versioning.AppVersion.SystemPlus : dongleVersion == 0x01 ? ALROLIO.Versioning.AppVersion.System : dongleVersion == 0x00 ? ALROLIO.Versioning.AppVersion.Light : ALROLIO.Versioning.AppVersion.Enterprise,
                                                     Connected = true,
                                                     AESKeyNetworkunit = UnitKey,
                                                     AdapterVersion = version
@@ -529,8 +529,8 @@ namespace ALROLIO.HW
                                                     ComPortNumber = Convert.ToByte(new string(portName.ToString().Where(Char.IsDigit).ToArray())),
                                                     SerialNumber = GetKey,
                                                     Name = name,
-                                                    AdapterType = adapterKind == 0x00 ? AdapterType.Local : adapterKind == 0x01 ? AdapterType.Network : AdapterType.NetworkExtended,
-                                                    UsbDongleVersion = dongleVersion == 0x02 ? ALROLIO.Versioning.AppVersion.Professional : dongleVersion == 0x01 ? ALROLIO.Versioning.AppVersion.Standard : dongleVersion == 0x00 ? ALROLIO.Versioning.AppVersion.Lite : ALROLIO.Versioning.AppVersion.Enterprise,
+                                                    AdapterType = adapterKind == 0x00 ? AdapterType.Dongle : AdapterType.Network,
+                                                    UsbDongleVersion = dongleVersion == 0x02 ? ALROLIO.Versioning.AppVersion.SystemPlus : dongleVersion == 0x01 ? ALROLIO.Versioning.AppVersion.System : dongleVersion == 0x00 ? ALROLIO.Versioning.AppVersion.Light : ALROLIO.Versioning.AppVersion.Enterprise,
                                                     Connected = true,
                                                     AESKeyNetworkunit = UnitKey,
                                                     AdapterVersion = version
@@ -549,7 +549,7 @@ namespace ALROLIO.HW
 
             // The first local adapter's port is reopened after the scan. This is needed because
             // every probed port was opened in turn on the same RS232 object.
-            var localAdapter = adapters.FirstOrDefault(adapter => adapter.AdapterType == AdapterType.Local);
+            var localAdapter = adapters.FirstOrDefault(adapter => adapter.AdapterType == AdapterType.Dongle);
 
             if (localAdapter != null)
             {
@@ -579,7 +579,8 @@ namespace ALROLIO.HW
                         String currentDirectory = Environment.CurrentDirectory;
                         // The path is relative to the current working directory, not to the
                         // executable's folder.
-                        process.StartInfo.FileName = currentDirectory + "\\Res\\driver_ftdi\\FTDIUnins223.exe /s";
+                        process.StartInfo.FileName = currentDirectory + "\\Res\\driver_ftdi\\FTDIUnins223.exe";
+                        process.StartInfo.Arguments = "/s";
                         process.Start();
                         // Blocks adapter detection until the external tool exits.
                         process.WaitForExit();
@@ -593,9 +594,9 @@ namespace ALROLIO.HW
         }
 
         /// <summary>
-        /// Lists matching ports without talking to them. The first port found becomes Local with a
-        /// fixed serial number and version "1.0". The second becomes Network, and any further ones
-        /// become NetworkExtended with random serial numbers.
+        /// Lists matching ports without talking to them. The first port found becomes the Dongle
+        /// with a fixed serial number and version "1.0"; any further ones become Network with random
+        /// serial numbers.
         /// </summary>
         private IList<Adapter> mf() // FoundNetworkAdapters
         {
@@ -664,7 +665,7 @@ namespace ALROLIO.HW
                                     Name = adapters.Count == 0
                                         ? "Локальный"
                                         : ("Сетевой" + portName.ToString()), // адаптер локальный или сетевой
-                                    AdapterType = adapters.Count == 0 ? AdapterType.Local : adapters.Count == 1 ? AdapterType.Network : AdapterType.NetworkExtended, // первый адаптер локальный, последующие сетевые
+                                    AdapterType = adapters.Count == 0 ? AdapterType.Dongle : AdapterType.Network, // первый адаптер локальный, последующие сетевые
                                     Connected = true, // подключен, так как нашли
                                     AdapterVersion = adapters.Count == 0
                                         ? "1.0"

@@ -3,7 +3,8 @@ using ALROLIO.Common.Application;
 using ALROLIO.Dal;
 using ALROLIO.Installation.Settings;
 using ALROLIO.Versioning;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 
 namespace ALROLIO.Installation
 {

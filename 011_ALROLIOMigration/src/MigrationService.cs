@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Dal;
 using ALROLIO.Migration.Exceptions;
 using ALROLIO.Migration.Logic;
@@ -32,7 +32,7 @@ namespace ALROLIO.Migration
             // unlisted edition fails construction rather than the first migration.
             switch (versionStrategy.CurrentVersion)
             {
-                case AppVersion.Lite:
+                case AppVersion.Light:
                     _migrationStrategy = new LightMigrationStrategy(context, entityFactory, versionStrategy);
                     break;
 

@@ -1,5 +1,6 @@
 using System.Windows.Controls;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using System.Windows.Input;
 using ALROLIO.Common;
 using System;

@@ -2,7 +2,7 @@ using System;
 using ALROLIO.Common.Exceptions;
 using Msg = ALROLIO.Localization.LocalizationFiles.Common.UiCommon;
 using ALROLIO.Common.ExceptionHandling;
-using Microsoft.Practices.Unity;
+using Unity;
 
 namespace ALROLIO.UI.Common
 {

@@ -1,11 +1,10 @@
 using System;
 using System.ComponentModel;
-using Microsoft.Practices.Unity;
+using Unity;
+using Unity.Lifetime;
 using System.Collections.Generic;
-using ALROLIO.Common.ViewModels;
 using System.Windows.Input;
 using System.Windows.Controls;
-using Microsoft.Practices.Unity.Utility;
 
 namespace ALROLIO.UI.Common
 {

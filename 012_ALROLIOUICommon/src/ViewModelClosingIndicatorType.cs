@@ -1,4 +1,3 @@
-using ALROLIO.Common.Modularity;
 
 namespace ALROLIO.UI.Common
 {

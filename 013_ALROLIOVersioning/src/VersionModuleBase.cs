@@ -1,6 +1,6 @@
 namespace ALROLIO.Versioning {
 
-	using Microsoft.Practices.Unity;
+	using Unity;
 	using Microsoft.Practices.Prism.Modularity;
 
 	public class VersionModuleBase<TVersionStrategy> : IModule where TVersionStrategy : IVersionStrategy {

@@ -44,6 +44,12 @@ namespace ALROLIO.Common
             get { return Ensure(Path.Combine(AlrolioAppDataFolder, "Logs")); }
         }
 
+        /// <summary>True when the program runs from a removable drive (e.g. a USB stick).</summary>
+        public static bool IsApplicationOnRemovableMedium
+        {
+            get { return new DriveInfo(Path.GetPathRoot(ApplicationDirectory)).DriveType == DriveType.Removable; }
+        }
+
         private static string Ensure(string folder)
         {
             Directory.CreateDirectory(folder);

@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.NavBar;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common;
 using ALROLIO.Localization.LocalizationFiles.Shell;
 using ALROLIO.UI.Common;

@@ -21,11 +21,11 @@ namespace ALROLIO.AppServices
             // here.
             switch (versionStrategy.CurrentVersion)
             {
-                case AppVersion.LightVersion:
+                case AppVersion.Light:
                     return ShellStrings.LightVersionCaption;
-                case AppVersion.SystemVersion:
+                case AppVersion.System:
                     return ShellStrings.SystemVersionCaption;
-                case AppVersion.SystemPlusVersion:
+                case AppVersion.SystemPlus:
                     return ShellStrings.SystemPlusVersionCaption;
                 // Any AppVersion value without its own case, including one added later, ends here
                 // and throws rather than returning a fallback caption.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using ALROLIO.InstallationShell.Views;
 using ALROLIO.Localization;
 

@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Localization.LocalizationFiles.Shell;
 using ALROLIO.Localization.LocalizationFiles.UI;

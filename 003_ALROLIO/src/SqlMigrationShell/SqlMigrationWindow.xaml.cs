@@ -2,8 +2,8 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 using DevExpress.Xpf.Core;
-using Microsoft.Practices.ServiceLocation;
-using Microsoft.Practices.Unity;
+using CommonServiceLocator;
+using Unity;
 using ALROLIO.Common.Application;
 using ALROLIO.Common.ExceptionHandling;
 using ALROLIO.Common.Exceptions;
@@ -88,6 +88,7 @@ namespace ALROLIO.SqlMigrationShell
 				// otherwise it could happen that the window is restarted and the UserState hasn't been migrated yet, showing an unintentional error
 				if (chbSwitchToGenDb.IsChecked == true) {
 					tbeSourceConnStr.Text = tbeTargetConnStr.Text;
+					_sourceConnSettings = _targetConnSettings;
 				}
 				// Notify the user
 				UINotificationsService.ShowInformation(MigrationShellStrings.MigrationSuccessfullMessage);
@@ -144,7 +145,7 @@ namespace ALROLIO.SqlMigrationShell
 		private void btnChangeSource_Click(object sender, RoutedEventArgs e)
 		{
 			var changeConnection = ServiceLocator.Current.GetInstance<ChangeConnectionDialog>();
-			changeConnection.ConnectionTypeChoices = ConnectionType.ManagementDatabase;
+			changeConnection.ConnectionTypeChoices = ConnectionType.LocalExist | ConnectionType.SqlServerExist;
 			changeConnection.Owner = this;
 			changeConnection.Password = _sourceConnSettings != null ? _sourceConnSettings.Password : "";
 			changeConnection.SafeConnectionString = tbeSourceConnStr.Text;
@@ -167,7 +168,7 @@ namespace ALROLIO.SqlMigrationShell
 		{
 			var changeConnection = ServiceLocator.Current.GetInstance<ChangeConnectionDialog>();
 			// Unlike the source, the target gets no version check and no migration prompt.
-			changeConnection.ConnectionTypeChoices = ConnectionType.GeneratedDatabase;
+			changeConnection.ConnectionTypeChoices = ConnectionType.SqlServerNew;
 			changeConnection.Owner = this;
 			changeConnection.Password = _targetConnSettings != null ? _targetConnSettings.Password : "";
 			changeConnection.SafeConnectionString = tbeTargetConnStr.Text;

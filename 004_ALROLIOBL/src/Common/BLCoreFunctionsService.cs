@@ -4,11 +4,10 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using ALROLIO.Common.Modules.BlServices;
-using ALROLIO.Common.Modules.ComConnector.ConnectionServices;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;
 using ALROLIO.Dal.Helpers;
-using Microsoft.Practices.Unity;
+using Unity;
 using Entities = ALROLIO.Dal.Entities;
 
 namespace ALROLIO.BL.Common

@@ -3,7 +3,6 @@ using System.Linq;
 
 using ALROLIO.Common;
 using ALROLIO.Dal.Entities;
-using ALROLIO.Dal.LocalizedEntities;
 using ALROLIO.Localization.LocalizationFiles.Validation;
 
 namespace ALROLIO.BL.Locks

@@ -4,11 +4,10 @@ namespace ALROLIO.BL.Locks
     using System.Collections.Generic;
     using System.Linq;
 
-    using Common;
-    using Common.Modules.BlServices;
+    using ALROLIO.Common;
+    using ALROLIO.Common.Modules.BlServices;
 
     using Dal.Entities;
-    using Dal.LocalizedEntities;
     using Dal.Validation;
 
     using Localization.LocalizationFiles.Validation;

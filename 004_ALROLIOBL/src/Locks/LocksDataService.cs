@@ -6,7 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Globalization;
 using System.Text;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.BL.Common;
 using ALROLIO.BL.Locks.Programming;
 using ALROLIO.Common;

@@ -11,7 +11,7 @@ using System.Linq.Expressions;
 using System.Threading;
 using LumenWorks.Framework.IO.Csv;
 using Microsoft.Practices.ObjectBuilder2;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.BL.Common;
 using ALROLIO.BL.Locks.Programming;
 using ALROLIO.Common;
@@ -117,7 +117,7 @@ namespace ALROLIO.BL.Locks
 
         private void ProgressStart(ProgressNotifyCallback progressCallback, object unitData, object channelData)
         {
-            ProgressNotifyStage(ProgressNotifyStages.OperationStart, progressCallback, unitData, channelData);
+            ProgressNotifyStage(ProgressNotifyStages.Initialization, progressCallback, unitData, channelData);
         }
 
         private void ProgressNextStep(ProgressNotifyCallback progressCallback, ILockPrgItem unit, object channelData)
@@ -134,7 +134,7 @@ namespace ALROLIO.BL.Locks
 
         private void ProgressFinalize(ProgressNotifyCallback progressCallback, object unitData = null, object channelData = null)
         {
-            ProgressNotifyStage(ProgressNotifyStages.FinishedStop, progressCallback, unitData, channelData);
+            ProgressNotifyStage(ProgressNotifyStages.Finalization, progressCallback, unitData, channelData);
         }
 
         private void ProgressGotoStep(ProgressNotifyCallback progressCallback, object unitData, object channelData)

@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 using System.Data.Entity;
 using System.Data.SqlClient;
 using System.Diagnostics.CodeAnalysis;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Application;
 using ALROLIO.Common.Exceptions;
 using ALROLIO.Common.Modules.Common;
@@ -15,7 +15,6 @@ using ALROLIO.Dal;
 using ALROLIO.Dal.Validation;
 using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.Common.Modules.BlServices;
-using ALROLIO.Common.Modules.BlServices.DataImport;
 using ALROLIO.BL.Common;
 
 namespace ALROLIO.BL.Timers

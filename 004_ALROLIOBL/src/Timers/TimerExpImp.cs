@@ -7,7 +7,6 @@ using ALROLIO.BL.Common;
 using ALROLIO.Common;
 using ALROLIO.Common.Formats;
 using ALROLIO.Common.Modules.BlServices;
-using ALROLIO.Common.Modules.BlServices.DataImport;
 using ALROLIO.Common.Modules.Common;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;

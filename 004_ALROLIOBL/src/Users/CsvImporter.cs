@@ -6,7 +6,7 @@ using LumenWorks.Framework.IO.Csv;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Common.Modules.Common;
 using ALROLIO.Dal.Entities;
-using Microsoft.Practices.Unity;
+using Unity;
 
 using ALROLIO.Localization.LocalizationFiles.Validation;
 

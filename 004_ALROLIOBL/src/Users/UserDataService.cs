@@ -4,14 +4,13 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Security.Cryptography;
-using Microsoft.Practices.Unity;
+using Unity;
 
 using ALROLIO.Common.Application;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Common.Modules.Common;
 using ALROLIO.Common.ExceptionHandling;
 using ALROLIO.Common.Exceptions;
-using ALROLIO.Common.Modules.HardwareAccess;
 
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;

@@ -1,5 +1,3 @@
-using ALROLIO.Localization.LocalizationFiles.CommonStrings;
-
 namespace ALROLIO.Common.Modules.Common
 {
     public sealed class CsvImportError

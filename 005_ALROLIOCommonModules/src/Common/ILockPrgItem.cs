@@ -9,7 +9,7 @@ namespace ALROLIO.Common.Modules.Common
     /// <summary>
     /// Lock form of IPrgItem; it repeats those members and adds lock and MAC data.
     /// </summary>
-    public interface ILockPrgItem : IInteractionAsyncResult, IHardwareTransmissionAsyncResult, IHardwareVerificationAsyncResult
+    public interface ILockPrgItem : IPrgItem, IInteractionAsyncResult, IHardwareTransmissionAsyncResult, IHardwareVerificationAsyncResult
     {
         Lock Lock { get; set; }
 

@@ -1,9 +1,10 @@
 namespace ALROLIO.Common.Modules.Common
 {
     /// <summary>
-    /// Modes are only numbered; the same mode must be used for export and import.
+    /// Each mode includes the columns of the modes before it (they are compared with &gt;=); the same
+    /// mode must be used for export and import.
     /// </summary>
     public enum UserExportImportMode{
-        Mode1, Mode2, Mode3, Mode4, Mode5,
+        NamesOnly, IncludingTimer, IncludingAccessRights, IncludingCode, IncludingKeyName,
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel;
 using ALROLIO.Dal.Validation;
-using ALROLIO.Localization.LocalizationFiles.Entities;
 
 namespace ALROLIO.Dal.Common
 {

@@ -45,6 +45,7 @@ namespace ALROLIO.Dal.Entities
         byte[] HW.Interfaces.IUnit.SerialNumber { get { return SerialNumber_n; } }
         byte[] HW.Interfaces.IUnit.MacAddress { get { return MacAddress_n; } }
         byte[] HW.Interfaces.IUnit.AesCode { get { return AesCode_n; } }
+        int HW.Interfaces.IUnit.Id { get { return ALROLIOUnitId; } }
 
         #endregion
 
@@ -67,14 +68,14 @@ namespace ALROLIO.Dal.Entities
         {
             switch (type)
             {
-                case ALROLIOUnitType.UnspecifiedType:   return HW.Data.UnitType.Unknown;
-                case ALROLIOUnitType.STE:               return HW.Data.UnitType.STE_CU;
-                case ALROLIOUnitType.AWE:               return HW.Data.UnitType.AWE;
-                case ALROLIOUnitType.KeyPad:            return HW.Data.UnitType.KEYPAD;
-                case ALROLIOUnitType.FpKeyPad:          return HW.Data.UnitType.FPKEYPAD;
-                case ALROLIOUnitType.ReadUnit:          return HW.Data.UnitType.READ_UNIT;
-                case ALROLIOUnitType.SafeUnit:          return HW.Data.UnitType.SAFE_UNIT;
-                case ALROLIOUnitType.FaceRecognition:   return HW.Data.UnitType.FACE_RECOGNITION;
+                case ALROLIOUnitType.UnspecifiedType:   return HW.Data.UnitType.None;
+                case ALROLIOUnitType.STE:               return HW.Data.UnitType.Executive;
+                case ALROLIOUnitType.AWE:               return HW.Data.UnitType.Control;
+                case ALROLIOUnitType.KeyPad:            return HW.Data.UnitType.Keypad;
+                case ALROLIOUnitType.FpKeyPad:          return HW.Data.UnitType.FpKeypad;
+                case ALROLIOUnitType.ReadUnit:          return HW.Data.UnitType.Read;
+                case ALROLIOUnitType.SafeUnit:          return HW.Data.UnitType.Safe;
+                case ALROLIOUnitType.FaceRecognition:   return HW.Data.UnitType.FaceRecognition;
 
                 default:
                     throw new NotSupportedException();
@@ -83,20 +84,19 @@ namespace ALROLIO.Dal.Entities
 
         /// <summary>
         /// Inverse of ToUnit. Round-tripping any named ALROLIOUnitType returns the same value.
-        /// This is a plain static method, not an extension.
         /// </summary>
-        public static ALROLIOUnitType ToALROLIOUnitType(HW.Data.UnitType unitType)
+        public static ALROLIOUnitType ToALROLIOUnitType(this HW.Data.UnitType unitType)
         {
             switch (unitType)
             {
-                case HW.Data.UnitType.STE_CU:               return ALROLIOUnitType.STE;
-                case  HW.Data.UnitType.AWE:                 return ALROLIOUnitType.AWE;
-                case  HW.Data.UnitType.KEYPAD:              return ALROLIOUnitType.KeyPad;
-                case  HW.Data.UnitType.FPKEYPAD:            return ALROLIOUnitType.FpKeyPad;
-                case  HW.Data.UnitType.READ_UNIT:           return ALROLIOUnitType.ReadUnit;
-                case HW.Data.UnitType.Unknown:              return ALROLIOUnitType.UnspecifiedType;
-                case HW.Data.UnitType.SAFE_UNIT:            return ALROLIOUnitType.SafeUnit;
-                case HW.Data.UnitType.FACE_RECOGNITION:     return ALROLIOUnitType.FaceRecognition;
+                case HW.Data.UnitType.Executive:               return ALROLIOUnitType.STE;
+                case  HW.Data.UnitType.Control:                 return ALROLIOUnitType.AWE;
+                case  HW.Data.UnitType.Keypad:              return ALROLIOUnitType.KeyPad;
+                case  HW.Data.UnitType.FpKeypad:            return ALROLIOUnitType.FpKeyPad;
+                case  HW.Data.UnitType.Read:           return ALROLIOUnitType.ReadUnit;
+                case HW.Data.UnitType.None:              return ALROLIOUnitType.UnspecifiedType;
+                case HW.Data.UnitType.Safe:            return ALROLIOUnitType.SafeUnit;
+                case HW.Data.UnitType.FaceRecognition:     return ALROLIOUnitType.FaceRecognition;
 
                 default:
                     throw new NotSupportedException();
@@ -111,13 +111,13 @@ namespace ALROLIO.Dal.Entities
         {
             switch (type)
             {
-                case ALROLIOUnitType.AWE:               return LocalizationFiles.UI.LocksViewStrings.UnitTypeAWECaption;
-                case ALROLIOUnitType.STE:               return LocalizationFiles.UI.LocksViewStrings.UnitTypeSTECaption;
-                case ALROLIOUnitType.FpKeyPad:          return LocalizationFiles.UI.LocksViewStrings.UnitTypeFpKeyPadCaption;
-                case ALROLIOUnitType.KeyPad:            return LocalizationFiles.UI.LocksViewStrings.UnitTypeKeyPadCaption;
-                case ALROLIOUnitType.ReadUnit:          return LocalizationFiles.UI.LocksViewStrings.UnitTypeReadUnitCaption;
-                case ALROLIOUnitType.SafeUnit:          return LocalizationFiles.UI.LocksViewStrings.UnitTypeSafeUnitCaption;
-                case ALROLIOUnitType.FaceRecognition:   return LocalizationFiles.UI.LocksViewStrings.UnitTypeFaceUnitCaption;
+                case ALROLIOUnitType.AWE:               return Localization.LocalizationFiles.UI.LocksViewStrings.UnitTypeAWECaption;
+                case ALROLIOUnitType.STE:               return Localization.LocalizationFiles.UI.LocksViewStrings.UnitTypeSTECaption;
+                case ALROLIOUnitType.FpKeyPad:          return Localization.LocalizationFiles.UI.LocksViewStrings.UnitTypeFpKeyPadCaption;
+                case ALROLIOUnitType.KeyPad:            return Localization.LocalizationFiles.UI.LocksViewStrings.UnitTypeKeyPadCaption;
+                case ALROLIOUnitType.ReadUnit:          return Localization.LocalizationFiles.UI.LocksViewStrings.UnitTypeReadUnitCaption;
+                case ALROLIOUnitType.SafeUnit:          return Localization.LocalizationFiles.UI.LocksViewStrings.UnitTypeSafeUnitCaption;
+                case ALROLIOUnitType.FaceRecognition:   return Localization.LocalizationFiles.UI.LocksViewStrings.UnitTypeFaceUnitCaption;
                 case ALROLIOUnitType.UnspecifiedType:   return string.Empty;
 
                 default:

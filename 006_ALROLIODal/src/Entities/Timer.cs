@@ -12,7 +12,7 @@ namespace ALROLIO.Dal.Entities
     /// Timer entity. The stored TimerType_DB column backs TimerType, and the explicit ITimer and
     /// IIdentity members expose the same data to hardware code.
     /// </summary>
-    public class Timer : OrderedEntity<Timer>, ITimer, IIdentity
+    public class Timer : OrderedEntity<Timer>, ITimer, HW.Interfaces.ITimer, IIdentity
     {
         public const string GuestTimerDefaultName = "Guest";
 
@@ -23,11 +23,11 @@ namespace ALROLIO.Dal.Entities
         /// change Intervals. Intervals must be non-null here, because ToList throws on a null
         /// source.
         /// </summary>
-        IList<IInterval> ITimer.Intervals
+        IList<HW.Interfaces.IInterval> HW.Interfaces.ITimer.Intervals
         {
             get
             {
-                return Enumerable.ToList<IInterval>(Intervals);
+                return Enumerable.ToList<HW.Interfaces.IInterval>(Intervals);
             }
         }
 

@@ -1,6 +1,5 @@
 using ALROLIO.Common;
 using System.ComponentModel.DataAnnotations.Schema;
-using ALROLIO.HW.Config;
 using ALROLIO.HW;
 using ALROLIO.HW.Data;
 using ALROLIO.HW.Interfaces;

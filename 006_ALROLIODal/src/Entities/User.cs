@@ -34,7 +34,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        ITimer IUser.Timer
+        HW.Interfaces.ITimer IUser.Timer
         {
             get
             {
@@ -92,7 +92,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.TransponderSerialNumber
+        IList<byte> IUser.TransponderSerialNumber
         {
             get
             {
@@ -100,7 +100,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.TransponderCode
+        IList<byte> IUser.TransponderCode
         {
             get
             {
@@ -108,7 +108,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.EKeySerialNumber
+        IList<byte> IUser.EKeySerialNumber
         {
             get
             {
@@ -116,7 +116,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.EKeyCode
+        IList<byte> IUser.EKeyCode
         {
             get
             {
@@ -124,7 +124,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.RemoteKeySerialNumber
+        IList<byte> IUser.RemoteKeySerialNumber
         {
             get
             {
@@ -132,7 +132,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.RemoteKeyCode
+        IList<byte> IUser.RemoteKeyCode
         {
             get
             {
@@ -140,7 +140,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.SmartDeviceSerialNumber
+        IList<byte> IUser.SmartDeviceSerialNumber
         {
             get
             {
@@ -148,7 +148,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.SmartDeviceCode
+        IList<byte> IUser.SmartDeviceCode
         {
             get
             {
@@ -172,7 +172,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.Biocode1
+        IList<byte> IUser.Biocode1
         {
             get
             {
@@ -180,7 +180,7 @@ namespace ALROLIO.Dal.Entities
             }
         }
 
-        byte[] IUser.Biocode2
+        IList<byte> IUser.Biocode2
         {
             get
             {

@@ -1,8 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using ALROLIO.Dal.Common;
-using ALROLIO.Dal.Entities.Filters;
-using ALROLIO.Dal.Entities.Validation;
 
 namespace ALROLIO.Dal.Entities
 {

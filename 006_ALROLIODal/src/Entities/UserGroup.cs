@@ -1,6 +1,5 @@
 using ALROLIO.Common;
 using ALROLIO.Dal.Common;
-using ALROLIO.Dal.Entities.Filters;
 
 namespace ALROLIO.Dal.Entities
 {

@@ -107,7 +107,7 @@ namespace ALROLIO.Dal.Entities
                 case UserToGroupRelationType.OneFinger:
                     return UserToLockRelationType.OneFinger;
                 case UserToGroupRelationType.TwoFingers:
-                    return UserToLockRelationType.BothFingers;
+                    return UserToLockRelationType.TwoFingers;
                 case UserToGroupRelationType.CodeAndTwoFingers:
                     return UserToLockRelationType.CodeAndTwoFingers;
                 case UserToGroupRelationType.CodeAndOneFinger:

@@ -1,6 +1,5 @@
 using System;
 using ALROLIO.Dal.Common;
-using ALROLIO.Dal.Entities.Filters;
 using ALROLIO.HW.Interfaces;
 
 namespace ALROLIO.Dal.Entities

@@ -4,8 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using ALROLIO.Common;
 using ALROLIO.Dal.Common;
-using ALROLIO.Dal.Entities.Filters;
-using ALROLIO.Dal.Entities.Validation;
 using ALROLIO.HW.Exceptions;
 using ALROLIO.HW.Interfaces;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SqlServerCe;
 using ALROLIO.Common.Application;
+using ALROLIO.Db.Common.SqlCe;
 
 namespace ALROLIO.Dal.Helpers
 {
@@ -23,11 +24,11 @@ namespace ALROLIO.Dal.Helpers
                     , nameof(oldPassword));
             }
 
-            // Compacting into a connection string with the new password rewrites the database
-            // under that password.
+            // Compacting in place (a destination without a data source) rewrites the database
+            // under the new password; a destination naming the same file would already exist.
             using (var engine = new SqlCeEngine(ConnectionFactory.CreateSqlCeConnectionString(connectionSettings, oldPassword)))
             {
-                engine.Compact(ConnectionFactory.CreateSqlCeConnectionString(connectionSettings, newPassword));
+                engine.Compact(SqlCeConnectionHelper.CreateConnectionString(string.Empty, newPassword));
             }
 
             // The stored password is updated only after the compaction succeeds, so a failure

@@ -1,10 +1,9 @@
 namespace ALROLIO.Dal.Validation
 {
+    /// <summary>
+    /// Non-generic, so IEntityBase can hold a validator for any entity type.
+    /// </summary>
     public interface ICommonEntityValidator
     {
-        /// <summary>
-        /// Non-generic, so IEntityBase can hold a validator for any entity type.
-        /// </summary>
-        bool IsValid { get; }
     }
 }

@@ -30,7 +30,7 @@ namespace ALROLIO.Db.Common.SqlServer
             // With Windows authentication no password is applied, so a stored password is ignored.
             if (!connBuilder.IntegratedSecurity)
             {
-                connBuilder.Password = connection.Password;
+                connBuilder.Password = connection.Password ?? string.Empty;
             }
 
             // Any other failure, such as a malformed connection string, is reported as an

@@ -25,6 +25,15 @@ namespace ALROLIO.Db.Common.Sqlite
             _executeScalar = (sql) => db.ExecuteScalar<int>(sql);
         }
 
+        /// <summary>
+        /// Works on an open connection directly; PRAGMA returns a long, hence the conversion.
+        /// </summary>
+        public SqliteDbVersionHelper(SQLiteConnection connection)
+        {
+            _executeNonQuery = connection.ExecuteNonQuery;
+            _executeScalar = (sql) => Convert.ToInt32(connection.ExecuteScalar(sql));
+        }
+
         public byte GetDbType()
         {
             return (byte)(GetUserVersion() & 255);

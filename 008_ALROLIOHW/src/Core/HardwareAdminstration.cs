@@ -264,7 +264,7 @@ namespace ALROLIO.HW.Core
             for (int k = 0; k < lockToProgram.Users.Count; k++)
             {
                 //User der gelöscht werden sollen (Finger 1)
-                if (lockToProgram.Users[k].Item2 == UserToLockRelationType.OneFinger || lockToProgram.Users[k].Item2 == UserToLockRelationType.TwoFingers)
+                if (lockToProgram.Users[k].Item2.ToRelationType() == UserToLockRelationType.OneFinger || lockToProgram.Users[k].Item2.ToRelationType() == UserToLockRelationType.TwoFingers)
                 {
                     fpReset = true;
                     return true;

@@ -8,5 +8,7 @@ namespace ALROLIO.HW.Data
         public byte ChannelId { get; set; }
 
         public string ChannelName { get; set; }
+
+        public string Description { get; set; }
     }
 }

@@ -47,6 +47,10 @@ namespace ALROLIO.HW.Data
         ControlV2 = 14,
         secuENTRYproTWIN = 15,
         secuENTRYproEasyDUO = 16,
+        secuENTRY_keypad = 17,
+        CardReader = 18,
+        CardReaderKeypad = 19,
+        VideoUnit = 20,
     }
 
     public enum FingerType

@@ -27,6 +27,8 @@ namespace ALROLIO.HW.Interfaces
 
     public interface IUnit
     {
+        int Id { get; }
+
         UnitType Type { get; }
 
         String Name { get; }
@@ -56,7 +58,7 @@ namespace ALROLIO.HW.Interfaces
 
         int SlotNr2 { get; }
 
-        UserToLockRelationType RelationType { get; }
+        UserToLockRelationTypes RelationTypes { get; }
     }
 
     /// <summary>
@@ -88,6 +90,14 @@ namespace ALROLIO.HW.Interfaces
         IList<byte> EKeySerialNumber { get; }
 
         IList<byte> EKeyCode { get; }
+
+        IList<byte> RemoteKeySerialNumber { get; }
+
+        IList<byte> RemoteKeyCode { get; }
+
+        IList<byte> SmartDeviceSerialNumber { get; }
+
+        IList<byte> SmartDeviceCode { get; }
 
         bool? IsFsPremium1 { get; }
 
@@ -180,7 +190,7 @@ namespace ALROLIO.HW.Interfaces
         /// <summary>
         /// Each user is paired with how that user may open this lock.
         /// </summary>
-        IList<Tuple<IUser, UserToLockRelationType>> Users { get; }
+        IList<Tuple<IUser, UserToLockRelationTypes>> Users { get; }
 
         IList<IUnit> Units { get; }
     }
@@ -190,7 +200,7 @@ namespace ALROLIO.HW.Interfaces
     /// </summary>
     public interface ILockDelta : ILock
     {
-        IList<Tuple<IUser, UserToLockRelationType>> AddedUsers { get; }
+        IList<Tuple<IUser, UserToLockRelationTypes>> AddedUsers { get; }
 
         IList<IUserIdentity> DeletedUsersData { get; }
 

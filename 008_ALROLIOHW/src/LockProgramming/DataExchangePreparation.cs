@@ -6,18 +6,19 @@ using System.Text;
 using System.Security.Cryptography;
 using ALROLIO.HW.Core;
 using ALROLIO.HW.Data;
+using ALROLIO.HW.LockProgramming;
 using ALROLIO.HW.Interfaces;
 using ALROLIO.Versioning;
 using System.Threading;
 using System.Collections;
 using ALROLIO.Localization;
-namespace ALROLIO.HW.LockProgramming
+namespace ALROLIO.HW
 {
     /// <summary>
     /// This class prepares data in a binary file 
     /// for sending via the serial interface.
     /// </summary>
-    partial class DataExchangePreparation
+    partial class d
     {
 
 
@@ -95,7 +96,7 @@ namespace ALROLIO.HW.LockProgramming
             byte[] stDate = new byte[3] { Convert.ToByte(now.Day), Convert.ToByte(now.Month), Convert.ToByte(now.Year - 2000) };
             byte[] stTime = new byte[3] { Convert.ToByte(now.Hour), Convert.ToByte(now.Minute), Convert.ToByte(now.Second) };
 
-            IList<Tuple<IUser, UserToLockRelationType>> users = userDataSet.Users;
+            IList<Tuple<IUser, UserToLockRelationTypes>> users = userDataSet.Users;
             // This must run before ModType and MaxAnzahl_Benutzer are read below, because both are
             // taken from the lockData passed in here.
             HdwAdmin.Hdw_GesamtStatus(lockData);
@@ -118,7 +119,7 @@ namespace ALROLIO.HW.LockProgramming
             while (tempindex < users.Count && tempindex < HdwAdmin.MaxAnzahl_Benutzer)
             {
                 IUser countUser = userDataSet.Users[tempindex].Item1;
-                switch (userDataSet.Users[tempindex].Item2)
+                switch (userDataSet.Users[tempindex].Item2.ToRelationType())
                 {
                     case UserToLockRelationType.Code:
                         // Count is read before the null test, so a null serial list throws here
@@ -186,7 +187,7 @@ namespace ALROLIO.HW.LockProgramming
             while (tempindex < users.Count && tempindex < HdwAdmin.MaxAnzahl_Benutzer)
             {
                 IUser countUser = userDataSet.Users[tempindex].Item1;
-                switch (userDataSet.Users[tempindex].Item2)
+                switch (userDataSet.Users[tempindex].Item2.ToRelationType())
                 {
                     case UserToLockRelationType.Code:
                         if (countUser.EKeySerialNumber.Count > 0 && countUser.EKeySerialNumber != null)
@@ -564,7 +565,7 @@ namespace ALROLIO.HW.LockProgramming
                     });
                 }
 
-                switch (userDataSet.Users[tempindex].Item2)
+                switch (userDataSet.Users[tempindex].Item2.ToRelationType())
                 {
                     case UserToLockRelationType.Code:
                         {

@@ -6,14 +6,15 @@ using System.Security.Cryptography;
 using System.Threading;
 using ALROLIO.HW.Interfaces;
 using ALROLIO.HW.Data;
+using ALROLIO.HW.LockProgramming;
 using ALROLIO.HW.Core;
 using ALROLIO.HW.Exceptions;
 using System.IO;
 using ALROLIO.Versioning;
 
-namespace ALROLIO.HW.LockProgramming
+namespace ALROLIO.HW
 {
-    internal partial class SimulatedLockProgrammer : LockProgrammerBase
+    internal partial class d
     {
         /// <summary>
         /// Builds the byte block sent to one lock. Every field is followed by a 0xFF separator, and
@@ -52,7 +53,7 @@ namespace ALROLIO.HW.LockProgramming
             byte[] numArray4 = new byte[6];
             char[] charArray4 = alrolio_finger.ToCharArray();
             byte[] numArray5 = new byte[3];
-            IList<Tuple<IUser, UserToLockRelationType>> addedUsers = lockToProgram.AddedUsers;
+            IList<Tuple<IUser, UserToLockRelationTypes>> addedUsers = lockToProgram.AddedUsers;
             IList<IUserIdentity> deletedUsersData = lockToProgram.DeletedUsersData;
             // A null user list counts as empty.
             int num6 = addedUsers != null ? addedUsers.Count : 0;
@@ -245,7 +246,7 @@ namespace ALROLIO.HW.LockProgramming
             {
                 do
                 {
-                    switch (deletedUsersData[(int)index4].RelationType)
+                    switch (deletedUsersData[(int)index4].RelationTypes.ToRelationType())
                     {
                         case UserToLockRelationType.Code:
                             ++num14;
@@ -289,7 +290,7 @@ namespace ALROLIO.HW.LockProgramming
                 }
                 foreach (IUserIdentity deletedUsersDatum in (IEnumerable<IUserIdentity>)deletedUsersData)
                 {
-                    if (deletedUsersDatum.RelationType == UserToLockRelationType.OneFinger || deletedUsersDatum.RelationType == UserToLockRelationType.TwoFingers)
+                    if (deletedUsersDatum.RelationTypes.ToRelationType() == UserToLockRelationType.OneFinger || deletedUsersDatum.RelationTypes.ToRelationType() == UserToLockRelationType.TwoFingers)
                     {
                         string str = deletedUsersDatum.NickName;
                         string uniqueSubIdByLock1 = deletedUsersDatum.NickName;
@@ -308,7 +309,7 @@ namespace ALROLIO.HW.LockProgramming
                             binaryWriter.Write(uniqueSubId);
                         binaryWriter.Write(byte.MaxValue);
                     }
-                    else if (deletedUsersDatum.RelationType == UserToLockRelationType.CodeAndOneFinger || deletedUsersDatum.RelationType == UserToLockRelationType.OneFinger)
+                    else if (deletedUsersDatum.RelationTypes.ToRelationType() == UserToLockRelationType.CodeAndOneFinger || deletedUsersDatum.RelationTypes.ToRelationType() == UserToLockRelationType.OneFinger)
                     {
                         string str = deletedUsersDatum.NickName;
                         string uniqueSubIdByLock1 = deletedUsersDatum.NickName;
@@ -355,7 +356,7 @@ namespace ALROLIO.HW.LockProgramming
             {
                 do
                 {
-                    UserToLockRelationType lockRelationType = addedUsers[(int)index5].Item2;
+                    UserToLockRelationType lockRelationType = addedUsers[(int)index5].Item2.ToRelationType();
                     switch (lockRelationType)
                     {
                         case UserToLockRelationType.Code:
@@ -419,7 +420,7 @@ namespace ALROLIO.HW.LockProgramming
                             Fs02Prem = template1.Fs02Prem,
                             Fs02Exist = template1.Fs02Exist
                         });
-                    switch (lockToProgram.AddedUsers[(int)index6].Item2)
+                    switch (lockToProgram.AddedUsers[(int)index6].Item2.ToRelationType())
                     {
                         case UserToLockRelationType.Code:
                             IUser obj1 = lockToProgram.AddedUsers[(int)index6].Item1;
@@ -508,7 +509,7 @@ namespace ALROLIO.HW.LockProgramming
                             foreach (char ch in charArray5)
                                 binaryWriter.Write(ch);
                             binaryWriter.Write(byte.MaxValue);
-                            data1 = mt(num17);
+                            data1 = Data_RightConvert(num17);
                             binaryWriter.Write(data1);
                             binaryWriter.Write(byte.MaxValue);
                             Array.Copy((Array)userDataSet.UserTimerAssignment, (Array)numArray10, 3);
@@ -589,7 +590,7 @@ namespace ALROLIO.HW.LockProgramming
                                     foreach (char userName in userDataSet.UserName_FP)
                                         binaryWriter.Write(userName);
                                     binaryWriter.Write(byte.MaxValue);
-                                    data1 = mt(num20);
+                                    data1 = Data_RightConvert(num20);
                                     binaryWriter.Write(data1);
                                     binaryWriter.Write(byte.MaxValue);
                                     Array.Copy((Array)userDataSet.UserTimerAssignment, (Array)numArray16, 3);
@@ -656,7 +657,7 @@ namespace ALROLIO.HW.LockProgramming
                                 foreach (char ch in charArray7)
                                     binaryWriter.Write(ch);
                                 binaryWriter.Write(byte.MaxValue);
-                                data1 = mt(num24);
+                                data1 = Data_RightConvert(num24);
                                 binaryWriter.Write(data1);
                                 binaryWriter.Write(byte.MaxValue);
                                 Array.Copy((Array)userDataSet.UserTimerAssignment, (Array)numArray20, 3);
@@ -703,7 +704,7 @@ namespace ALROLIO.HW.LockProgramming
                                     foreach (char userName in userDataSet.UserName_FP)
                                         binaryWriter.Write(userName);
                                     binaryWriter.Write(byte.MaxValue);
-                                    data1 = mt(num24);
+                                    data1 = Data_RightConvert(num24);
                                     binaryWriter.Write(data1);
                                     binaryWriter.Write(byte.MaxValue);
                                     Array.Copy((Array)userDataSet.UserTimerAssignment, (Array)numArray20, 3);
@@ -786,7 +787,7 @@ namespace ALROLIO.HW.LockProgramming
                 // The seed is the current millisecond, so two calls within the same millisecond
                 // produce the same sequence.
                 Random random = new Random(DateTime.Now.Millisecond);
-                nf(transmitResult, random, progress, (int?)null);
+                SetArgsObject(transmitResult, random, progress, (int?)null);
                 transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
                 for (int index = 0; index < lockToProgram.Units.Count; ++index)
                 {
@@ -801,7 +802,7 @@ namespace ALROLIO.HW.LockProgramming
                     }
                     else
                     {
-                        nf(transmitResult, random, progress, (int?)index);
+                        SetArgsObject(transmitResult, random, progress, (int?)index);
                         IUnit unit = lockToProgram.Units[index];
                         // The keypad-language flag is cleared only on units that transmitted
                         // successfully.
@@ -813,7 +814,7 @@ namespace ALROLIO.HW.LockProgramming
             }
             // ng runs only when no unit failed.
             if (!flag)
-                ng(unitSerialNumber, lockToProgram.DataSetId);
+                SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
             return true;
         }
 

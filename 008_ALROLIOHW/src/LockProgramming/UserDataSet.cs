@@ -4,7 +4,6 @@ using System.Linq;
 
 
 using ALROLIO.HW.Interfaces;
-using ALROLIO.HW.COM;
 using ALROLIO.Versioning;
 
 
@@ -342,7 +341,7 @@ namespace ALROLIO.HW.LockProgramming
 
             string nickname;
 
-            UserTyp = lockToProgram.Users[EntNmb].Item2; // Typ des Benutzers
+            UserTyp = lockToProgram.Users[EntNmb].Item2.ToRelationType(); // Typ des Benutzers
 
             // In the HTL version, the first user whose last name equals the lock name, whose first
             // name is "Htl" and whose right is 0 gets the name "Htl", NUL, "Key". Every later
@@ -382,7 +381,7 @@ namespace ALROLIO.HW.LockProgramming
             // Users other than code-only users get a second name with the first slot appended,
             // padded to three digits. Slot 7 gives ".FP_007.", slot 42 gives ".FP_042.", and slot
             // 1234 gives ".FPprem1234.".
-            if (lockToProgram.Users[EntNmb].Item2 != UserToLockRelationType.Code)
+            if (lockToProgram.Users[EntNmb].Item2.ToRelationType() != UserToLockRelationType.Code)
             {
                 UInt16 slotnr = (UInt16)lockToProgram.Users[EntNmb].Item1.SlotNr1;
                 if (slotnr < 10)
@@ -691,7 +690,7 @@ namespace ALROLIO.HW.LockProgramming
             // A template number is used only when a finger exists and the user is not of the
             // zero-valued relation type. Otherwise an empty Template is returned and TmpCnt is
             // left unchanged.
-            if (((FingerS1 == true) || (FingerS2 == true)) && (lockToProgram.Users[EntNmb].Item2 != 0)) //FingerS1..2
+            if (((FingerS1 == true) || (FingerS2 == true)) && (lockToProgram.Users[EntNmb].Item2.ToRelationType() != 0)) //FingerS1..2
             {
                 TmpCnt++;
                 FPTemplate1.TemplateNumber = TmpCnt;
@@ -814,7 +813,7 @@ namespace ALROLIO.HW.LockProgramming
 
             string nickname;
 
-            UserTyp = lockToProgram.AddedUsers[EntNmb].Item2; // Typ des Benutzers
+            UserTyp = lockToProgram.AddedUsers[EntNmb].Item2.ToRelationType(); // Typ des Benutzers
 
             if (version == AppVersion.HTL)
             {
@@ -848,7 +847,7 @@ namespace ALROLIO.HW.LockProgramming
             }
             UserName = nickname.ToCharArray();
             string addname;
-            if (lockToProgram.AddedUsers[EntNmb].Item2 != UserToLockRelationType.Code)
+            if (lockToProgram.AddedUsers[EntNmb].Item2.ToRelationType() != UserToLockRelationType.Code)
             {
                 UInt16 slotnr = (UInt16)lockToProgram.AddedUsers[EntNmb].Item1.SlotNr1;
                 if (slotnr < 10)
@@ -1131,7 +1130,7 @@ namespace ALROLIO.HW.LockProgramming
 
 
 
-            if (((FingerS1 == true) || (FingerS2 == true)) && (lockToProgram.AddedUsers[EntNmb].Item2 != 0)) //FingerS1..2
+            if (((FingerS1 == true) || (FingerS2 == true)) && (lockToProgram.AddedUsers[EntNmb].Item2.ToRelationType() != 0)) //FingerS1..2
             {
                 TmpCnt++;
                 FPTemplate1.TemplateNumber = TmpCnt;
@@ -1313,7 +1312,7 @@ namespace ALROLIO.HW.LockProgramming
 
             for (int i = 0; i < lockToProgram.Users.Count; i++)
             {
-                switch (lockToProgram.Users[i].Item2)
+                switch (lockToProgram.Users[i].Item2.ToRelationType())
                 {
                     case UserToLockRelationType.Code:
                         AnzUser++;

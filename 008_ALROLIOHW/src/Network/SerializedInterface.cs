@@ -7,7 +7,6 @@ using ALROLIO.HW.Data;
 using System.Net.Sockets;
 using ALROLIO.Versioning;
 using Microsoft.VisualBasic;
-using ALROLIO.Controls;
 
 namespace ALROLIO.HW.Network
 {

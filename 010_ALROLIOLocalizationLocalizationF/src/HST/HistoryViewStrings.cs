@@ -63,6 +63,8 @@ namespace ALROLIO.Localization.LocalizationFiles.HST {
 
                     // The per-language file is optional; when it is missing or cannot be parsed,
                     // every item falls back to the default file.
+                    _currentLangDoc = null;
+                    _currentLangDocRoot = null;
                     if (System.IO.File.Exists(_currentCultureResFile)) {
                         try {
                             _currentLangDoc = System.Xml.Linq.XDocument.Parse(System.IO.File.ReadAllText(_currentCultureResFile));
@@ -165,6 +167,19 @@ namespace ALROLIO.Localization.LocalizationFiles.HST {
         public static string Ekey { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Ekey"); }
         public static string Transponder { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Transponder"); }
         public static string GuestCard { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("GuestCard"); }
+        public static string TimeProgramm { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("TimeProgramm"); }
+        public static string Service { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Service"); }
+        public static string BlockReleaseOtherFunc { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("BlockReleaseOtherFunc"); }
+        public static string FpScRejected { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("FpScRejected"); }
+        public static string RfidRejected { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("RfidRejected"); }
+        public static string Battery10 { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Battery10"); }
+        public static string Battery25 { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Battery25"); }
+        public static string Battery50 { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Battery50"); }
+        public static string Battery75 { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Battery75"); }
+        public static string Battery100 { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Battery100"); }
+        public static string Batt { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Batt"); }
+        public static string Date { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Date"); }
+        public static string Sep { [System.Diagnostics.DebuggerStepThrough] get => __ResourceManager.ReadString("Sep"); }
     }
 }
 #pragma warning restore 1591

@@ -451,6 +451,8 @@ namespace ALROLIO.Localization.LocalizationFiles.Installer {
                     }
                     // A missing per-language file is not an error; every item then comes from the
                     // default file.
+                    _currentLangDoc = null;
+                    _currentLangDocRoot = null;
                     if (System.IO.File.Exists(_currentCultureResFile)) {
                         // A broken per-language file is ignored here, so it cannot take the
                         // default texts down with it.

@@ -643,6 +643,8 @@ namespace ALROLIO.Localization.LocalizationFiles.UI
                         _currentCultureResFile = Path.Combine(_applicationDirectory, ResourceRelativeFolder, $"{ResourceFileName}.{_currentCultureName}.xml");
                     }
 
+                    _currentLangDoc = null;
+                    _currentLangDocRoot = null;
                     if (File.Exists(_currentCultureResFile))
                     {
                         try

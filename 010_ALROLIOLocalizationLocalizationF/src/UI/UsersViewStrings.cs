@@ -2507,6 +2507,8 @@ namespace ALROLIO.Localization.LocalizationFiles.UI {
                     }
                     // The culture file is optional. When it is absent or unreadable, every item
                     // falls back to the default file.
+                    _currentLangDoc = null;
+                    _currentLangDocRoot = null;
                     if (System.IO.File.Exists(_currentCultureResFile)) {
                         // A broken culture file is ignored on its own, so it does not discard the
                         // default file already loaded.

@@ -67,17 +67,17 @@ namespace ALROLIO.Migration.Data
         private void ParseMode()
         {
             // Only "AA" and "BB" are recognised. Every other code, including blanks, maps to
-            // Normal.
+            // Unspecified.
             switch (_dtp.Data)
             {
                 case "AA":
-                    Mode = Dal.Entities.DoorMode.Emergency;
+                    Mode = Dal.Entities.DoorMode.RoomDoor;
                     break;
                 case "BB":
-                    Mode = Dal.Entities.DoorMode.Economy;
+                    Mode = Dal.Entities.DoorMode.AdditionalEntrance;
                     break;
                 default:
-                    Mode = Dal.Entities.DoorMode.Normal;
+                    Mode = Dal.Entities.DoorMode.Unspecified;
                     break;
             }
         }

@@ -60,12 +60,12 @@ namespace ALROLIO.Migration.Data
 
       private void ParseMode()
       {
-         // Only "OBJEKT" selects cylinder mode; any other value, including blank, selects card
+         // Only "OBJEKT" selects Object mode; any other value, including blank, selects Hotel (card)
          // mode.
          if (_rfidMode.Trim() == "OBJEKT")
-            Mode = OperationMode.Cylinder;
+            Mode = OperationMode.Object;
          else
-            Mode = OperationMode.Card;
+            Mode = OperationMode.Hotel;
       }
    }
 }

@@ -61,8 +61,8 @@ namespace ALROLIO.Migration.Data
 
       private void ParseUnitType()
       {
-         // The type character is read but every unit is set to Cylinder.
-         UnitType = ALROLIOUnitType.Cylinder;
+         // The type character is read but every unit is set to STE (door lock).
+         UnitType = ALROLIOUnitType.STE;
       }
 
       private void ParseRadioChannel()

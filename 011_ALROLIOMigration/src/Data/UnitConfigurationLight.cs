@@ -91,19 +91,19 @@ namespace ALROLIO.Migration.Data
 
         private void ParseUnitType()
         {
-            // Any code other than "2" or "3", including blanks, maps to None rather than failing.
+            // Any code other than "2" or "3", including blanks, maps to UnspecifiedType rather than failing.
             switch (_lockType.Data)
             {
                 case "2":
-                    UnitType = ALROLIOUnitType.VIP;
+                    UnitType = ALROLIOUnitType.AWE;
                     break;
 
                 case "3":
-                    UnitType = ALROLIOUnitType.EMI;
+                    UnitType = ALROLIOUnitType.KeyPad;
                     break;
 
                 default:
-                    UnitType = ALROLIOUnitType.None;
+                    UnitType = ALROLIOUnitType.UnspecifiedType;
                     break;
             }
         }

@@ -152,30 +152,30 @@ namespace ALROLIO.Migration.Data
 
         private void ParseAccessRight()
         {
-            // The match is on the trimmed field, so "1/2 " still maps to Cleaning; unknown codes
-            // fall back to User.
+            // The match is on the trimmed field, so "1/2 " still maps to PersonAddit1; unknown codes
+            // fall back to No.
             switch (_right.Data.Trim())
             {
                 case "0":
-                    Right = AccessRight.User;
+                    Right = AccessRight.No;
                     break;
                 case "1":
-                    Right = AccessRight.Master;
+                    Right = AccessRight.Individual;
                     break;
                 case "1/2":
-                    Right = AccessRight.Cleaning;
+                    Right = AccessRight.PersonAddit1;
                     break;
                 case "1/3":
-                    Right = AccessRight.Guest;
+                    Right = AccessRight.PersonAddit2;
                     break;
                 case "ADMI":
                     Right = AccessRight.Admin;
                     break;
                 case "FS+":
-                    Right = AccessRight.FS;
+                    Right = AccessRight.FsPlus;
                     break;
                 default:
-                    Right = AccessRight.User;
+                    Right = AccessRight.No;
                     break;
             }
         }

@@ -105,27 +105,27 @@ namespace ALROLIO.Migration.Data
 
         private void ParseAccessRight()
         {
-            // Same mapping as the full format except there is no "FS+" code; it falls back to User
+            // Same mapping as the full format except there is no "FS+" code; it falls back to No
             // here.
             switch (_right.Data.Trim())
             {
                 case "0":
-                    Right = AccessRight.User;
+                    Right = AccessRight.No;
                     break;
                 case "1":
-                    Right = AccessRight.Master;
+                    Right = AccessRight.Individual;
                     break;
                 case "1/2":
-                    Right = AccessRight.Cleaning;
+                    Right = AccessRight.PersonAddit1;
                     break;
                 case "1/3":
-                    Right = AccessRight.Guest;
+                    Right = AccessRight.PersonAddit2;
                     break;
                 case "ADMI":
                     Right = AccessRight.Admin;
                     break;                
                 default:
-                    Right = AccessRight.User;
+                    Right = AccessRight.No;
                     break;
             }
         }

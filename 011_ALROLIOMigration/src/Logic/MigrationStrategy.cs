@@ -10,13 +10,13 @@ using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Common;
 using ALROLIO.Dal.Entities;
-using ALROLIO.Dal.Extensions;
 using ALROLIO.Dal.Helpers;
 using ALROLIO.Migration.Data;
 using ALROLIO.Migration.Data.Dto;
 using ALROLIO.Migration.Exceptions;
 using ALROLIO.Versioning;
 using OffsetTimer = ALROLIO.Dal.Entities.OffsetTimer;
+using DoorMode = ALROLIO.Migration.Data.DoorMode;
 
 namespace ALROLIO.Migration.Logic
 {
@@ -609,8 +609,8 @@ namespace ALROLIO.Migration.Logic
             userGroup.User = user;
             userGroup.Group = group;
             userGroup.RelationTypes = isFingerprintEnabled
-                 ? UserToGroupRelationTypes.FingerprintAssigned
-                 : UserToGroupRelationTypes.CodeAssigned;
+                 ? UserToGroupRelationTypes.Finger1
+                 : UserToGroupRelationTypes.Code;
             _context.UserGroups.Add(userGroup);
         }
 

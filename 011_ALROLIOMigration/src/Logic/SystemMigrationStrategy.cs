@@ -10,6 +10,7 @@ using ALROLIO.Migration.Exceptions;
 using ALROLIO.Versioning;
 using Timer = ALROLIO.Dal.Entities.Timer;
 using OffsetTimer = ALROLIO.Migration.Data.OffsetTimer;
+using DoorMode = ALROLIO.Migration.Data.DoorMode;
 
 namespace ALROLIO.Migration.Logic
 {
@@ -208,10 +209,10 @@ namespace ALROLIO.Migration.Logic
 		private void LoadTimerSets(string folder)
 		{
 			var userTimerGroupsFilePath = Path.Combine(folder, "TIMGRP33T7.PBG");
-			_userTimerSets = LoadTimerSets(userTimerGroupsFilePath, IntervalTimerType.UserTimer, UserTimersCount, UserPeriodsCount, _timersDict);
+			_userTimerSets = LoadTimerSets(userTimerGroupsFilePath, IntervalTimerType.User, UserTimersCount, UserPeriodsCount, _timersDict);
 
 			var permTimerGroupsFilePath = Path.Combine(folder, "TIMGRP44T8_S.SBS");
-			_permTimerSets = LoadTimerSets(permTimerGroupsFilePath, IntervalTimerType.PermanentTimer, PermanentTimersCount, PermanentPeriodsCount, _timersDict);
+			_permTimerSets = LoadTimerSets(permTimerGroupsFilePath, IntervalTimerType.Permanent, PermanentTimersCount, PermanentPeriodsCount, _timersDict);
 		}
 
 		private void LoadVacations(string folder)

@@ -120,7 +120,7 @@ namespace ALROLIO.Migration.Logic
 
         protected void LoadAlrolioControlTimers(SqlConnection connection)
         {
-            LoadTimers(connection, (int)IntervalTimerType.AlrolioControl);
+            LoadTimers(connection, (int)IntervalTimerType.ALROLIOControl);
         }
 
         protected void LoadUserTimers(SqlConnection connection)
@@ -169,7 +169,7 @@ namespace ALROLIO.Migration.Logic
 
         protected void LoadAlrolioControlIntervals(SqlConnection connection)
         {
-            LoadIntervals(connection, (int)IntervalTimerType.AlrolioControl);
+            LoadIntervals(connection, (int)IntervalTimerType.ALROLIOControl);
         }
 
         protected void LoadUserIntervals(SqlConnection connection)

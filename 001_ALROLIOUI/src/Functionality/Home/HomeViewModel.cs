@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.UI.Common;
 using ALROLIO.UI.Functionality.Common;
 using System.Windows.Media;

@@ -1,5 +1,5 @@
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.ServiceLocation;
+using Unity;
+using CommonServiceLocator;
 
 using ALROLIO.Dal.Entities;
 using System.Collections.ObjectModel;

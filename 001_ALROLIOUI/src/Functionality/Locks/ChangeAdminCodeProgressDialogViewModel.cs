@@ -35,7 +35,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
     #region Public Properties
 
-    [Microsoft.Practices.Unity.Dependency]
+    [Unity.Dependency]
     public IUINotificationsService UINotificationsService { get; set; }
 
     /// <summary>

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common;
 using ALROLIO.Common.Exceptions;
 using ALROLIO.Common.Modules.BlServices;

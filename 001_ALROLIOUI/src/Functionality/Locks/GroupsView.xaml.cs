@@ -7,6 +7,7 @@ using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using ALROLIO.Dal.Entities;
 using ALROLIO.UI.Common;
+using ALROLIO.UI.Functionality.Common;
 
 namespace ALROLIO.UI.Functionality.Locks
 {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Dal.Entities;
 using ALROLIO.UI.Common;
 using ALROLIO.UI.Functionality.Common;

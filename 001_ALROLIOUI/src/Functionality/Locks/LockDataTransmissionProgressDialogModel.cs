@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common;
 using ALROLIO.Common.ExceptionHandling;
 using ALROLIO.Common.Extensions;
@@ -521,7 +521,7 @@ namespace ALROLIO.UI.Functionality.Locks
         {
             var stage = arg.Stage;
 
-            if (stage == ProgressNotifyStages.PreTransmission)
+            if (stage == ProgressNotifyStages.Initialization)
             {
                 if (arg.ChannelData != null)
                 {
@@ -539,7 +539,7 @@ namespace ALROLIO.UI.Functionality.Locks
                     CurrentUnitName = string.Empty;
                 }
             }
-            else if (stage == ProgressNotifyStages.Start)
+            else if (stage == ProgressNotifyStages.NextStep)
             {
                 if (arg.UnitData != null)
                 {
@@ -557,7 +557,7 @@ namespace ALROLIO.UI.Functionality.Locks
                     CurrentRadiochannelName = arg.ChannelData.ToString();
                 }
             }
-            else if (stage == ProgressNotifyStages.End)
+            else if (stage == ProgressNotifyStages.GotoStep)
             {
                 if (arg.ChannelData != null)
                 {
@@ -572,7 +572,7 @@ namespace ALROLIO.UI.Functionality.Locks
                     CurrentUnitName = string.Empty;
                 }
             }
-            else if (stage == ProgressNotifyStages.UpdateUnitStage)
+            else if (stage == ProgressNotifyStages.NextUnit)
             {
                 // For this stage UnitData carries a Tuple of (lock index, related unit index)
                 // instead of a name or count.
@@ -580,7 +580,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
                 View.SelectItem(CalculateRowIndex(indexes.Item1, indexes.Item2));
             }
-            else if (stage == ProgressNotifyStages.PostTransmission)
+            else if (stage == ProgressNotifyStages.Finalization)
             {
                 // Count + 1 marks completion. With 3 channels the display shows 4 together with
                 // the completed caption.

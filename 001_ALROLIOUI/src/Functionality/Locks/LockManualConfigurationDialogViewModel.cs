@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Common.Modules.Common;

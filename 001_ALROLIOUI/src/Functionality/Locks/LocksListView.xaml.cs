@@ -9,7 +9,7 @@ using DevExpress.Xpf.Grid.Native;
 using ALROLIO.Dal.Entities;
 using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.UI.Common;
-using ALROLIO.UI.Functionality.TransferJobs;
+using ALROLIO.UI.Functionality.Common;
 
 namespace ALROLIO.UI.Functionality.Locks
 {
@@ -19,6 +19,8 @@ namespace ALROLIO.UI.Functionality.Locks
 	public partial class LocksListView : FunctionalityView
 	{
 		private readonly List<GridColumn> _runTimeStateColumns = new List<GridColumn>();
+
+		internal GridRowSelector GridRowSelector;
 
 		public LocksListView()
 		{

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Common.Modules.Common;

@@ -6,7 +6,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.UI.Common;
 using ALROLIO.Common;
 using ALROLIO.Dal.Entities;
@@ -207,7 +207,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
             switch (arg.Stage)
             {
-                case ProgressNotifyStages.Initialize:
+                case ProgressNotifyStages.Initialization:
                     {
                         // Opens a batch that TransmissionCompleted closes. The grid stays disabled
                         // in between so no row is picked while it is being filled.
@@ -225,9 +225,9 @@ namespace ALROLIO.UI.Functionality.Locks
                         break;
                     }
                 // This stage changes nothing on screen.
-                case ProgressNotifyStages.RisingAccuracy:
+                case ProgressNotifyStages.NextStep:
                     break;
-                case ProgressNotifyStages.TransmissionCompleted:
+                case ProgressNotifyStages.Finalization:
                     {
                         View.EndUpdate();
                         // Moves the current step to the expected count so the progress reads as

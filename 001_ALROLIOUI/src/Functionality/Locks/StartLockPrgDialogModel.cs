@@ -5,7 +5,7 @@ namespace ALROLIO.UI.Functionality.Locks
     using System.Linq;
     using System.Windows.Input;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using ALROLIO.Common.Modules.BlServices;
     using ALROLIO.Dal.Entities;

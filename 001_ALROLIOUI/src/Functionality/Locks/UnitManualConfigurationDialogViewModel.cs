@@ -12,7 +12,7 @@ namespace ALROLIO.UI.Functionality.Locks
     using ALROLIO.UI.Functionality.Locks.EditProxies;
     using ALROLIO.UI.UnitsInteractionBl;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
 
     using ALROLIO.Common.ExceptionHandling;
     using ALROLIO.Common.Modules.BlServices;

@@ -2,7 +2,7 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common;
 using ALROLIO.Common.Exceptions;
 using ALROLIO.Common.Modules.BlServices;
@@ -74,7 +74,7 @@ namespace ALROLIO.UI.Functionality.Locks
             try
             {
                 this.Message = string.Format(
-                    LocalizationFiles.UI.LocksViewStrings.CheckUnitParametersDialog_UnitIsBeingSearchedMessage,
+                    Localization.LocalizationFiles.UI.LocksViewStrings.CheckUnitParametersDialog_UnitIsBeingSearchedMessage,
                     SerialNumberFormatter.ToString(this.UnitSerialNumber, @"."));
 
                 var data = this.UnitsInteractionService.GetChannelForUnit(
@@ -91,7 +91,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 if (data == null)
                 {
                     this.Message = string.Format(
-                        LocalizationFiles.UI.LocksViewStrings.CheckUnitParametersDialog_UnitIsNotFoundMessage,
+                        Localization.LocalizationFiles.UI.LocksViewStrings.CheckUnitParametersDialog_UnitIsNotFoundMessage,
                         SerialNumberFormatter.ToString(this.UnitSerialNumber, @"."));
 
                     this.TransmissionAction.VerifyResult.VerificationResult = false;
@@ -101,7 +101,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 else
                 {
                     this.Message = string.Format(
-                        LocalizationFiles.UI.LocksViewStrings.CheckUnitParametersDialog_UnitIsFoundMessage,
+                        Localization.LocalizationFiles.UI.LocksViewStrings.CheckUnitParametersDialog_UnitIsFoundMessage,
                         SerialNumberFormatter.ToString(this.UnitSerialNumber, @"."),
                         data.Item1);
 
@@ -191,7 +191,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
             switch (arg.Stage)
             {
-                case ProgressNotifyStages.ScanStarted:
+                case ProgressNotifyStages.Initialization:
                     // ChannelData holds the channel count here, and one extra step is reserved for
                     // completion. For example, 4 channels give 5 steps: the channels advance the
                     // bar to 4, and ScanCompleted sets it to 5.
@@ -200,17 +200,17 @@ namespace ALROLIO.UI.Functionality.Locks
                         : 0;
                     this.SearchProgress_CurrentStep = 0;
                     break;
-                case ProgressNotifyStages.ProcessingChannel:
+                case ProgressNotifyStages.NextStep:
                     ++this.SearchProgress_CurrentStep;
                     this.SearchProgress_CurrentStepCaption = arg.ChannelData != null
                         ? Convert.ToString(arg.ChannelData)
                         : @"-";
                     break;
-                case ProgressNotifyStages.ScanCompleted:
+                case ProgressNotifyStages.Finalization:
                     // The bar is filled completely even when the scan stops before every channel
                     // is processed.
                     this.SearchProgress_CurrentStep = this.SearchProgress_ExpectedStepsCount;
-                    this.SearchProgress_CurrentStepCaption = LocalizationFiles.UI.LocksViewStrings.
+                    this.SearchProgress_CurrentStepCaption = Localization.LocalizationFiles.UI.LocksViewStrings.
                         SearchUnitDialog_SearchCompltedStatusCaption;
                     break;
                 default:
@@ -343,7 +343,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 return;
             }
 
-            if (!this.UINotifications.RequireConfirmation(LocalizationFiles.UI.LocksViewStrings.SearchUnitDialog_CancelSearchConfirmation))
+            if (!this.UINotifications.RequireConfirmation(Localization.LocalizationFiles.UI.LocksViewStrings.SearchUnitDialog_CancelSearchConfirmation))
             {
                 // The user declined, so the window stays open and the search continues.
                 cancelArg.Cancel = true;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using Microsoft.Win32;
 using ALROLIO.Common;
 using ALROLIO.Common.Collections;

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Xpf.Core;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common;
 using ALROLIO.Common.Application;
 using ALROLIO.Common.Modules.BlServices;

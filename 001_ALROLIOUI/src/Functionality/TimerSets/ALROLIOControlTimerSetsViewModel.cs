@@ -1,4 +1,4 @@
-using Microsoft.Practices.Unity;
+using Unity;
 
 using ALROLIO.Dal.Entities;
 using System.Collections.ObjectModel;

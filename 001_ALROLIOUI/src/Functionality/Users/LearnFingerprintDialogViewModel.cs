@@ -1,6 +1,6 @@
 using System;
 using System.Threading.Tasks;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.HW;
 using ALROLIO.HW.Data;
 using ALROLIO.Localization.LocalizationFiles.UI;

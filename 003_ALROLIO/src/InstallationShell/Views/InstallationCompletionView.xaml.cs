@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Exceptions;
 using ALROLIO.Common.ExceptionHandling;
 using ALROLIO.Localization;

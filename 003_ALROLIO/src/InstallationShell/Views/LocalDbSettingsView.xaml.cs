@@ -1,6 +1,6 @@
 using ALROLIO.Localization.LocalizationFiles.Installer;
 using System.Windows;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.UI.Common;
 using ALROLIO.UI.Functionality.Common.ChangeConnection;
 using System;
@@ -38,7 +38,7 @@ namespace ALROLIO.InstallationShell.Views
         {
             SetNext<InstallationCompletionView>();
 
-            if (Context.Version == AppVersion.One)
+            if (Context.Version == AppVersion.Light)
             {
                 rbtLocalExist.Visibility = Visibility.Collapsed;
             }
@@ -127,7 +127,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLocalNew_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.LocalMdf;
+            dialog.ConnectionTypeChoices = ConnectionType.LocalNew;
             // Passing the stored password back in keeps it when the dialog is reopened.
             dialog.Password = _localNewPassword;
             dialog.CustomCheckFunc = connSettings => ClientsHelper.CheckClientDirectory(connSettings.ConnectionString);
@@ -154,7 +154,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLocalExist_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.LocalMdfExisting;
+            dialog.ConnectionTypeChoices = ConnectionType.LocalExist;
             dialog.Password = _localExistPassword;
             dialog.CustomCheckFunc = connSettings =>
             {
@@ -196,7 +196,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLegacyPathBrowse_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.LocalMdfExisting;
+            dialog.ConnectionTypeChoices = ConnectionType.LocalExist;
             dialog.Password = _legacyPassword;
             // Same checks as the existing-database dialog: the version message wins, else the
             // directory check.
@@ -225,7 +225,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLegacyTargetChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.LocalMdf;
+            dialog.ConnectionTypeChoices = ConnectionType.LocalNew;
             dialog.Password = _legacyTargetPassword;
             dialog.CustomCheckFunc = connSettings => ClientsHelper.CheckClientDirectory(connSettings.ConnectionString);
 

@@ -24,6 +24,7 @@ namespace ALROLIO.InstallationShell.Views
 
         public override void OnNext()
         {
+            Culture = ((LanguageInfo) cmbLangs.SelectedItem).Culture;
             Context.CultureName = Culture;
             // The culture is applied before Navigator.OnCultureChanged, so that notification
             // already sees the new culture.

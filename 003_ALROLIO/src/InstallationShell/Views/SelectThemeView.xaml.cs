@@ -1,5 +1,5 @@
+using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
-using ALROLIO.Installation.Core;
 using ALROLIO.UI;
 
 namespace ALROLIO.InstallationShell.Views
@@ -26,7 +26,7 @@ namespace ALROLIO.InstallationShell.Views
 
         public override void OnNext()
         {
-
+            Theme = ((Theme) ((LookUpEditBase) cmbThemes).SelectedItem).Name;
             Context.Theme = Theme;
     
             // Until the version is initialized, the edition can't be read, so the version check
@@ -36,9 +36,9 @@ namespace ALROLIO.InstallationShell.Views
             else
             {
                 Context.Version = Core.GetVersion();
-                // Only the ST edition gets a database-type choice. Every other edition is put into
+                // Only the SystemPlus edition gets a database-type choice. Every other edition is put into
                 // local mode and goes straight to local database settings.
-                if (Context.Version == Versioning.AppVersion.ST)
+                if (Context.Version == Versioning.AppVersion.SystemPlus)
                     SetNext<SelectDbTypeView>();
                 else
                 {

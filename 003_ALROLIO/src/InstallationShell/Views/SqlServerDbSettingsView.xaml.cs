@@ -4,8 +4,8 @@ using ALROLIO.UI.Common;
 using ALROLIO.UI.Functionality.Common.ChangeConnection;
 using ALROLIO.UI.Functionality.Clients;
 using ALROLIO.Localization.LocalizationFiles.Common;
-using Microsoft.Practices.Unity;
-using Microsoft.Practices.ServiceLocation;
+using Unity;
+using CommonServiceLocator;
 
 namespace ALROLIO.InstallationShell.Views
 {
@@ -127,7 +127,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnSqlNewChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.NewSqlDatabase;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew | ConnectionType.LocalNew;
             dialog.Password = _sqlNewPassword;
             dialog.SafeConnectionString = tbxSqlNewConn.Text;
 
@@ -141,7 +141,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnSqlExistChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.SqlDatabaseWithLocalFile;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerExist | ConnectionType.LocalExist;
             dialog.Password = _sqlExistPassword;
             dialog.SafeConnectionString = tbxSqlExistConn.Text;
 
@@ -155,7 +155,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLocalSourceChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.LocalSqlDatabase;
+            dialog.ConnectionTypeChoices = ConnectionType.LocalExist;
             dialog.Password = _localSourcePassword;
             // The dialog runs this database version check on the chosen source.
             dialog.CustomCheckFunc = (IConnectionSettings connSettings) => Core.CheckDatabaseVersion(connSettings);
@@ -183,7 +183,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLocalTargetChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.NewSqlDatabase;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew | ConnectionType.LocalNew;
             dialog.Password = _localTargetPassword;
             if (string.IsNullOrEmpty(tbxLocalTargetConn.Text))
                 dialog.SetNewLocalDbFolder(ClientsHelper.DefaultClientDirectory);
@@ -200,7 +200,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLegacyPathBrowse_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.SqlDatabaseWithLocalFile;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerExist | ConnectionType.LocalExist;
             dialog.Password = _legacySourcePassword;
 
             if (string.IsNullOrEmpty(tbxLegacyPath.Text))
@@ -218,7 +218,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLegacyTargetChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.NewSqlDatabase;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew | ConnectionType.LocalNew;
             dialog.Password = _legacyTargetPassword;
 
             if (string.IsNullOrEmpty(tbxLegacyTargetConn.Text))

@@ -1,4 +1,4 @@
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.Windows;
 using ALROLIO.UI.Functionality.Common.ChangeConnection;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.Localization.LocalizationFiles.Validation;

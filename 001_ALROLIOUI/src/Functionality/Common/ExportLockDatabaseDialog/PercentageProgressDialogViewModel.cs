@@ -3,7 +3,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Common.Modules.Common;
 using ALROLIO.Dal.Entities;

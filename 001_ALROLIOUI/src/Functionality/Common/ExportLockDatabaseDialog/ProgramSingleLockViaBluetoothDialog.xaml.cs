@@ -1,7 +1,7 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal.Entities;
 using ALROLIO.HW.Data;

@@ -6,7 +6,7 @@ using ALROLIO.Common.Modules.Common;
 using System.Windows;
 using ALROLIO.UI.Functionality.Locks;
 using ALROLIO.Dal.Entities;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.HW.Data;
 using ALROLIO.Localization.LocalizationFiles.Validation;
 

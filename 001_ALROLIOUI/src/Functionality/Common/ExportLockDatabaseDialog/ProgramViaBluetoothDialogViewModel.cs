@@ -4,7 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using DevExpress.Xpf.Core;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Common.Modules.Common;
 using ALROLIO.HW.Data;

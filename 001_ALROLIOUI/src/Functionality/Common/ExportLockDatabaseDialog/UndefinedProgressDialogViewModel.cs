@@ -6,7 +6,7 @@ using System.Windows.Threading;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal.Entities;
 using ALROLIO.Localization.LocalizationFiles.UI;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.HW.Data;
 using ALROLIO.UI.Common;
 using ALROLIO.UI.Functionality.Locks;

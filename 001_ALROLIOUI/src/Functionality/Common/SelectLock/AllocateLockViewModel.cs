@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.UI.Common;

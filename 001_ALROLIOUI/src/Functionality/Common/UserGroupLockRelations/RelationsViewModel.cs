@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Windows.Input;
 using ALROLIO.Dal.Entities;
 using ALROLIO.Dal.Entities.Interceptor;
-using Microsoft.Practices.Unity;
+using Unity;
 using ALROLIO.Versioning;
 using ALROLIO.Localization.LocalizationFiles.UI;
 using System.Linq;

@@ -9,13 +9,13 @@ using ALROLIO.HW.LockProgramming;
 using ALROLIO.HW.SerialComPort;
 using ALROLIO.Versioning;
 
-namespace Signals.ASU10.HardwareSimulation
+namespace ALROLIO.HW
 {
 
     /// <summary>
     /// Behavior of the hardware interface will be simulated, the sending of packages and callbacks will be simulated
     /// </summary>
-    partial class HardwarePluginSimulation : HardwarePlugin
+    partial class d
     {
         public bool ProgramLockDelta(ALROLIO.HW.Data.Adapter pluggedDongle, byte comPortNumber, string adminCode,
             string databaseIndentifier, byte[] unitSerialNumber, byte[] unitMacAddress, bool overwriteFingerscans, ICommonProgrammingData programmingData,
@@ -62,7 +62,7 @@ namespace Signals.ASU10.HardwareSimulation
                 foreach (IUserIdentity identity in lockToProgram.DeletedUsersData)
                 {
                 }
-                foreach (Tuple<IUser, UserToLockRelationType> tuple in lockToProgram.AddedUsers)
+                foreach (Tuple<IUser, UserToLockRelationTypes> tuple in lockToProgram.AddedUsers)
                 {
                 }
                 transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
@@ -190,7 +190,7 @@ namespace Signals.ASU10.HardwareSimulation
             DateTime startDate, string historyFolder, Action<bool, bool, string> progressCallback)
         {
             var o = new DataFileSetting();
-            var historyFile = new c();
+            var historyFile = new fileIO();
             byte result_code = 0;
             byte packetsLo = 0;
             byte packetsHi = 0;
@@ -298,7 +298,7 @@ namespace Signals.ASU10.HardwareSimulation
 
                 if (result_code == 1)
                 {
-                    result_code = no(comPortNumber, ref pakcode_answ, ref packetsLo, ref packetsHi, ref lastPacketLength);
+                    result_code = EgSetAlRdLamp(comPortNumber, ref pakcode_answ, ref packetsLo, ref packetsHi, ref lastPacketLength);
 
                     if (result_code == 1)
                     {
@@ -306,7 +306,7 @@ namespace Signals.ASU10.HardwareSimulation
                         // unknown codes all end in the failure path with their message.
                         failed = true;
 
-                        result_code = np(comPortNumber, respCode, respMD5, pakcode_answ, adminCode_byte);
+                        result_code = EgutSetAdmCode(comPortNumber, respCode, respMD5, pakcode_answ, adminCode_byte);
 
                         switch (result_code)
                         {
@@ -323,7 +323,7 @@ namespace Signals.ASU10.HardwareSimulation
                                 mac_str = "Data Transmission";
                                 // The history file is opened with the lock name line only after
                                 // authentication has succeeded.
-                                historyFile.gh(fileName, histLine);
+                                historyFile.saveText(fileName, histLine);
                                 failed = false;
                                 readHistory = true;
                                 break;
@@ -348,24 +348,24 @@ namespace Signals.ASU10.HardwareSimulation
             // "END", a failed read, or 1200 requests.
             if (readHistory)
             {
-                result_code = nu(comPortNumber, 0, ref histData, ref histLine);
+                result_code = EgSetClear(comPortNumber, 0, ref histData, ref histLine);
                 if (result_code == 1)
                 {
                     cntLockCycle = 1;
                     progressCallback(cntLockCycle == maxLockCycle, true, string.Format("Read {0}", cntLockCycle));
-                    historyFile.gi(fileName, histLine);
+                    historyFile.appendText(fileName, histLine);
                 }
 
                 ushort cycle = 0;
                 do
                 {
-                    result_code = nu(comPortNumber, 2, ref histData, ref histLine);
+                    result_code = EgSetClear(comPortNumber, 2, ref histData, ref histLine);
                     // The "END" marker is not written to the file and does not count as a record.
                     if (result_code == 1 && histLine != "END")
                     {
                         cntLockCycle++;
                         progressCallback(cntLockCycle == maxLockCycle, true, string.Format("Read {0}", cntLockCycle));
-                        historyFile.gi(fileName, histLine);
+                        historyFile.appendText(fileName, histLine);
                     }
                     cycle++;
                 }
@@ -547,14 +547,14 @@ namespace Signals.ASU10.HardwareSimulation
                 
                 if (result_code == 0x1)
                 {
-                    result_code = no(comPortNumber, ref pakcode_answ, ref packetsLo, ref packetsHi, ref lastPacketLength);
+                    result_code = EgSetAlRdLamp(comPortNumber, ref pakcode_answ, ref packetsLo, ref packetsHi, ref lastPacketLength);
                     if (result_code == 0x1)
                     {
                         // Marked failed in advance; only result 4 clears it and allows the
                         // transfer.
                         failed = true;
 
-                        result_code = np(comPortNumber, respCode, respMD5, pakcode_answ, adminCode_byte);
+                        result_code = EgutSetAdmCode(comPortNumber, respCode, respMD5, pakcode_answ, adminCode_byte);
 
                         switch(result_code)
                         {
@@ -595,7 +595,7 @@ namespace Signals.ASU10.HardwareSimulation
                 progressPercentageCallback(percent == 100, true, percent, string.Format(mac_str));
 
                 // The message count and the supplied MD5 are sent before any data packet.
-                result_code = nq(comPortNumber, loOfLength, hiOfLength, md5);
+                result_code = EgSetTDConst(comPortNumber, loOfLength, hiOfLength, md5);
 
                 if (result_code == 0x1)
                 {
@@ -606,7 +606,7 @@ namespace Signals.ASU10.HardwareSimulation
                     // to the 100% report.
                     for (int i = 0; i < messageIndex; i++)
                     {
-                        result_code = nr(comPortNumber, bytes);
+                        result_code = EgSetHTag(comPortNumber, bytes);
 
                         if (result_code == 0x1)
                         {
@@ -630,7 +630,7 @@ namespace Signals.ASU10.HardwareSimulation
                         }
                         else if (result_code == 2)
                         {
-                            result_code = ns(comPortNumber);
+                            result_code = EgSetBuildIn(comPortNumber);
 
                             if (result_code == 0x1)
                             {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 
-namespace ALROLIO.Common.Modules.Interfaces
+namespace ALROLIO.UI.Common
 {
     public interface IUINotificationsService
     {

@@ -1,0 +1,20 @@
+using System;
+using System.Windows.Media;
+using System.Windows.Media.Imaging;
+
+namespace ALROLIO.UI.Common
+{
+	/// <summary>
+	/// The program's images, from the application's Resources/Images folder (e.g.
+	/// "MainMenu/Users.png", "UsbStates/prog_ok.png").
+	/// </summary>
+	public static class ImageManager
+	{
+		private const string ImagesRoot = "pack://application:,,,/Resources/Images/";
+
+		public static ImageSource GetImage(string relativePath)
+		{
+			return new BitmapImage(new Uri(ImagesRoot + relativePath, UriKind.Absolute));
+		}
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Windows;
+using DevExpress.Xpf.Editors;
+
+namespace ALROLIO.UI.Controls
+{
+    /// <summary>
+    /// A password box whose check is given as a delegate: ValidateDelegate gets the typed text and
+    /// returns an error message, or null when the text is valid. The check runs on every change of
+    /// the text and when DoValidate is called. Written for this build (the password dialogs' XAML
+    /// names it, the first commit did not hold it).
+    /// </summary>
+    public class ExtendedPasswordEditor : PasswordBoxEdit
+    {
+        public Func<string, string> ValidateDelegate { get; set; }
+
+        /// <summary>
+        /// The message of the last failed check, or null.
+        /// </summary>
+        public string ValidationError { get; private set; }
+
+        public void DoValidate()
+        {
+            ValidationError = ValidateDelegate == null ? null : ValidateDelegate(Text);
+            HasValidationError = ValidationError != null;
+            ToolTip = ValidationError;
+        }
+
+        protected override void OnPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnPropertyChanged(e);
+            if (e.Property == TextProperty)
+                DoValidate();
+        }
+    }
+}

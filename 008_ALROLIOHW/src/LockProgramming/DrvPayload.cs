@@ -1,0 +1,16 @@
+using ALROLIO.HW.Interfaces;
+
+namespace ALROLIO.HW
+{
+    /// <summary>
+    /// One unit's export file before encryption: the unit, the path to write and the plain bytes.
+    /// </summary>
+    internal class DrvPayload
+    {
+        public IUnit Unit { get; set; }
+
+        public string FilePath { get; set; }
+
+        public byte[] Data { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+namespace ALROLIO.HW
+{
+    /// <summary>
+    /// Raw unit kinds as a lock reports them (MapRawUnitType in d.3.cs).
+    /// </summary>
+    internal enum b : byte
+    {
+        Lock = 0,
+        WallReader = 1,
+        GuestNode = 2,
+        GuestLock = 3,
+        WallReaderSC = 4,
+        EcoNode_v07_DELTA = 5
+    }
+}

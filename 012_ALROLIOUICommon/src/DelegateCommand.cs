@@ -1,0 +1,154 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Windows.Input;
+
+namespace ALROLIO.UI.Common
+{
+	/// <summary>
+	/// A command that calls the given delegates. CanExecuteChanged is raised by
+	/// RaiseCanExecuteChanged and, as WPF re-queries commands, by CommandManager.RequerySuggested.
+	/// </summary>
+	public class DelegateCommand : ICommand
+	{
+		private readonly Action _execute;
+		private readonly Func<bool> _canExecute;
+		private EventHandler _canExecuteChanged;
+
+		public DelegateCommand(Action execute, Func<bool> canExecute = null)
+		{
+			_execute = execute;
+			_canExecute = canExecute;
+		}
+
+		public bool CanExecute()
+		{
+			return _canExecute == null || _canExecute();
+		}
+
+		public void Execute()
+		{
+			_execute();
+		}
+
+		bool ICommand.CanExecute(object parameter)
+		{
+			return CanExecute();
+		}
+
+		void ICommand.Execute(object parameter)
+		{
+			Execute();
+		}
+
+		public event EventHandler CanExecuteChanged
+		{
+			add
+			{
+				_canExecuteChanged += value;
+				CommandRequery.Add(value);
+			}
+			remove
+			{
+				_canExecuteChanged -= value;
+				CommandRequery.Remove(value);
+			}
+		}
+
+		public void RaiseCanExecuteChanged()
+		{
+			var handler = _canExecuteChanged;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
+	/// A command with a typed parameter; a null parameter is passed as default(T).
+	/// </summary>
+	public class DelegateCommand<T> : ICommand
+	{
+		private readonly Action<T> _execute;
+		private readonly Func<T, bool> _canExecute;
+		private EventHandler _canExecuteChanged;
+
+		public DelegateCommand(Action<T> execute, Func<T, bool> canExecute = null)
+		{
+			_execute = execute;
+			_canExecute = canExecute;
+		}
+
+		public bool CanExecute(T parameter)
+		{
+			return _canExecute == null || _canExecute(parameter);
+		}
+
+		public void Execute(T parameter)
+		{
+			_execute(parameter);
+		}
+
+		bool ICommand.CanExecute(object parameter)
+		{
+			return CanExecute(parameter == null ? default(T) : (T)parameter);
+		}
+
+		void ICommand.Execute(object parameter)
+		{
+			Execute(parameter == null ? default(T) : (T)parameter);
+		}
+
+		public event EventHandler CanExecuteChanged
+		{
+			add
+			{
+				_canExecuteChanged += value;
+				CommandRequery.Add(value);
+			}
+			remove
+			{
+				_canExecuteChanged -= value;
+				CommandRequery.Remove(value);
+			}
+		}
+
+		public void RaiseCanExecuteChanged()
+		{
+			var handler = _canExecuteChanged;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
+	/// Hooks CanExecuteChanged handlers to CommandManager.RequerySuggested. CommandManager lives in
+	/// WPF's PresentationCore; where that is absent (Mono), only RaiseCanExecuteChanged notifies.
+	/// </summary>
+	internal static class CommandRequery
+	{
+		public static void Add(EventHandler handler)
+		{
+			try { AddToCommandManager(handler); }
+			catch (System.IO.FileNotFoundException) { }
+			catch (TypeLoadException) { }
+		}
+
+		public static void Remove(EventHandler handler)
+		{
+			try { RemoveFromCommandManager(handler); }
+			catch (System.IO.FileNotFoundException) { }
+			catch (TypeLoadException) { }
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void AddToCommandManager(EventHandler handler)
+		{
+			CommandManager.RequerySuggested += handler;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void RemoveFromCommandManager(EventHandler handler)
+		{
+			CommandManager.RequerySuggested -= handler;
+		}
+	}
+}
