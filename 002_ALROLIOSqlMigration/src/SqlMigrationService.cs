@@ -3,7 +3,8 @@ using System.Data.SqlClient;
 using System.Data.Sql;
 using ALROLIO.Common.Application;
 using ErikEJ.SqlCeScripting;
-using Microsoft.Practices.Unity;
+using Unity;
+using ALROLIO.Installation.Settings;
 using System.Data.Common;
 using System.Text;
 using System.Data.SqlServerCe;
@@ -128,8 +129,8 @@ namespace ALROLIO.SqlMigration
 
             var sb2 = new StringBuilder();
             // This batch is appended after the generated script, so the table is dropped only once
-            // it has been created and filled in the target.
-            sb2.AppendLine("DROP TABLE [EdmMetadata]");
+            // it has been created and filled in the target; databases made by EF6 have none.
+            sb2.AppendLine("IF OBJECT_ID(N'[EdmMetadata]') IS NOT NULL DROP TABLE [EdmMetadata]");
             sb2.AppendLine(_batchSeparator);
             try
             {

@@ -8,6 +8,7 @@ using ALROLIO.Dal.Entities;
 using ALROLIO.Installation;
 using ALROLIO.Migration.Exceptions;
 using ALROLIO.Versioning;
+using ALROLIO.Versioning.Editions;
 using Unity;
 using Unity.Lifetime;
 using Xunit;
@@ -27,7 +28,7 @@ namespace ALROLIO.Migration.Tests
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "alrolio-mig-" + Guid.NewGuid().ToString("N"));
         private ConnectionSettings _settings;
-        private TestEdition _edition;
+        private IVersionStrategy _edition;
 
         public void Dispose()
         {
@@ -39,11 +40,11 @@ namespace ALROLIO.Migration.Tests
         /// program registers it, over BlModule's context and entity factory) copies the older
         /// database into it. Returns a fresh context on the new database.
         /// </summary>
-        private AlrolioContext Migrate(AppVersion version, params string[] leaveOut)
+        private AlrolioContext Migrate(IVersionStrategy edition, params string[] leaveOut)
         {
             Directory.CreateDirectory(_folder);
             var legacy = LegacyDatabaseBuilder.Create(Path.Combine(_folder, "legacy.sdf"), "old", leaveOut);
-            var edition = _edition = new TestEdition(version);
+            _edition = edition;
             var settings = _settings = new ConnectionSettings
             {
                 ConnectionString = "Data Source=" + Path.Combine(_folder, "ALROLIO.sdf"),
@@ -66,7 +67,7 @@ namespace ALROLIO.Migration.Tests
         [Fact]
         public void SystemPlusCopiesIntervalsTimersVacationsUsersAndGroups()
         {
-            using (var db = Migrate(AppVersion.SystemPlus))
+            using (var db = Migrate(new SystemPlusVersionStrategy()))
             {
                 // The seeded intervals and guest timer are replaced by the older program's.
                 var intervals = db.Intervals.Include("Timers").OrderBy(i => i.Order).ToList();
@@ -100,18 +101,18 @@ namespace ALROLIO.Migration.Tests
         }
 
         [Theory]
-        [InlineData(AppVersion.Light, new[] { 0, 2 })]
-        [InlineData(AppVersion.System, new[] { 0, 1, 2 })]
-        public void LighterEditionsCopyTheirTimerTypesAndNoGroups(AppVersion version, int[] types)
+        [InlineData(typeof(LightVersionStrategy), new[] { 0, 2 })]
+        [InlineData(typeof(SystemVersionStrategy), new[] { 0, 1, 2 })]
+        public void LighterEditionsCopyTheirTimerTypesAndNoGroups(Type edition, int[] types)
         {
-            using (var db = Migrate(version))
+            using (var db = Migrate((IVersionStrategy)Activator.CreateInstance(edition)))
             {
                 Assert.Equal(types, db.Intervals.OrderBy(i => i.Order).Select(i => i.IntervalType_DB).ToArray());
                 Assert.Equal(types, db.Timers.OrderBy(t => t.Order).Select(t => t.TimerType_DB).ToArray());
                 Assert.Equal(2, db.Vacations.Count());
                 // Light has no permanent timer, so the user on timer 21 comes without one.
                 var noDetail = db.Users.Include("Timer").Single(u => u.NickName == "nodetail");
-                Assert.Equal(version == AppVersion.Light, noDetail.Timer == null);
+                Assert.Equal(edition == typeof(LightVersionStrategy), noDetail.Timer == null);
                 Assert.Empty(db.Groups);
             }
         }
@@ -119,12 +120,12 @@ namespace ALROLIO.Migration.Tests
         [Fact]
         public void MissingTableFailsWithMigrationException()
         {
-            var ex = Assert.Throws<MigrationException>(() => Migrate(AppVersion.SystemPlus, "Vacations").Dispose());
+            var ex = Assert.Throws<MigrationException>(() => Migrate(new SystemPlusVersionStrategy(), "Vacations").Dispose());
             Assert.NotNull(ex.InnerException);
             // Nothing is saved: the new database keeps what the installer seeded.
             using (var db = new AlrolioContext(_settings, _edition))
             {
-                Assert.Equal(6, db.Intervals.Count());
+                Assert.Equal(24 + 16 + 8, db.Intervals.Count());
                 Assert.Empty(db.Users);
             }
         }

@@ -756,7 +756,7 @@ namespace ALROLIO.HW
         /// <summary>
         /// Simulates a transmission. Failures are reported through exceptions or per-unit status,
         /// and the method always returns true. With a null transmitResult nothing is simulated and
-        /// ng runs.
+        /// SetDataSetId runs.
         /// </summary>
         public bool ProgramLock(
       Adapter pluggedDongle,
@@ -812,7 +812,7 @@ namespace ALROLIO.HW
                     }
                 }
             }
-            // ng runs only when no unit failed.
+            // SetDataSetId runs only when no unit failed.
             if (!flag)
                 SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
             return true;

@@ -266,7 +266,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
                 // Only normal programming is verified; a history readout goes straight to the
                 // delay stage.
-                if (TransmissionAction.DataTransmissionKind == UnitDataTransmissionKind.NormalProgramming)
+                if (TransmissionAction.DataTransmissionKind == UnitDataTransmissionKind.Programming)
                 {
                     StartVerificationStage();
 
@@ -445,7 +445,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
         private void StartDataTransmission()
         {
-            if (TransmissionAction.DataTransmissionKind == UnitDataTransmissionKind.NormalProgramming)
+            if (TransmissionAction.DataTransmissionKind == UnitDataTransmissionKind.Programming)
             {
                 Programming();
 

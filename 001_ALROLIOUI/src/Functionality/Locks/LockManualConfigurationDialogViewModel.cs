@@ -76,7 +76,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
             _selectedLock = new LockEditProxy(Target, AvailableAdapters);
             _selectedLock.PropertyChanged += _selectedLock_PropertyChanged;
-            _selectedLock.ALROLIOControlTimerPropertyEnabled = _selectedLock.ProductType == ALROLIOUnitType.ALROLIOControlUnit;
+            _selectedLock.ALROLIOControlTimerPropertyEnabled = _selectedLock.ProductType == ALROLIOUnitType.AWE;
 
             // The first adapter is the default. With no adapters, the value from the proxy stays.
             if (AvailableAdapters.Count > 0)
@@ -230,7 +230,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 case ALROLIOUnitType.ReadUnit:
                     action.DataTransmissionKind = UnitDataTransmissionKind.SearchReadUnit;
                     break;
-                case ALROLIOUnitType.FaceUnit:
+                case ALROLIOUnitType.FaceRecognition:
                     action.DataTransmissionKind = UnitDataTransmissionKind.SearchFaceUnit;
                     break;
                 // Only keypads, read units and face units can be searched for.
@@ -303,9 +303,9 @@ namespace ALROLIO.UI.Functionality.Locks
         {
             // Only face units have virtual users; other unit types are left out of the bookkeeping
             // here.
-            var delUesrUnits = _deletedUnits.Where(u => u.Item1.ProductType == ALROLIOUnitType.FaceUnit).ToArray();
+            var delUesrUnits = _deletedUnits.Where(u => u.Item1.ProductType == ALROLIOUnitType.FaceRecognition).ToArray();
             var delEditMarks = delUesrUnits.Select(u => u.Item2).ToArray();
-            var addUesrUnits = _addedUnits.Where(u => u.Item1.ProductType == ALROLIOUnitType.FaceUnit).ToArray();
+            var addUesrUnits = _addedUnits.Where(u => u.Item1.ProductType == ALROLIOUnitType.FaceRecognition).ToArray();
             var addEditMarks = addUesrUnits.Select(u => u.Item2).ToArray();
 
             // A deleted face unit whose marker has no matching addition was really removed, so its
@@ -349,8 +349,8 @@ namespace ALROLIO.UI.Functionality.Locks
             // This is a net count, so a replacement adds nothing. Example: 10 users and a limit of
             // 12, with 3 face units added and 1 deleted, gives 10 + 2 = 12. That passes, because
             // only going over the limit fails.
-            int createdUsers = _addedUnits.Where(u => u.Item1.ProductType == ALROLIOUnitType.FaceUnit).Count() -
-                               _deletedUnits.Where(u => u.Item1.ProductType == ALROLIOUnitType.FaceUnit).Count();
+            int createdUsers = _addedUnits.Where(u => u.Item1.ProductType == ALROLIOUnitType.FaceRecognition).Count() -
+                               _deletedUnits.Where(u => u.Item1.ProductType == ALROLIOUnitType.FaceRecognition).Count();
 
             if (LocksDataService.Users.Count + createdUsers > VersionStrategy.AvailableUsersCount)
             {
@@ -363,7 +363,7 @@ namespace ALROLIO.UI.Functionality.Locks
         private string CheckUnitData(byte[] serialNumber, ALROLIOUnitType type)
         {
             // Only face units create virtual users, so only they need a nickname check.
-            if (type != ALROLIOUnitType.FaceUnit)
+            if (type != ALROLIOUnitType.FaceRecognition)
             {
                 return null;
             }
@@ -531,8 +531,8 @@ namespace ALROLIO.UI.Functionality.Locks
 
             // Only lock-level unit types can supply the lock's own parameters. Attached unit types
             // throw.
-            if (parameters.UnitType != ALROLIOUnitType.ALROLIOControlUnit &&
-                parameters.UnitType != ALROLIOUnitType.InitialisationUnit &&
+            if (parameters.UnitType != ALROLIOUnitType.AWE &&
+                parameters.UnitType != ALROLIOUnitType.STE &&
                 parameters.UnitType != ALROLIOUnitType.SafeUnit)
             {
                 throw new System.InvalidOperationException("Invalid unit type parameter");
@@ -647,8 +647,8 @@ namespace ALROLIO.UI.Functionality.Locks
                 // after confirmation.
                 if (unitType != Lock.ProductType)
                 {
-                    if (unitType != ALROLIOUnitType.ALROLIOControlUnit &&
-                        unitType != ALROLIOUnitType.InitialisationUnit &&
+                    if (unitType != ALROLIOUnitType.AWE &&
+                        unitType != ALROLIOUnitType.STE &&
                         unitType != ALROLIOUnitType.SafeUnit)
                     {
                         UiNotificationsService.ShowError(LocksViewStrings.ManualConfigurationDlg_DetectedTypeOfUnitIsWrongMessage);
@@ -775,7 +775,7 @@ namespace ALROLIO.UI.Functionality.Locks
             // type before saving.
             ALROLIOUnitType unitType = InteractionService.GetUnitType(Lock.SerialNumber_n);
 
-            if (unitType == ALROLIOUnitType.Unknown)
+            if (unitType == ALROLIOUnitType.UnspecifiedType)
             {
                 UiNotificationsService.ShowError(LocksViewStrings.ManualConfigurationDlg_UnknownUnitTypeErrorMessage);
                 return;
@@ -819,7 +819,7 @@ namespace ALROLIO.UI.Functionality.Locks
                         return;
                     }
 
-                    Lock.ProductType = ALROLIOUnitType.Unknown;
+                    Lock.ProductType = ALROLIOUnitType.UnspecifiedType;
                 }
             }
 

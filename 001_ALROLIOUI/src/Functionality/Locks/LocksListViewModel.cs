@@ -51,11 +51,11 @@ namespace ALROLIO.UI.Functionality.Locks
         {
             get
             {
-                yield return new UnitTypeDescription { Value = ALROLIOUnitType.Unspecified, Name = LocksViewStrings.UnitTypeUnspecifiedCaption };
-                yield return new UnitTypeDescription { Value = ALROLIOUnitType.KeypadUnit, Name = LocksViewStrings.UnitTypeKeyPadCaption };
-                yield return new UnitTypeDescription { Value = ALROLIOUnitType.FingerprintKeypadUnit, Name = LocksViewStrings.UnitTypeFpKeyPadCaption };
+                yield return new UnitTypeDescription { Value = ALROLIOUnitType.UnspecifiedType, Name = LocksViewStrings.UnitTypeUnspecifiedCaption };
+                yield return new UnitTypeDescription { Value = ALROLIOUnitType.KeyPad, Name = LocksViewStrings.UnitTypeKeyPadCaption };
+                yield return new UnitTypeDescription { Value = ALROLIOUnitType.FpKeyPad, Name = LocksViewStrings.UnitTypeFpKeyPadCaption };
                 yield return new UnitTypeDescription { Value = ALROLIOUnitType.ReadUnit, Name = LocksViewStrings.UnitTypeReadUnitCaption };
-                yield return new UnitTypeDescription { Value = ALROLIOUnitType.FaceIdentificationUnit, Name = LocksViewStrings.UnitTypeFaceUnitCaption };
+                yield return new UnitTypeDescription { Value = ALROLIOUnitType.FaceRecognition, Name = LocksViewStrings.UnitTypeFaceUnitCaption };
             }
         }
 
@@ -63,10 +63,10 @@ namespace ALROLIO.UI.Functionality.Locks
         {
             get
             {
-                yield return new UnitTypeDescription { Value = ALROLIOUnitType.Unspecified, Name = LocksViewStrings.UnitTypeUnspecifiedCaption };
-                yield return new UnitTypeDescription { Value = ALROLIOUnitType.SingleExecutiveUnit, Name = LocksViewStrings.UnitTypeSTECaption };
-                yield return new UnitTypeDescription { Value = ALROLIOUnitType.ActiveExecutiveUnit, Name = LocksViewStrings.UnitTypeAWECaption };
-                yield return new UnitTypeDescription { Value = ALROLIOUnitType.SafeExecutiveUnit, Name = LocksViewStrings.UnitTypeSafeUnitCaption };
+                yield return new UnitTypeDescription { Value = ALROLIOUnitType.UnspecifiedType, Name = LocksViewStrings.UnitTypeUnspecifiedCaption };
+                yield return new UnitTypeDescription { Value = ALROLIOUnitType.STE, Name = LocksViewStrings.UnitTypeSTECaption };
+                yield return new UnitTypeDescription { Value = ALROLIOUnitType.AWE, Name = LocksViewStrings.UnitTypeAWECaption };
+                yield return new UnitTypeDescription { Value = ALROLIOUnitType.SafeUnit, Name = LocksViewStrings.UnitTypeSafeUnitCaption };
             }
         }
 

@@ -135,9 +135,9 @@ namespace ALROLIO.UI.Functionality.Locks
                             // indexer cannot miss here.
                             var UnitType = new Dictionary<UnitDataTransmissionKind, ALROLIOUnitType>
                                                 {
-                                                    {UnitDataTransmissionKind.SearchKeyPad, ALROLIOUnitType.MOT},
-                                                    {UnitDataTransmissionKind.SearchReadUnit, ALROLIOUnitType.MIT},
-                                                    {UnitDataTransmissionKind.SearchFaceUnit, ALROLIOUnitType.MTT}
+                                                    {UnitDataTransmissionKind.SearchKeyPad, ALROLIOUnitType.KeyPad},
+                                                    {UnitDataTransmissionKind.SearchReadUnit, ALROLIOUnitType.ReadUnit},
+                                                    {UnitDataTransmissionKind.SearchFaceUnit, ALROLIOUnitType.FaceRecognition}
                                                 }[TransmissionAction.DataTransmissionKind];
                             // The list is passed by ref, so the service may fill it or swap in
                             // another instance. Units returns the field and so shows either.
@@ -403,7 +403,7 @@ namespace ALROLIO.UI.Functionality.Locks
         private void OnOk(object arg)
         {
             // MET units are refused unless the application runs from a removable medium.
-            if (!DirectoryHelper.IsApplicationOnRemovableMedium && SelectedUnit.UnitType == ALROLIOUnitType.MET)
+            if (!DirectoryHelper.IsApplicationOnRemovableMedium && SelectedUnit.UnitType == ALROLIOUnitType.SafeUnit)
             {
                 UINotificationService.ShowError(LocksViewStrings.SafeUnitCreationError);
                 return;

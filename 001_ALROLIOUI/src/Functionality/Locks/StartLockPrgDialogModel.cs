@@ -11,7 +11,6 @@ namespace ALROLIO.UI.Functionality.Locks
     using ALROLIO.Dal.Entities;
     using ALROLIO.UI.Common;
     using ALROLIO.UI.Functionality.Locks.EditProxies;
-    using ALROLIO.UI.UnitsInteractionBl;
 
     /// <summary>
     /// Collects the adapter, admin code, delay and readout options for one

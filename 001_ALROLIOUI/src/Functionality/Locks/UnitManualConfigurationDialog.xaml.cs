@@ -7,8 +7,6 @@ namespace ALROLIO.UI.Functionality.Locks
 
     using Validation = DevExpress.Xpf.Editors.Validation;
     using VldStrings = Localization.LocalizationFiles.Validation.ValidationStrings;
-    using CnStrings = Localization.LocalizationFiles.UI.CommonStrings;
-    using VnStrings = Localization.LocalizationFiles.UI.ViewNames;
 
     using ALROLIO.UI.Controls;
 
@@ -53,7 +51,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 return;
             }
             var type = (ALROLIOUnitType)e.Value;
-            e.IsValid = type != ALROLIOUnitType.Unspecified;
+            e.IsValid = type != ALROLIOUnitType.UnspecifiedType;
             if (!e.IsValid)
             {
                 e.ErrorContent = ALROLIO.Localization.LocalizationFiles.Validation.ValidationStrings.UnitTypeUnspecified;

@@ -10,7 +10,6 @@ namespace ALROLIO.UI.Functionality.Locks
     using ALROLIO.UI.Functionality.Common.QrScanner;
     using ALROLIO.UI.Functionality.Common.ScanQrCodeModels;
     using ALROLIO.UI.Functionality.Locks.EditProxies;
-    using ALROLIO.UI.UnitsInteractionBl;
 
     using Unity;
 
@@ -129,7 +128,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 case ALROLIOUnitType.ReadUnit:
                     action.DataTransmissionKind = UnitDataTransmissionKind.SearchReadUnit;
                     break;
-                case ALROLIOUnitType.FaceUnit:
+                case ALROLIOUnitType.FaceRecognition:
                     action.DataTransmissionKind = UnitDataTransmissionKind.SearchFaceUnit;
                     break;
                 default:
@@ -188,7 +187,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
         private bool IsValidUnitType(ALROLIOUnitType type)
         {
-            return type == ALROLIOUnitType.KeyPad || type == ALROLIOUnitType.ReadUnit || type == ALROLIOUnitType.FaceUnit;
+            return type == ALROLIOUnitType.KeyPad || type == ALROLIOUnitType.ReadUnit || type == ALROLIOUnitType.FaceRecognition;
         }
 
         public ICommand AcceptChangesCommand

@@ -2,7 +2,6 @@ using System.Windows.Controls;
 using ALROLIO.Dal.Entities;
 using ALROLIO.Localization;
 using ALROLIO.Localization.LocalizationFiles.UI;
-using ALROLIO.UI.Common.LocalizationSupport;
 
 namespace ALROLIO.UI.Functionality.Locks {
     /// <summary>

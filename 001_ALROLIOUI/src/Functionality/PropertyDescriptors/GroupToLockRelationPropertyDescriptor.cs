@@ -115,11 +115,11 @@ namespace ALROLIO.UI.Functionality.PropertyDescriptors
       // The model always takes the group first and the lock second, whatever the grid orientation.
       if (_inverted == false)
       {
-        relatedEntity = _model.IsGroupRelatedToLock(inputEntity as Group, _related as Dal.Entities.Lock);
+        relatedEntity = _model.IsGroupToLockAssigned(inputEntity as Group, _related as Dal.Entities.Lock);
       }
       else
       {
-        relatedEntity = _model.IsGroupRelatedToLock(_related as Group, inputEntity as Dal.Entities.Lock);
+        relatedEntity = _model.IsGroupToLockAssigned(_related as Group, inputEntity as Dal.Entities.Lock);
       }
 
       return relatedEntity;
@@ -186,11 +186,11 @@ namespace ALROLIO.UI.Functionality.PropertyDescriptors
       // order.
       if (_inverted == false)
       {
-        _model.ChangeGroupToLockRelation(inputEntity as Group, _related as Dal.Entities.Lock, !newValue);
+        _model.AssignGroupToLock(inputEntity as Group, _related as Dal.Entities.Lock, !newValue);
       }
       else
       {
-        _model.ChangeGroupToLockRelation(_related as Group, inputEntity as Dal.Entities.Lock, !newValue);
+        _model.AssignGroupToLock(_related as Group, inputEntity as Dal.Entities.Lock, !newValue);
       }
 
       // The notification is sent after the model has been changed, so listeners see the new

@@ -190,7 +190,7 @@ namespace ALROLIO.UI.Functionality.Settings
                 return true;
             }
 
-            if (ComPortTestStatus == ComPortTestStatus.Ok || ComPortTestStatus == ComPortTestStatus.NotTested)
+            if (ComPortTestStatus == ComPortTestStatus.Ok || ComPortTestStatus == ComPortTestStatus.None)
             {
                 return true;
             }

@@ -23,6 +23,11 @@ namespace ALROLIO.UI.Functionality.UserGroups
         /// </summary>
         public bool RelatedSourcePagerIsVisible => UserDataService.Users.Count() >= MaxDisplayedRelatedRows;
 
+        /// <summary>
+        /// The rows of one page: the users are paged by the settings' page size.
+        /// </summary>
+        private int MaxDisplayedRelatedRows => SettingsDataService.PageSize;
+
         public override Control RegisterButtonsControl()
         {
             return new UsersGroupsViewButtonsControl();

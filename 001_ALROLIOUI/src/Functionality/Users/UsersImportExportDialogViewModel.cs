@@ -4,10 +4,6 @@ using DevExpress.Xpf.Editors.Validation;
 using ALROLIO.Common.Modules.Common;
 using ALROLIO.Localization.LocalizationFiles.Common;
 using ALROLIO.UI.Common;
-using ALROLIO.UI.Common.Validation;
-using ALROLIO.UI.Common.Validation.Rules;
-using ALROLIO.UI.Data;
-using ALROLIO.UI.Views;
 using ALROLIO.Localization.LocalizationFiles.UI;
 
 namespace ALROLIO.UI.Functionality.Users

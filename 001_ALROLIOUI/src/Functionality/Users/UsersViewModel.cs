@@ -88,27 +88,27 @@ namespace ALROLIO.UI.Functionality.Users
         {
             new ARight
             {
-                Value = AccessRight.IndividualAccess,
+                Value = AccessRight.Individual,
                 Text = UsersViewStrings.AccessRight_Individual,
             },
             new ARight
             {
-                Value = AccessRight.NoAccess,
+                Value = AccessRight.No,
                 Text = UsersViewStrings.AccessRight_No
             },
             new ARight
             {
-                Value = AccessRight.PersonalAccessAdditional1,
+                Value = AccessRight.PersonAddit1,
                 Text = UsersViewStrings.AccessRight_PersonAddit1,
             },
             new ARight
             {
-                Value = AccessRight.PersonalAccessAdditional2,
+                Value = AccessRight.PersonAddit2,
                 Text = UsersViewStrings.AccessRight_PersonAddit2,
             },
             new ARight
             {
-                Value = AccessRight.AdditionalAccessFunctions,
+                Value = AccessRight.Admin,
                 Text = UsersViewStrings.AccessRight_Admin,
             },
         };
@@ -722,7 +722,7 @@ namespace ALROLIO.UI.Functionality.Users
       if (VersionStrategy.FingerscanManagementIsEnabled)
         ARights.Add(new ARight
           {
-            Value = AccessRight.FingerscanManagement,
+            Value = AccessRight.FsPlus,
             Text = UsersViewStrings.AccessRight_FsPlus
           });
 

@@ -4,6 +4,8 @@ using System.Linq;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;
 using ALROLIO.HW.Interfaces;
+using IInterval = ALROLIO.HW.Interfaces.IInterval;
+using ITimer = ALROLIO.HW.Interfaces.ITimer;
 
 namespace ALROLIO.BL.Locks.Programming
 {

@@ -68,12 +68,12 @@ namespace ALROLIO.BL.Locks.Programming
         public byte NewDeltaProgrammingCounter { get; set; }
 
         /// <summary>
-        /// Commits the new data-set id, time point and counter to the lock. The lock's DataSetId
-        /// must already equal NewDataSetId, and the time point must not go backwards.
+        /// Commits the new data-set id, time point and counter to the lock. NewDataSetId must have
+        /// been generated, and the time point must not go backwards.
         /// </summary>
         public void ApplyNewProgrammingData()
         {
-            if (NewDataSetId == Guid.Empty || NewDataSetId != Lock.DataSetId)
+            if (NewDataSetId == Guid.Empty)
             {
                 throw new InvalidOperationException("NewDataSetId should be generated before applied to lock");
             }

@@ -4,6 +4,7 @@ using System.Linq;
 using ALROLIO.Common.Modules.Common;
 using ALROLIO.Dal.Entities;
 using ALROLIO.HW.Interfaces;
+using ITimer = ALROLIO.HW.Interfaces.ITimer;
 
 namespace ALROLIO.BL.Locks.Programming
 {

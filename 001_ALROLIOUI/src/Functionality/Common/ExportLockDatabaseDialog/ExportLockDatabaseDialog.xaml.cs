@@ -10,7 +10,6 @@ using ALROLIO.Localization.LocalizationFiles.Validation;
 using ALROLIO.Installation.Settings;
 using ALROLIO.UI.Common;
 using ALROLIO.UI.Functionality.Locks.EditProxies;
-using ALROLIO.UI.ValidatingControls;
 using ALROLIO.HW.Interfaces;
 using ALROLIO.Common.Modules.Common;
 

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Input;
 using Unity;
 using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.Common.Modules.Common;
 using ALROLIO.Dal.Entities;
 using ALROLIO.HW.Data;
 using ALROLIO.Localization.LocalizationFiles.UI;

@@ -6,7 +6,7 @@ using ALROLIO.UI.Functionality.Common.ChangePasswordDialog;
 
 namespace ALROLIO.UI.Functionality.Common.ResetPasswordDialog
 {
-	internal class ResetPasswordDialogViewModel : DialogViewModelCommon<Dialogs.ResetPasswordDialog>
+	internal class ResetPasswordDialogViewModel : DialogViewModelCommon<ResetPasswordDialog>
 	{
         public string DialogCaption { get; set; }
         public string ResetButtonCaption { get; set; }

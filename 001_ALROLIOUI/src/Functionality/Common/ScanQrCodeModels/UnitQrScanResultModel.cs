@@ -98,25 +98,26 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrCodeModels
         {
             var typeValue = int.Parse(typeStr);
 
-            // Codes 11 and 12 both map to Lt2. Codes 4–10 and 15–99 are rejected.
+            // The label's models Cu (0), Lm (1), Rim (2), Lt2 (11, 12), Lt3 (13) and Ltu (14) are all the
+            // door lock STE of ALROLIOUnitType; 3 is an unknown type. Codes 4–10 and 15–99 are rejected.
             switch (typeValue)
             {
                 case 0:
-                    return ALROLIOUnitType.Cu;
+                    return ALROLIOUnitType.STE;
                 case 1:
-                    return ALROLIOUnitType.Lm;
+                    return ALROLIOUnitType.STE;
                 case 2:
-                    return ALROLIOUnitType.Rim;
+                    return ALROLIOUnitType.STE;
                 case 3:
-                    return ALROLIOUnitType.Unknown;
+                    return ALROLIOUnitType.UnspecifiedType;
                 case 11:
-                    return ALROLIOUnitType.Lt2;
+                    return ALROLIOUnitType.STE;
                 case 12:
-                    return ALROLIOUnitType.Lt2;
+                    return ALROLIOUnitType.STE;
                 case 13:
-                    return ALROLIOUnitType.Lt3;
+                    return ALROLIOUnitType.STE;
                 case 14:
-                    return ALROLIOUnitType.Ltu;
+                    return ALROLIOUnitType.STE;
                 default:
                     throw new ArgumentException($"Unsupported unit type: {typeValue}");
             }

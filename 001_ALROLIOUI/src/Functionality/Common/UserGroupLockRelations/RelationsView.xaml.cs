@@ -13,11 +13,8 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Grid.Native;
 using DevExpress.Xpf.LayoutControl;
 using ALROLIO.Dal.Entities;
-using ALROLIO.Dal.Hybrid;
-using ALROLIO.Dal.Interfaces;
 using ALROLIO.UI.Common;
 using ALROLIO.UI.Controls;
-using ALROLIO.UI.Functionality.UserManagement.UsersView;
 
 namespace ALROLIO.UI.Functionality.Common.UserGroupLockRelations
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Input;
 using ALROLIO.Dal.Entities;
-using ALROLIO.Dal.Entities.Interceptor;
 using Unity;
 using ALROLIO.Versioning;
 using ALROLIO.Localization.LocalizationFiles.UI;
