@@ -275,11 +275,6 @@ namespace ALROLIO.HW
             return this.management.GenerateHotelKey(ref counter, level, room, lockSerialNumber);
         }
 
-        public byte[] GetAccessKey(byte[] serialNumber, byte[] identifierForVendor, byte[] randomKey)
-        {
-            return this.management.GetAccessKey(serialNumber, identifierForVendor, randomKey);
-        }
-
         #region Private Members
 
         private readonly CManage management;

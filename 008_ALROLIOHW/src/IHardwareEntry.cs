@@ -307,12 +307,6 @@ namespace ALROLIO.HW
         string GenerateHotelKey(ref ushort counter, ushort level, ushort room, byte[] lockSerialNumber);
 
         /// <summary>
-        /// The 16-byte access key of a mobile client from the key serial number, the client's
-        /// identifier for vendor and its random key.
-        /// </summary>
-        byte[] GetAccessKey(byte[] serialNumber, byte[] identifierForVendor, byte[] randomKey);
-
-        /// <summary>
         /// length is given separately from bytes; md5 goes along with the data.
         /// </summary>
         void FileTransmission_UsbAdapter(Adapter adapter, byte comPortNumber, byte[] macAddressBytes, byte[] md5, string adminCode, byte[] bytes, Int32 length, string unitType, Action<bool, bool, Int32, string> progressPercentageCallback);

@@ -510,7 +510,7 @@ namespace ALROLIO.HW
 			// mc is reset first so that a failed attempt never leaves an earlier success in place.
 			mc = false;
 			byte ComPort = pluggedDongle.ComPortNumber;
-			// The code is sent only after both preparatory steps return 1. nm runs only when that
+			// The code is sent only after both preparatory steps return 1. stopListenMode runs only when that
 			// branch was entered.
 			if (scan_Locks(ComPort, tmpLock) == 1 && get_ListenMode(ComPort, ln, 0) == 1)
 			{

@@ -86,7 +86,7 @@ namespace System.Data.SqlServerCe
         /// </summary>
         internal static void Create(string path, string password)
         {
-            if (string.IsNullOrEmpty(path))
+            if (string.IsNullOrEmpty(path) || !Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path))))
                 throw new SqlCeException("The path is not valid. Check the directory for the database.", InvalidPath);
             if (File.Exists(path))
                 throw new SqlCeException(string.Format("The database file already exists. [ File name = {0} ]", path), FileExists);

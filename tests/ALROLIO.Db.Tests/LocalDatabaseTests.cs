@@ -4,6 +4,7 @@ using System.Linq;
 using ALROLIO.Dal.Exceptions;
 using ALROLIO.Db.Common;
 using ALROLIO.Db.Common.SqlCe;
+using ALROLIO.Installation;
 using ALROLIO.Common.Application;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;
@@ -19,16 +20,12 @@ namespace ALROLIO.Db.Tests
         private readonly IVersionStrategy _edition = new SystemVersionStrategy();
 
         /// <summary>
-        /// Creates the local database as InstallerHelper.CreateDatabase does.
+        /// Creates the local database as the installation does.
         /// </summary>
         internal static ConnectionSettings CreateDatabase(TempFolder folder, IVersionStrategy edition, string password = "123456")
         {
             var settings = new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = "Data Source=" + folder.File("ALROLIO.sdf"), Password = password };
-            using (var context = new AlrolioContext(settings, edition, true))
-            {
-                new AlrolioDbInitializer().InitializeCreation(context, edition);
-                context.SaveChanges();
-            }
+            InstallerHelper.CreateDatabase(edition, settings);
             return settings;
         }
 
@@ -38,6 +35,7 @@ namespace ALROLIO.Db.Tests
             using (var folder = new TempFolder())
             {
                 var settings = CreateDatabase(folder, _edition);
+                Assert.True(InstallerHelper.IsDatabaseFileCreated(settings));
                 using (var context = new AlrolioContext(settings, _edition))
                 {
                     var user = context.CreateEntity<User>();

@@ -211,6 +211,30 @@ namespace ALROLIO.HW.Tests
             Assert.Contains("User2", text);
         }
 
+        [Fact]
+        public void GenerateHotelKey_GivesSixDigitsAndAdvancesTheCounter()
+        {
+            ushort counter = ushort.MaxValue;
+
+            string key = _hardware.GenerateHotelKey(ref counter, 1, 101, new byte[] { 0x10, 0x2D, 0, 5 });
+
+            Assert.Equal(0, counter);
+            Assert.Matches("^[0-9]{6}$", key);
+        }
+
+        [Fact]
+        public void ExportHotelSetup_WritesEachRoomOfEachLevel()
+        {
+            var level = new TestLevel { Number = 1, RealRoomsCount = 1 };
+            level.Rooms.Add(new TestRoom { Number = 258, HotelKey = "123456", LockName = "R1", LockSerialNumber = new byte[] { 0x10, 0x2D, 0, 5 }, LockMacAddress = new byte[6], Level = level });
+            string file = Path.Combine(_folder, "hotel.bin");
+
+            Assert.True(_hardware.ExportHotelSetup(new List<ILevel> { level }, file));
+
+            Assert.Equal(new byte[] { 1, 1, 1, 0x0D, 0x0A, 2, 1, 0x0D, 0x0A, (byte)'1', (byte)'2', (byte)'3', (byte)'4', (byte)'5', (byte)'6', 0x0D, 0x0A, (byte)'R', (byte)'1', 0x0D, 0x0A, 0x10, 0x2D, 0, 5 },
+                File.ReadAllBytes(file).Take(25));
+        }
+
         private static TestLock LockWithUsers(int count)
         {
             var lk = new TestLock();

@@ -122,6 +122,23 @@ namespace ALROLIO.HW.Tests
         public byte DeltaProgrammingCounter { get; set; }
     }
 
+    internal class TestLevel : ILevel
+    {
+        public int Number { get; set; }
+        public int RealRoomsCount { get; set; }
+        public IList<IRoom> Rooms { get; } = new List<IRoom>();
+    }
+
+    internal class TestRoom : IRoom
+    {
+        public int Number { get; set; }
+        public string HotelKey { get; set; }
+        public string LockName { get; set; }
+        public byte[] LockSerialNumber { get; set; }
+        public byte[] LockMacAddress { get; set; }
+        public ILevel Level { get; set; }
+    }
+
     /// <summary>
     /// Records what the hardware layer reports, like the business layer's programming items.
     /// </summary>

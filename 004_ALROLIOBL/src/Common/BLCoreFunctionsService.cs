@@ -322,7 +322,7 @@ namespace ALROLIO.BL.Common
         public Timer GetUserTimerByName(string name)
         {
             // Only non-guest interval timers are searched; throws if two of them share the name.
-            return _context.Timers.SingleOrDefault(t => t.TimerType_DB == (int)IntervalTimerType.Interval_Timer && !t.IsGuestTimer && t.Name == name);
+            return _context.Timers.SingleOrDefault(t => t.TimerType_DB == (int)IntervalTimerType.User && !t.IsGuestTimer && t.Name == name);
         }
 
         #endregion
@@ -337,7 +337,7 @@ namespace ALROLIO.BL.Common
                                                                 .CreateEntity
                                                                 <UserDetail>();
                                                           // New users start with Administrator rights.
-                                                          user.AccessRight = AccessRight.Administrator; 
+                                                          user.AccessRight = AccessRight.Admin; 
                                                      });
         }
         #endregion
@@ -469,7 +469,7 @@ namespace ALROLIO.BL.Common
             {
                 // Each timer type is referenced from a different column: permanent and control
                 // timers from locks, interval timers from users. Any other type flags nothing.
-                if (timer.TimerType == IntervalTimerType.Permanent_Timer)
+                if (timer.TimerType == IntervalTimerType.Permanent)
                 {
                     var timerTmp = timer;
                     var locksTmp =
@@ -477,7 +477,7 @@ namespace ALROLIO.BL.Common
                                 .ToList();
                     UpdateProgrammingLocks(locksTmp);
                 }
-                else if (timer.TimerType == IntervalTimerType.ALROLIOControl_Timer)
+                else if (timer.TimerType == IntervalTimerType.ALROLIOControl)
                 {
                     var timerTmp = timer;
                     var locksTmp =
@@ -487,7 +487,7 @@ namespace ALROLIO.BL.Common
                                 .ToList();
                     UpdateProgrammingLocks(locksTmp);
                 }
-                else if (timer.TimerType == IntervalTimerType.Interval_Timer)
+                else if (timer.TimerType == IntervalTimerType.User)
                 {
                     var timerTmp = timer;
                     var usersTmp =

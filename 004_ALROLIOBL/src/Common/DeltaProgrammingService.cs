@@ -41,12 +41,12 @@ namespace ALROLIO.BL.Common
             CommonProgrammingData result = CommonProgrammingData.CreateFromDb(_context);
             result.PermanentVacationsChanged = GetAreVacationsChanged(lockData, true);
             result.OneTimeVacationsChanged = GetAreVacationsChanged(lockData, false);
-            result.UserIntervalsChanged = GetAreIntervalsChanged(lockData, IntervalTimerType.UserTimer);
-            result.PermanentIntervalsChanged = GetAreIntervalsChanged(lockData, IntervalTimerType.PermanentTimer);
-            result.ControlIntervalsChanged = GetAreIntervalsChanged(lockData, IntervalTimerType.ALROLIOControlTimer);
-            result.UserTimersChanged = GetAreTimersChanged(lockData, IntervalTimerType.UserTimer);
-            result.PermanentTimersChanged = GetAreTimersChanged(lockData, IntervalTimerType.PermanentTimer);
-            result.ControlTimersChanged = GetAreTimersChanged(lockData, IntervalTimerType.ALROLIOControlTimer);
+            result.UserIntervalsChanged = GetAreIntervalsChanged(lockData, IntervalTimerType.User);
+            result.PermanentIntervalsChanged = GetAreIntervalsChanged(lockData, IntervalTimerType.Permanent);
+            result.ControlIntervalsChanged = GetAreIntervalsChanged(lockData, IntervalTimerType.ALROLIOControl);
+            result.UserTimersChanged = GetAreTimersChanged(lockData, IntervalTimerType.User);
+            result.PermanentTimersChanged = GetAreTimersChanged(lockData, IntervalTimerType.Permanent);
+            result.ControlTimersChanged = GetAreTimersChanged(lockData, IntervalTimerType.ALROLIOControl);
 
             return result;
         }
@@ -60,8 +60,8 @@ namespace ALROLIO.BL.Common
             LockProgData result = new LockProgData(lockData);
             FillUnits(lockData, result);
             FillUsers(lockData, result);
-            result.PermanentTimerChanged = GetIsLockTimerChanged(lockData, IntervalTimerType.PermanentTimer);
-            result.ALROLIOControlTimerChanged = GetIsLockTimerChanged(lockData, IntervalTimerType.ALROLIOControlTimer);
+            result.PermanentTimerChanged = GetIsLockTimerChanged(lockData, IntervalTimerType.Permanent);
+            result.ALROLIOControlTimerChanged = GetIsLockTimerChanged(lockData, IntervalTimerType.ALROLIOControl);
             result.OffsetTimerChanged = GetIsLockOffsetTimerChanged(lockData);
             result.DeltaProgrammingCounter = lockData.DeltaProgrammingCounter;
             result.ProgramUnitsOnly = GetIsProgramUitsOnly(lockData, result);
@@ -190,8 +190,8 @@ namespace ALROLIO.BL.Common
                 
                 // No timer type is passed, so the entry is logged under the offset timers table.
                 ProcessLockTimerChanges(entry, "OffsetTimerId");
-                ProcessLockTimerChanges(entry, "PermanentTimerId", IntervalTimerType.PermanentTimer);
-                ProcessLockTimerChanges(entry, "ALROLIOControlTimerId", IntervalTimerType.ALROLIOControlTimer);
+                ProcessLockTimerChanges(entry, "PermanentTimerId", IntervalTimerType.Permanent);
+                ProcessLockTimerChanges(entry, "ALROLIOControlTimerId", IntervalTimerType.ALROLIOControl);
 
                 Lock lockData = entry.Entity;
                 // This entry marks lock settings as changed; GetIsProgramUitsOnly looks for it by
@@ -299,7 +299,7 @@ namespace ALROLIO.BL.Common
         {
             foreach (Timer timer in GetModifiedTimers())
             {
-                if (timer.TimerType == IntervalTimerType.UserTimer)
+                if (timer.TimerType == IntervalTimerType.User)
                 {
                     // User timers don't match with locks directly so we need to
                     // update lock changes by users.
@@ -310,11 +310,11 @@ namespace ALROLIO.BL.Common
                         UpdateUsersChangesByUser(user);
                     }
                 }
-                else if (timer.TimerType == IntervalTimerType.PermanentTimer)
+                else if (timer.TimerType == IntervalTimerType.Permanent)
                 {
                     UpdateLocksTimerChanges(lk => lk.PermanentTimerId == timer.TimerId, timer);
                 }
-                else if (timer.TimerType == IntervalTimerType.ALROLIOControlTimer)
+                else if (timer.TimerType == IntervalTimerType.ALROLIOControl)
                 {
                     UpdateLocksTimerChanges(lk => lk.ALROLIOControlTimerId == timer.TimerId, timer);
                 }

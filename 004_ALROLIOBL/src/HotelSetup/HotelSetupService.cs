@@ -213,7 +213,7 @@ namespace ALROLIO.BL.HotelSetup
                     var user = existingUsers.SingleOrDefault
                                                 (u => u.UserDetail.FirstName == HotelUserFirstName 
                                                     && u.UserDetail.LastName == room.LockName
-                                                    && u.Right == UserType.Common
+                                                    && u.Right == (int)AccessRight.No
                                                     && u.NumOpeningCode == room.HotelKey);
 
                     if (user == null)
@@ -224,10 +224,10 @@ namespace ALROLIO.BL.HotelSetup
                         // Nickname is the room number zero-padded to four digits, e.g. 7 becomes
                         // "0007".
                         user.NickName = Convert.ToString(room.Number).PadLeft(4,'0');
-                        user.Right = UserType.Common;
+                        user.Right = (int)AccessRight.No;
                         user.NumOpeningCode = room.HotelKey;
 
-                        _coreFunctions.SetUserToLockRelation(user, room.Lock, UserToGroupRelationTypes.Explicit);
+                        _coreFunctions.SetUserToLockRelation(user, room.Lock, UserToGroupRelationTypes.Code);
 
                         users.Add(user);
                     }
@@ -294,7 +294,7 @@ namespace ALROLIO.BL.HotelSetup
 
         public void VerifyRooms(IEnumerable<Lock> locks)
         {
-            List<int> hotelLockIds = locks.Where(lk=>lk.DoorModeTyped == DoorMode.Hotel).Select(l => l.LockId).Distinct().ToList();
+            List<int> hotelLockIds = locks.Where(lk=>lk.DoorModeTyped == DoorMode.RoomDoor).Select(l => l.LockId).Distinct().ToList();
 
             var roomsWithLocks = Rooms.Where(r => r.LockId != null);
 

@@ -177,8 +177,8 @@ namespace ALROLIO.BL.Locks
             }
             else if (propertyName == EntityAttributes.Lock_ALROLIOControlTimer)
             {
-                // A control timer may be set only on ALROLIO1 units; null is allowed on any type.
-                if (entityState.ProductType != ALROLIOUnitType.ALROLIO1 && value != null)
+                // A control timer may be set only on STE units; null is allowed on any type.
+                if (entityState.ProductType != ALROLIOUnitType.STE && value != null)
                 {
                     return ValidationStrings.InconsistentTypeOfUnitForALROLIOControlTimer;
                 }
@@ -191,7 +191,7 @@ namespace ALROLIO.BL.Locks
                 var t = (ALROLIOUnitType)(propertyName == EntityAttributes.Lock_UnitTypeTyped ? (int)(ALROLIOUnitType)value : Convert.ToInt32(value));
                 // The same rule as the control timer check, seen from the type side, so changing
                 // either property reports the conflict.
-                if (entityState.ALROLIOControlTimer != null && t != ALROLIOUnitType.ALROLIO1)
+                if (entityState.ALROLIOControlTimer != null && t != ALROLIOUnitType.STE)
                 {
                     return ValidationStrings.InconsistentTypeOfUnitForALROLIOControlTimer;
                 }

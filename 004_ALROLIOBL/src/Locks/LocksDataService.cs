@@ -193,15 +193,15 @@ namespace ALROLIO.BL.Locks
 		{
 			get
 			{
-				yield return UserToGroupRelationTypes.OpeningCode;
+				yield return UserToGroupRelationTypes.Code;
 				yield return UserToGroupRelationTypes.Transponder;
 				yield return UserToGroupRelationTypes.EKey;
 				yield return UserToGroupRelationTypes.SmartDevice;
 				yield return UserToGroupRelationTypes.RemoteKey;
 				if (_versionStrategy.FingerscanManagementIsEnabled)
 				{
-					yield return UserToGroupRelationTypes.FingerScan1;
-					yield return UserToGroupRelationTypes.FingerScan2;
+					yield return UserToGroupRelationTypes.Finger1;
+					yield return UserToGroupRelationTypes.Finger2;
 				}
 			}
 		}
@@ -233,13 +233,13 @@ namespace ALROLIO.BL.Locks
 		{
 			var invalidTypes = new List<UserToGroupRelationTypes>();
 
-			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.OpeningCode, () => user.OpeningCode);
+			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.Code, () => user.OpeningCode);
 			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.Transponder, () => user.TransponderSerialNumber);
 			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.EKey, () => user.EKeySerialNumber);
 			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.RemoteKey, () => user.RemoteKeySerialNumber);
 			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.SmartDevice, () => user.SmartDeviceSerialNumber);
-			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.FingerScan1, () => user.Biocode1);
-			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.FingerScan2, () => user.Biocode2);
+			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.Finger1, () => user.Biocode1);
+			VerifyEmptyValue(relationTypes, invalidTypes, UserToGroupRelationTypes.Finger2, () => user.Biocode2);
 
 			var result = new List<string>();
 
@@ -252,10 +252,10 @@ namespace ALROLIO.BL.Locks
 			}
 
 			// FingerScan2 needs FingerScan1 in the same set, even when both biocodes are present.
-			if (relationTypes.HasFlag(UserToGroupRelationTypes.FingerScan2) && (!relationTypes.HasFlag(UserToGroupRelationTypes.FingerScan1)))
+			if (relationTypes.HasFlag(UserToGroupRelationTypes.Finger2) && (!relationTypes.HasFlag(UserToGroupRelationTypes.Finger1)))
 				result.Add(string.Format(ValidationStrings.UserRelationF2WithoutF1,
-					UserToGroupRelationTypes.FingerScan2.ToLongCaption(),
-					UserToGroupRelationTypes.FingerScan1.ToLongCaption()));
+					UserToGroupRelationTypes.Finger2.ToLongCaption(),
+					UserToGroupRelationTypes.Finger1.ToLongCaption()));
 
 			return result;
 		}
@@ -461,11 +461,11 @@ namespace ALROLIO.BL.Locks
 				throw new VersionLimitationsViolationException();
 
 			// The counter is whole seconds since 1 Jan 2000 local time, rounded; only locks in
-			// check-in/check-out or key mode get it.
+			// room-door or additional-entrance mode get it.
 			var time = Convert.ToInt64(Math.Round((DateTime.Now - new DateTime(2000, 1, 1)).TotalSeconds));
 			foreach(var hotelLock in Locks)
 			{
-				if (hotelLock.DoorModeTyped == DoorMode.CheckInCheckOut || hotelLock.DoorModeTyped == DoorMode.KeyMode)
+				if (hotelLock.DoorModeTyped == DoorMode.RoomDoor || hotelLock.DoorModeTyped == DoorMode.AdditionalEntrance)
 				{
 					hotelLock.HotelLockCounter = time;
 				}
@@ -476,7 +476,7 @@ namespace ALROLIO.BL.Locks
 		{
 			Locks.Add(lk);
 			// Each imported virtual component gets a virtual user named from its serial number.
-			foreach(var unit in lk.Units.Where(u => u.ProductTypeTyped == ALROLIOUnitType.VirtualComponent))
+			foreach(var unit in lk.Units.Where(u => u.ProductTypeTyped == ALROLIOUnitType.FaceRecognition))
 			{
 				_coreFunctions.AddVirtualUser(unit.SerialNumber);
 			}
@@ -500,20 +500,18 @@ namespace ALROLIO.BL.Locks
 		{
 			var strictProgSuccessStatuses = new []
 			{
-				LockItemTransmissionStatus.Success
+				LockItemTransmissionStatus.Ok
 			};
 			var relaxedProgSuccessStatuses = new[]
 			{
-				LockItemTransmissionStatus.Success,
-				LockItemTransmissionStatus.NonActivated
+				LockItemTransmissionStatus.Ok
 			};
 
 			var lockIds = new List<int>();
 			foreach (var lockProgItem in lockProgItems)
 			{
-				// In delta mode a NonActivated lock or unit also counts as programmed; in full
-				// mode only Success counts. A lock is accepted only when it and all its related
-				// units pass.
+				// Only Ok counts as programmed, in delta and in full mode. A lock is accepted only
+				// when it and all its related units pass.
 				var progSuccessStatuses = lockProgItem.IsDeltaProgrammingMode ? relaxedProgSuccessStatuses : strictProgSuccessStatuses;
 				if (progSuccessStatuses.Contains(lockProgItem.DataTransmissionStatus) &&
 					lockProgItem.RelatedUnits.All(u => progSuccessStatuses.Contains(u.DataTransmissionStatus)))
@@ -654,7 +652,7 @@ namespace ALROLIO.BL.Locks
 
         public void ApplyProgKeypadLanguage()
         {
-            foreach (var unit in _context.Units.Where(u => u.ProductType == (int)ALROLIOUnitType.ActiveKeypad))
+            foreach (var unit in _context.Units.Where(u => u.ProductType == (int)ALROLIOUnitType.KeyPad))
             {
 				unit.ProgKeypadLanguage = _settings.ProgKeypadLanguage;
 			}
@@ -672,9 +670,9 @@ namespace ALROLIO.BL.Locks
                 throw new ArgumentNullException();
             // Only these three unit types can supply lock parameters; switching times are copied
             // only when defined.
-            if (parameters.UnitType != ALROLIOUnitType.TransponderReader &&
-                parameters.UnitType != ALROLIOUnitType.SmartHandle &&
-                parameters.UnitType != ALROLIOUnitType.eIB)
+            if (parameters.UnitType != ALROLIOUnitType.STE &&
+                parameters.UnitType != ALROLIOUnitType.AWE &&
+                parameters.UnitType != ALROLIOUnitType.SafeUnit)
             {
                 throw new InvalidOperationException("Invalid unit type parameter");
             }
@@ -702,7 +700,7 @@ namespace ALROLIO.BL.Locks
                     u =>
                     {
 
-						if(type == ALROLIOUnitType.ActiveKeypad)
+						if(type == ALROLIOUnitType.KeyPad)
 							u.ProgKeypadLanguage = _settings.ProgKeypadLanguage;
                         
 						u.ProductTypeTyped = type;
@@ -720,7 +718,7 @@ namespace ALROLIO.BL.Locks
 			// collection. A virtual component also removes its virtual user.
 			foreach (var orphanUnit in _context.Units.Local.Where(u => u.Lock == null).ToArray())
 			{
-				if (orphanUnit.ProductTypeTyped == ALROLIOUnitType.VirtualComponent)
+				if (orphanUnit.ProductTypeTyped == ALROLIOUnitType.FaceRecognition)
 				{
 					_coreFunctions.DeleteVirtualUser(orphanUnit.SerialNumber);
 				}
@@ -747,7 +745,7 @@ namespace ALROLIO.BL.Locks
 
 		public bool VerifyUsersByImportedLocks(IEnumerable<Lock> importedLocks, Func<string, bool> confirmationFunc)
 		{
-			var units = importedLocks.SelectMany(lk => lk.Units.Where(u => u.ProductTypeTyped == ALROLIOUnitType.VirtualComponent));
+			var units = importedLocks.SelectMany(lk => lk.Units.Where(u => u.ProductTypeTyped == ALROLIOUnitType.FaceRecognition));
 			var nickNames = units.Select(u => VirtualUserHelper.SerialNumberToName(u.SerialNumber));
 			// Non-virtual users whose nickname matches an incoming virtual user's name would
 			// clash; they are renamed only after confirmation, and false means nothing was
@@ -778,10 +776,10 @@ namespace ALROLIO.BL.Locks
 
 		public VisitorsGroup GetPredefinedVisitorsGroup()
 		{
-            // In hostel mode a leftover hotel-mode group is removed first. A new group is
+            // In object (hostel) mode a leftover hotel-mode group is removed first. A new group is
             // generated only when none remain; otherwise null is returned and the caller keeps the
             // existing sequence.
-            if (_settings.OperationMode == OperationMode.Hostel)
+            if (_settings.OperationMode == OperationMode.Object)
             {
 				var existingHotelVisitorsGroup = VisitorsGroups.FirstOrDefault(g => g.GroupOperationMode == OperationMode.Hotel);
                 if (existingHotelVisitorsGroup != null)
@@ -812,7 +810,7 @@ namespace ALROLIO.BL.Locks
 
 		public VisitorsGroup GenerateVisitorsGroup()
 		{
-			if (_settings.OperationMode == OperationMode.Hostel)
+			if (_settings.OperationMode == OperationMode.Object)
 			{
 				var group = _entityFactory.CreateEntity<VisitorsGroup>(g =>
 				{
@@ -823,7 +821,7 @@ namespace ALROLIO.BL.Locks
 					g.AccessPeriod_End =  DateTime.Today;
 					g.AccessTime_Start = _settings.StartGuestTime;
                     g.AccessTime_End = _settings.EndGuestTime;
-					g.GroupOperationMode = OperationMode.Hostel;
+					g.GroupOperationMode = OperationMode.Object;
 				});
 
 				//clear the head flag of the visitors group sequence first

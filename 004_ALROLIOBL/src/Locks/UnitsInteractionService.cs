@@ -83,7 +83,7 @@ namespace ALROLIO.BL.Locks
             else
                 yield return new Adapter
                 {
-                    AdapterType = AdapterType.Usb,
+                    AdapterType = AdapterType.Dongle,
                     ComPortNumber = SettingsService.AdapterComPortNumber,
                     Name = string.Format("Manually selected adapter on port '{0}' (not available)", SettingsService.AdapterComPortNumber)
                 };
@@ -97,7 +97,7 @@ namespace ALROLIO.BL.Locks
         public IEnumerable<Adapter> GetAvailableAdapters()
         {
             return SettingsService.AutomaticAdapterSelection
-                ? HardwareEntry.AvailableAdapters.Where(a => a.AdapterType != AdapterType.EnrollmentUnit)
+                ? HardwareEntry.AvailableAdapters.Where(a => a.AdapterType != AdapterType.Enrollment)
                 : GetPredefinedAdapters();
         }
 
@@ -108,7 +108,7 @@ namespace ALROLIO.BL.Locks
         {
             return HardwareEntry.AvailableAdapters.Length == 0
                 ? HardwareEntry.AvailableAdapters
-                : HardwareEntry.AvailableAdapters.Where(a => a.AdapterType == AdapterType.EnrollmentUnit);
+                : HardwareEntry.AvailableAdapters.Where(a => a.AdapterType == AdapterType.Enrollment);
         }
 
         #endregion
@@ -182,7 +182,7 @@ namespace ALROLIO.BL.Locks
                 throw new ArgumentNullException("adapter");
             if (targetVisitorsGroups == null || targetVisitorsGroups.Count == 0)
                 throw new ArgumentException("visitors group is empty");
-            if (adapter.AdapterType != AdapterType.EnrollmentUnit)
+            if (adapter.AdapterType != AdapterType.Enrollment)
                 throw new InvalidOperationException("Wrong type of the adapter. Should be 'Enrollment'");
             if (targetVisitorsGroups.Any(g => g.Locks.Count == 0))
                 throw new InvalidOperationException("There are no locks associated with guest card.");
@@ -224,7 +224,7 @@ namespace ALROLIO.BL.Locks
                 throw new InvalidOperationException("Guest timer does not exist.");
 
             var intervals = Context.Intervals
-                .Where(i => i.IntervalType_DB == (byte)IntervalType.Time)
+                .Where(i => i.IntervalType_DB == (byte)IntervalTimerType.User)
                 .OrderBy(i => i.Order)
                 .Take(BitHelper.BitsInByte).ToList();
 
@@ -255,7 +255,7 @@ namespace ALROLIO.BL.Locks
 
                 Tuple<byte, ALROLIOUnitType> result = null;
 
-                if (adapter.AdapterType == AdapterType.Usb)
+                if (adapter.AdapterType == AdapterType.Dongle)
                 {
                     var availableChannels = HardwareEntry.Channels;
                     ProgressStart(progressCallback, null, availableChannels.Length);
@@ -276,7 +276,7 @@ namespace ALROLIO.BL.Locks
                         }
                     }
                 }
-                else if (adapter.AdapterType == AdapterType.CardEncoder)
+                else if (adapter.AdapterType == AdapterType.Network)
                 {
                     ProgressStart(progressCallback, null, 1);
 
@@ -300,7 +300,7 @@ namespace ALROLIO.BL.Locks
         }
 
         /// <summary>
-        /// Verifies each unit against the device and records Succeeded or Failed on the unit and
+        /// Verifies each unit against the device and records Passed or Failed on the unit and
         /// all of its related units. Failures do not stop the loop. Only a cancel ends it early.
         /// </summary>
         public void VerifyUnits(ICommonProgrammingData commonProgrammingData, string adminCode, string databaseIdentifier, Adapter adapter, 
@@ -345,7 +345,7 @@ namespace ALROLIO.BL.Locks
                         continue;
                     }
 
-                    SetVerificationSatus(item, LockItemVerificationStatus.Succeeded, LocksViewStrings.TransmissionProgressDialog_VerificationPassedMessage);
+                    SetVerificationSatus(item, LockItemVerificationStatus.Passed, LocksViewStrings.TransmissionProgressDialog_VerificationPassedMessage);
                 }
             }
             finally
@@ -375,6 +375,38 @@ namespace ALROLIO.BL.Locks
             finally
             {
                 DeactivateCompletedSignal(_searchUnitsCompletedSignal);
+                ProgressFinalize(progressCallback);
+            }
+        }
+
+        /// <summary>
+        /// The kinds of unit a lock itself is: door lock, relay and safe.
+        /// </summary>
+        private static readonly ALROLIOUnitType[] ExecutiveUnitTypes = { ALROLIOUnitType.STE, ALROLIOUnitType.AWE, ALROLIOUnitType.SafeUnit };
+
+        /// <summary>
+        /// Like SearchUnits, over every kind of unit a lock can be.
+        /// </summary>
+        public void SearchExecutiveUnits(string adminCode, string databaseIdentifier, Adapter adapter,
+            ref IList<UnitSearchResultItem> result, ProgressNotifyCallback progressCallback = null)
+        {
+            if (adapter == null)
+                throw new ArgumentNullException("adapter");
+
+            ActivateCompletedSignal(_searchExecutiveUnitsCompletedSignal);
+            try
+            {
+                ProgressStart(progressCallback, null, 1);
+                if (IsCancel())
+                    return;
+                ProgressNextStep(progressCallback, null, null);
+
+                SearchUnits(adminCode, databaseIdentifier, adapter.ComPortNumber, ExecutiveUnitTypes.Select(t => t.ToUnit()))
+                    .ForEach(result.Add);
+            }
+            finally
+            {
+                DeactivateCompletedSignal(_searchExecutiveUnitsCompletedSignal);
                 ProgressFinalize(progressCallback);
             }
         }
@@ -445,7 +477,7 @@ namespace ALROLIO.BL.Locks
                 ProgressNextUnit(progressCallback, unitIndPair.Ind);
                 ProgressNextStep(progressCallback, item, null);
 
-                if (item.VerificationStatus != LockItemVerificationStatus.Succeeded)
+                if (item.VerificationStatus != LockItemVerificationStatus.Passed)
                 {
                     SetTransmissionSatus(item, LockItemTransmissionStatus.Skipped, LocksViewStrings.TransmissionProgressDialog_UnitWasSkippedDueToVerErrorMessage);
                     continue;
@@ -459,7 +491,7 @@ namespace ALROLIO.BL.Locks
                 {
                     var messageForUi = string.Format(LocksViewStrings.DataTransmission_AdapterIsNotAvailable,
                         SerialNumberFormatter.ToString(item.Lock.NetworkAdapterSN, "."));
-                    SetTransmissionSatus(item, LockItemTransmissionStatus.Failed, messageForUi);
+                    SetTransmissionSatus(item, LockItemTransmissionStatus.Error, messageForUi);
                     continue;
                 }
 
@@ -484,7 +516,7 @@ namespace ALROLIO.BL.Locks
                 }
                 catch (BlException e)
                 {
-                    SetTransmissionSatus(item, LockItemTransmissionStatus.Failed, e.Message);
+                    SetTransmissionSatus(item, LockItemTransmissionStatus.Error, e.Message);
                 }
             }
         }
@@ -527,7 +559,7 @@ namespace ALROLIO.BL.Locks
                 }
 
                 // A failed history readout must not be followed by programming.
-                if (unit.DataTransmissionStatus == LockItemTransmissionStatus.Failed)
+                if (unit.DataTransmissionStatus == LockItemTransmissionStatus.Error)
                     return;
 
                 // Same retry rule as the history readout: a false result from ProgramLock is taken
@@ -538,7 +570,7 @@ namespace ALROLIO.BL.Locks
                 {
                     if (ProgramLock(commonProgrammingData, adminCode, databaseIdentifier, adapter, channelId, overwriteFingerscans, unit))
                     {
-                        SetTransmissionSatus(unit, LockItemTransmissionStatus.Succeeded, LocksViewStrings.TransmissionProgressDialog_DataTransmissionCompletedMessage);
+                        SetTransmissionSatus(unit, LockItemTransmissionStatus.Ok, LocksViewStrings.TransmissionProgressDialog_DataTransmissionCompletedMessage);
                         completed = true;
                     }
                     else
@@ -595,11 +627,11 @@ namespace ALROLIO.BL.Locks
                         {
                             files.Add(f);
                         }
-                        SetTransmissionSatus(unit, LockItemTransmissionStatus.Succeeded, ExportLockDatabaseDialogViewModelStrings.SuccessfullyExported);
+                        SetTransmissionSatus(unit, LockItemTransmissionStatus.Ok, ExportLockDatabaseDialogViewModelStrings.SuccessfullyExported);
                     }
                     else
                     {
-                        SetTransmissionSatus(unit, LockItemTransmissionStatus.Failed, ExportLockDatabaseDialogViewModelStrings.ExportFailed);
+                        SetTransmissionSatus(unit, LockItemTransmissionStatus.Error, ExportLockDatabaseDialogViewModelStrings.ExportFailed);
                     }
                 }
                 catch (Exception e)
@@ -612,7 +644,7 @@ namespace ALROLIO.BL.Locks
                         SerialNumber = unit.SerialNumber,
                         ResultMessage = e.Message
                     });
-                    SetTransmissionSatus(unit, LockItemTransmissionStatus.Failed, ExportLockDatabaseDialogViewModelStrings.ExportFailed);
+                    SetTransmissionSatus(unit, LockItemTransmissionStatus.Error, ExportLockDatabaseDialogViewModelStrings.ExportFailed);
                 }
             }
         }
@@ -786,7 +818,7 @@ namespace ALROLIO.BL.Locks
                 ProgressGotoStep(progressCallback, null, 0);
 
                 Channel result = null;
-                if (adapter.AdapterType == AdapterType.Usb)
+                if (adapter.AdapterType == AdapterType.Dongle)
                 {
                     if (unit.Lock.IsDefaultChannelDefined())
                     {
@@ -820,7 +852,7 @@ namespace ALROLIO.BL.Locks
                         }
                     }
                 }
-                else if (adapter.AdapterType == AdapterType.CardEncoder)
+                else if (adapter.AdapterType == AdapterType.Network)
                 {
                     result = new Channel { ChannelId = 0 };
                 }
@@ -926,7 +958,7 @@ namespace ALROLIO.BL.Locks
                 {
                     var messageForUi = string.Format(LocksViewStrings.DataTransmission_AdapterIsNotAvailable,
                         SerialNumberFormatter.ToString(item.Lock.NetworkAdapterSN, "."));
-                    SetTransmissionSatus(item, LockItemTransmissionStatus.Failed, messageForUi);
+                    SetTransmissionSatus(item, LockItemTransmissionStatus.Error, messageForUi);
                     continue;
                 }
 
@@ -941,7 +973,7 @@ namespace ALROLIO.BL.Locks
                 }
                 catch (BlException e)
                 {
-                    SetTransmissionSatus(item, LockItemTransmissionStatus.Failed, e.Message);
+                    SetTransmissionSatus(item, LockItemTransmissionStatus.Error, e.Message);
                 }
             }
         }
@@ -972,7 +1004,7 @@ namespace ALROLIO.BL.Locks
                     }
                     else
                     {
-                        SetTransmissionSatus(unit, LockItemTransmissionStatus.Succeeded,
+                        SetTransmissionSatus(unit, LockItemTransmissionStatus.Ok,
                             LocksViewStrings.TransmissionProgressDialog_DataTransmissionCompletedMessage);
                         completed = true;
                     }
@@ -1001,14 +1033,14 @@ namespace ALROLIO.BL.Locks
         }
 
         /// <summary>
-        /// Any status other than Succeeded marks every related unit as Skipped. On success the
+        /// Any status other than Ok marks every related unit as Skipped. On success the
         /// related units keep whatever status the hardware layer set.
         /// </summary>
         private void SetTransmissionSatus(ILockPrgItem unit, LockItemTransmissionStatus status, string message)
         {
             unit.SetTramsmissionStatus(status);
             unit.SetTramsmissionMessage(message);
-            if (status != LockItemTransmissionStatus.Succeeded)
+            if (status != LockItemTransmissionStatus.Ok)
             {
                 for (int i = 0; i < unit.RelatedUnits.Count; i++)
                 {
@@ -1049,7 +1081,7 @@ namespace ALROLIO.BL.Locks
             if (adapter == null)
                 throw new ArgumentNullException("adapter");
 
-            if (adapter.AdapterType == AdapterType.CardEncoder)
+            if (adapter.AdapterType == AdapterType.Network)
                 res = HardwareEntry.RenameAdapter(adapter.ComPortNumber, name);
 
             if (!res)

@@ -28,7 +28,7 @@ namespace ALROLIO.BL.Timers
     public string ValidateEntity(OffsetTimer entity, string columnName)
     {
       // Looks up the current property value by column name and validates it.
-      return ValidateEntity(entity, columnName, entity.GetPropertyValue(columnName));
+      return ValidateEntity(entity, columnName, ValidationHelper.GetPropertyValue(entity, columnName));
     }
     
     

@@ -6,6 +6,7 @@ using LumenWorks.Framework.IO.Csv;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Common.Modules.Common;
 using ALROLIO.Dal.Entities;
+using ALROLIO.HW;
 using Unity;
 
 using ALROLIO.Localization.LocalizationFiles.Validation;
@@ -25,7 +26,7 @@ namespace ALROLIO.BL.Users
         private const string RandomKeyHeader = "Random key";
         private const string IdentifierForVendorHeader = "Identifier for vendor";
         private const string KeyIdHeader = "Key-ID";
-        private CrC _CrC = new CrC();
+        private static readonly CrC _CrC = new CrC();
 
 
         private readonly Func<string, string> _nameValidator = s => string.IsNullOrEmpty(s) ? ValidationStrings.StringEmptyError : string.Empty;
@@ -36,11 +37,13 @@ namespace ALROLIO.BL.Users
         private readonly Dictionary<string, Func<string, string>> _fieldToValidator;
 
         private readonly IUserDataService _userDataService;
+        private readonly IHardwareEntry _hardwareEntry;
 
-        public CsvImporter([Dependency]IUserDataService userDataService)
+        public CsvImporter([Dependency]IUserDataService userDataService, [Dependency]IHardwareEntry hardwareEntry)
         {
             
             _userDataService = userDataService;
+            _hardwareEntry = hardwareEntry;
             _fieldToValidator =
                 new Dictionary<string, Func<string, string>>
                 {
@@ -56,7 +59,7 @@ namespace ALROLIO.BL.Users
         /// <param name="Sn">exit pin key serial number</param>
         /// <param name="IdfV">mobile serial number. actually it is mobile Identifier for vendor</param>
         /// <param name="RndKey">challenge. actually it is mobile 'random number'; </param>
-        private byte[] BwGetAccessKey(byte[] Sn, byte[] IdfV, byte[] RndKey)
+        internal static byte[] BwGetAccessKey(byte[] Sn, byte[] IdfV, byte[] RndKey)
         {
             /*Algorithm is implemented according to
               * the receipt dated on 27.7.2015 .
@@ -154,6 +157,18 @@ namespace ALROLIO.BL.Users
 
 
 
+
+        /// <summary>
+        /// The same import as the mobile-client importer's, whose rows and headers this class
+        /// validates alike.
+        /// </summary>
+        public List<User> ImportMobileClientInfo(string filePath, out IList<CsvImportError> errorsLog)
+        {
+            List<CsvImportError> errors;
+            var users = new MobileClientCsvImporter(_userDataService, _hardwareEntry).Import(filePath, out errors);
+            errorsLog = errors;
+            return users;
+        }
 
         private bool HasErrors(int row, IEnumerable<string> values, IEnumerable<string> headers,
                                out List<CsvImportError> csvImportErrors)

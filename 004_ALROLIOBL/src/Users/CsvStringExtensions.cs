@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 
 namespace ALROLIO.BL.Users
 {
-    static class CsvStringExtensions
+    static class StringExtensions
     {
         public static byte[] Hex2ByteArray(this string s)
         {

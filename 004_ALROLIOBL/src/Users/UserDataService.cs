@@ -181,7 +181,7 @@ namespace ALROLIO.BL.Users
 
         public bool DeleteCode(User user, Func<bool> deleteRelationsConfirmation)
         {
-            if (!VerifyDeletion(user, UserToGroupRelationTypes.OpeningCode, deleteRelationsConfirmation))
+            if (!VerifyDeletion(user, UserToGroupRelationTypes.Code, deleteRelationsConfirmation))
                 return false;
 
             user.OpeningCode = null;
@@ -542,7 +542,7 @@ namespace ALROLIO.BL.Users
 
         public bool DeleteFs1(User user, Func<bool> deleteRelationsConfirmation)
         {
-            if (!VerifyDeletion(user, UserToGroupRelationTypes.Fs1, deleteRelationsConfirmation))
+            if (!VerifyDeletion(user, UserToGroupRelationTypes.Finger1, deleteRelationsConfirmation))
                 return false;
 
             user.Biocode1 = null;
@@ -557,7 +557,7 @@ namespace ALROLIO.BL.Users
 
         public bool DeleteFs2(User user, Func<bool> deleteRelationsConfirmation)
         {
-            if (!VerifyDeletion(user, UserToGroupRelationTypes.Fs2, deleteRelationsConfirmation))
+            if (!VerifyDeletion(user, UserToGroupRelationTypes.Finger2, deleteRelationsConfirmation))
                 return false;
 
             user.Biocode2 = null;

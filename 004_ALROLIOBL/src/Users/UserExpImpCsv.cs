@@ -50,8 +50,8 @@ namespace ALROLIO.BL.Users
           { AccessRight.Admin, UsersViewStrings.AccessRight_Admin },
           { AccessRight.Individual, UsersViewStrings.AccessRight_Individual },
           { AccessRight.No, UsersViewStrings.AccessRight_No },
-          { AccessRight.PersonAddition1, UsersViewStrings.AccessRight_PersonAddit1 },
-          { AccessRight.PersonAddition2, UsersViewStrings.AccessRight_PersonAddit2 },
+          { AccessRight.PersonAddit1, UsersViewStrings.AccessRight_PersonAddit1 },
+          { AccessRight.PersonAddit2, UsersViewStrings.AccessRight_PersonAddit2 },
           { AccessRight.FsPlus, UsersViewStrings.AccessRight_FsPlus }
       };
     }

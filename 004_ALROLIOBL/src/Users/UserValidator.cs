@@ -31,7 +31,7 @@ namespace ALROLIO.BL.Users
         return ValidateEntity(entity, columnName, entity.UserDetail.LastName);
 
       // Other columns are validated using the entity's current property value, looked up by name.
-      return ValidateEntity(entity, columnName, entity.GetPropertyValue(columnName));
+      return ValidateEntity(entity, columnName, ValidationHelper.GetPropertyValue(entity, columnName));
     }
 
     public string ValidateEntity(User entity, string columnName, object value)

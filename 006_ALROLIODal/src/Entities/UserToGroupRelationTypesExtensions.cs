@@ -45,7 +45,17 @@ namespace ALROLIO.Dal.Entities
         /// <summary>
         /// By remote control
         /// </summary>
-        RemoteKey = 1 << 6
+        RemoteKey = 1 << 6,
+        /// <summary>
+        /// Access modes of the user bound data that the previous release wrote in the ';' format,
+        /// read back by the delta programming; the lock has no credential flag for them.
+        /// </summary>
+        NotPermitted = None,
+        DeadSwitch = 1 << 7,
+        PermanentDoorRelease = 1 << 8,
+        ReleaseSwitch = 1 << 9,
+        PermantDoorReleaseAndValveSwitching = 1 << 10,
+        PermanentAccess = 1 << 11
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Data.Entity.Migrations;
 using System.Data.Entity.Migrations.Sql;
+using System.Data.Entity.SqlServerCompact;
 
 namespace ALROLIO.Dal.Migrations
 {
@@ -13,6 +14,7 @@ namespace ALROLIO.Dal.Migrations
 			// automatically at runtime.
 			AutomaticMigrationsEnabled = false;
 		    SetSqlGenerator("System.Data.SqlClient", new FixedSqlGenerator());
+		    SetSqlGenerator(SqlCeProviderServices.ProviderInvariantName, new SqlCeMigrationSqlGenerator());
         }
 	}
 

@@ -48,7 +48,7 @@ namespace ALROLIO.HW
             string lockMac = macString(lockToProgram);
 
             return lockToProgram.Units
-                .Select(unit => my(DrvPayloadBasedOnDeviceType(unit, folderPath, lockMac, unit.Type.ToString(), lockToProgram, lockPart, keypadStrings), aesCode))
+                .Select(unit => WriteUnitFile(DrvPayloadBasedOnDeviceType(unit, folderPath, lockMac, unit.Type.ToString(), lockToProgram, lockPart, keypadStrings), aesCode))
                 .ToList();
         }
 
@@ -100,7 +100,7 @@ namespace ALROLIO.HW
         /// <summary>
         /// Pads the payload to whole 16-byte blocks, encrypts it and writes it.
         /// </summary>
-        private d.e my(DrvPayload payload, byte[] aesCode)
+        private d.e WriteUnitFile(DrvPayload payload, byte[] aesCode)
         {
             byte[] data = payload.Data;
             byte[] padded = new byte[(int)GetPaddedLength(ref data)];

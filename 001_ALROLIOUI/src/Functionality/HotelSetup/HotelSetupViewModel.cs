@@ -235,9 +235,9 @@ namespace ALROLIO.UI.Functionality.HotelSetup {
 
         public override void FunctionalityStarted() {
             LockDataService.RefreshData();
-            // Only hotel-mode locks are kept; this list also backs GetLockById, so a room holding
+            // Only room-door locks are kept; this list also backs GetLockById, so a room holding
             // a lock in another mode shows no serial.
-            _locks = LockDataService.Locks.Where(l => l.DoorModeTyped == DoorMode.Hotel).ToList();
+            _locks = LockDataService.Locks.Where(l => l.DoorModeTyped == DoorMode.RoomDoor).ToList();
             LockItems = new ObservableCollection<LockItem>(_locks.Select(l => new LockItem {
                 Name = l.Name,
                 LockId = l.LockId

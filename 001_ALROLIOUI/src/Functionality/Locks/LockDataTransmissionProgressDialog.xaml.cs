@@ -81,7 +81,7 @@ namespace ALROLIO.UI.Functionality.Locks
                             e.DisplayText = LocksViewStrings.LockVerificationStatusDisplayText_Passed;
                             break;
 
-                        case LockItemVerificationStatus.WrongCode:
+                        case LockItemVerificationStatus.WrongAdminCode:
                             e.DisplayText = LocksViewStrings.LockVerificationStatusDisplayText_WrongCode;
                             break;
 
@@ -93,7 +93,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 {
                     switch (item.DataTransmissionStatus)
                     {
-                        case LockItemTransmissionStatus.Wait:
+                        case LockItemTransmissionStatus.NotStarted:
                             e.DisplayText = LocksViewStrings.TransmissionStatusDisplayText_Wait;
                             break;
 
@@ -101,7 +101,7 @@ namespace ALROLIO.UI.Functionality.Locks
                             e.DisplayText = LocksViewStrings.TransmissionStatusDisplayText_Error;
                             break;
 
-                        case LockItemTransmissionStatus.Complete:
+                        case LockItemTransmissionStatus.Ok:
                             e.DisplayText = LocksViewStrings.TransmissionStatusDisplayText_Completed;
                             break;
 

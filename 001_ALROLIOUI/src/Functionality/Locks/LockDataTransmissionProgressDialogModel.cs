@@ -353,9 +353,9 @@ namespace ALROLIO.UI.Functionality.Locks
         {
             foreach (var lockItem in TransmissionAction.Locks)
             {
-                if (lockItem.DataTransmissionStatus == LockItemTransmissionStatus.Unknown)
+                if (lockItem.DataTransmissionStatus == LockItemTransmissionStatus.NotStarted)
                 {
-                    lockItem.DataTransmissionStatus = LockItemTransmissionStatus.Failed;
+                    lockItem.DataTransmissionStatus = LockItemTransmissionStatus.Error;
                     lockItem.DataTransmissionMessage = error.Message;
                 }
             }

@@ -398,7 +398,7 @@ namespace ALROLIO.UI.Functionality.Locks
             get
             {
                 // The first entry has a null timer and stands for "no timer".
-                var result = (from t in ParentViewModel.TimerDataService.GetDetachedTimers(IntervalTimerType.TimeDelay)
+                var result = (from t in ParentViewModel.TimerDataService.GetDetachedTimers(IntervalTimerType.ALROLIOControl)
                               select new Tuple<string, Timer>(t.Name, t)).ToList();
 
                 result.Insert(0, new Tuple<string, Timer>("<" + LocksViewStrings.NullAttributeString + ">", null));

@@ -22,10 +22,10 @@ namespace ALROLIO.UI.Functionality.Locks
             OperationMode mode = (OperationMode)value;
 
             if (parameter == null || parameter.ToString().ToLower() == "objectmode")
-                return mode == OperationMode.ObjectMode;
+                return mode == OperationMode.Object;
 
             if (parameter.ToString().ToLower() == "hotelmode")
-                return mode == OperationMode.HotelMode;
+                return mode == OperationMode.Hotel;
 
             throw new NotImplementedException("OpeartionModeToBoolConverter. unknown parameter = " + parameter.ToString());
         }

@@ -163,11 +163,11 @@ namespace ALROLIO.UI.Functionality.Locks
                         // valid type replaces the entered one only after the user confirms.
                         if (!IsValidUnitType(type))
                         {
-                            UINotificationService.ShowError(Localization.LocalizationFiles.UI.LocksViewStrings.ManualConfigurationDlg_DetectedTypeOfUnitIsWrongMessage);
+                            UINotificationService.ShowError(ALROLIO.Localization.LocalizationFiles.UI.LocksViewStrings.ManualConfigurationDlg_DetectedTypeOfUnitIsWrongMessage);
                             return;
                         }
 
-                        if (!UINotificationService.RequireConfirmation(Localization.LocalizationFiles.UI.LocksViewStrings.ManualConfigurationDlg_DetectedTypeOfUnitIsDifferMessage))
+                        if (!UINotificationService.RequireConfirmation(ALROLIO.Localization.LocalizationFiles.UI.LocksViewStrings.ManualConfigurationDlg_DetectedTypeOfUnitIsDifferMessage))
                         {
                             return;
                         }
@@ -249,8 +249,8 @@ namespace ALROLIO.UI.Functionality.Locks
             ChangePasswordDialogViewModel viewModel = null;
             if (ActivateDialogViewModelCommon<ChangePasswordDialogViewModel>(delegate(ChangePasswordDialogViewModel vm)
                 {
-                    vm.DialogCaption = Localization.LocalizationFiles.UI.LocksViewStrings.ChangeAdminCodeDialogTitle;
-                    vm.ChangeButtonCaption = Localization.LocalizationFiles.UI.LocksViewStrings.ChangeLockAdminCode_ChangeButtonCaption;
+                    vm.DialogCaption = ALROLIO.Localization.LocalizationFiles.UI.LocksViewStrings.ChangeAdminCodeDialogTitle;
+                    vm.ChangeButtonCaption = ALROLIO.Localization.LocalizationFiles.UI.LocksViewStrings.ChangeLockAdminCode_ChangeButtonCaption;
                     vm.ShowPasswordInPlainText = SettingsService.ShowAdminCodeInPlainText;
                     vm.Password.ApplyDefaultCodeSettings();
                     vm.Password.IsValidateOldPassword = false;
@@ -266,7 +266,7 @@ namespace ALROLIO.UI.Functionality.Locks
                     {
                         UnitsInteractionService.ChangeAdminCode(Unit.SerialNumber_b, oldPassword, newPassword);
                     }
-                    UINotificationService.ShowInformation(Localization.LocalizationFiles.UI.LocksViewStrings.ChangeLockAdminCode_SuccessMessage);
+                    UINotificationService.ShowInformation(ALROLIO.Localization.LocalizationFiles.UI.LocksViewStrings.ChangeLockAdminCode_SuccessMessage);
                 }
                 catch (BlException e)
                 {

@@ -508,7 +508,7 @@ namespace ALROLIO.UI.Functionality.Locks {
 
         private bool CanSave(object arg) {
             // A validation error on the selected group blocks saving, even with pending changes.
-            if(DataSource.SelectedGroup != null && !String.IsNullOrEmpty(DataSource.SelectedGroup.Error)) return false;
+            if(DataSource.SelectedGroup != null && !String.IsNullOrEmpty(((System.ComponentModel.IDataErrorInfo)DataSource.SelectedGroup).Error)) return false;
             return DataService.VisitorsGroupsHaveChanges || DataService.LocksHaveChanges;
         }
 

@@ -124,10 +124,10 @@ namespace ALROLIO.UI.Functionality.TimerSets
 
             var descriptor = new TimerRelationPropertyDescriptor("Timer" + _timersNameIds[timer], timer);
 
-            // Under UserInterval96, the first Common timer takes the A-light slot and the next
+            // Under UserInterval96, the first user timer takes the A-light slot and the next
             // takes B-light. A third keeps the Default type and no availability check. Every other
             // case is Default.
-            if (_versionStrategy.CurrentVersion == AppVersion.UserInterval96 && timer.TimerType == IntervalTimerType.Common)
+            if (_versionStrategy.CurrentVersion == AppVersion.UserInterval96 && timer.TimerType == IntervalTimerType.User)
             {
                 // Only the list passed in is scanned, so during InitializeDescriptors it sees just
                 // the descriptors added so far.

@@ -2,11 +2,11 @@ using System.Windows.Controls;
 
 namespace ALROLIO.UI.Functionality.UserGroups
 {
+    /// <summary>
+    /// Interaction logic for UsersGroupsViewButtonsControl.xaml
+    /// </summary>
     public partial class UsersGroupsViewButtonsControl : UserControl
     {
-        /// <summary>
-        /// Only loads the XAML.
-        /// </summary>
         public UsersGroupsViewButtonsControl()
         {
             InitializeComponent();

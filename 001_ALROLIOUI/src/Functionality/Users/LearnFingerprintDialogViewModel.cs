@@ -100,12 +100,12 @@ namespace ALROLIO.UI.Functionality.Users
                     FsScanResult fsScanResult = HardwareEntry.ScanNextFinger();
                     // On success the data is kept, the dialog switches to the hand and finger
                     // choice, and Cancel from then on closes the window directly.
-                    if (fsScanResult.ResultCode == FingerscanMessage.FingerscanOK) {
+                    if (fsScanResult.ResultCode == FingerscanMessage.GetTemplate) {
                         FingerprintData = fsScanResult.FsData;
                         setScanningMode(false);
                         View.RunAsynch(() => View.CloseWindowOnCancel = true);
                         break;
-                    } else if(fsScanResult.ResultCode == FingerscanMessage.NoFingerDetected) {
+                    } else if(fsScanResult.ResultCode == FingerscanMessage.NextFinger) {
                         CurrentMessage = String.Format(UsersViewStrings.FSDialog_FingerscanMessage_Swipe, fsScanResult.SwipeNumber);
                         SwipeCount = fsScanResult.SwipeNumber;
                     } else
@@ -119,15 +119,15 @@ namespace ALROLIO.UI.Functionality.Users
         /// </summary>
         private static string GetFingerscanMessageCaption(FingerscanMessage message) {
             switch (message) {
-                case FingerscanMessage.Timeout:
+                case FingerscanMessage.TimeoutError:
                     return UsersViewStrings.FSDialog_FingerscanMessage_TimeoutError;
-                case FingerscanMessage.FingerTooFast:
+                case FingerscanMessage.TooFast:
                     return UsersViewStrings.FSDialog_FingerscanMessage_TooFast;
-                case FingerscanMessage.FingerTooDiagonal:
+                case FingerscanMessage.TooDiagonal:
                     return UsersViewStrings.FSDialog_FingerscanMessage_TooDiagonal;
-                case FingerscanMessage.FingerTooShort:
+                case FingerscanMessage.TooShort:
                     return UsersViewStrings.FSDialog_FingerscanMessage_TooShort;
-                case FingerscanMessage.FingerCenteredRequired:
+                case FingerscanMessage.NotCenter:
                     return UsersViewStrings.FSDialog_FingerscanMessage_NotCenter;
                 default:
                     return String.Empty;

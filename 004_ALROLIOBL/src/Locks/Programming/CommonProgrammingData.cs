@@ -40,12 +40,12 @@ namespace ALROLIO.BL.Locks.Programming
         public static CommonProgrammingData CreateFromDb(AlrolioContext context)
         {
             CommonProgrammingData result = new CommonProgrammingData();
-            result.UserIntervals = InitializeIntervals(context.Intervals.Where(i => i.IntervalType_DB == (int) HW.Data.IntervalType.User).OrderBy(e => e.Order));
-            result.UserTimers = context.Timers.Where(t => t.TimerType_DB == (int) HW.Data.TimerType.User).OrderBy(e => e.Order).ToList<ITimer>();
-            result.PermanentIntervals = InitializeIntervals(context.Intervals.Where(i => i.IntervalType_DB == (int) HW.Data.IntervalType.Permanent).OrderBy(e => e.Order));
-            result.PermanentTimers = context.Timers.Where(t => t.TimerType_DB == (int)HW.Data.TimerType.Permanent).OrderBy(e => e.Order).ToList<ITimer>();
-            result.ControlIntervals = InitializeIntervals(context.Intervals.Where(i => i.IntervalType_DB == (int) HW.Data.IntervalType.Control).OrderBy(e => e.Order));
-            result.ControlTimers = context.Timers.Where(t => t.TimerType_DB == (int)HW.Data.TimerType.Control).OrderBy(e => e.Order).ToList<ITimer>();
+            result.UserIntervals = InitializeIntervals(context.Intervals.Where(i => i.IntervalType_DB == (int) IntervalTimerType.User).OrderBy(e => e.Order));
+            result.UserTimers = context.Timers.Where(t => t.TimerType_DB == (int) IntervalTimerType.User).OrderBy(e => e.Order).ToList<ITimer>();
+            result.PermanentIntervals = InitializeIntervals(context.Intervals.Where(i => i.IntervalType_DB == (int) IntervalTimerType.Permanent).OrderBy(e => e.Order));
+            result.PermanentTimers = context.Timers.Where(t => t.TimerType_DB == (int)IntervalTimerType.Permanent).OrderBy(e => e.Order).ToList<ITimer>();
+            result.ControlIntervals = InitializeIntervals(context.Intervals.Where(i => i.IntervalType_DB == (int) IntervalTimerType.ALROLIOControl).OrderBy(e => e.Order));
+            result.ControlTimers = context.Timers.Where(t => t.TimerType_DB == (int)IntervalTimerType.ALROLIOControl).OrderBy(e => e.Order).ToList<ITimer>();
             // Vacations are split only by IsPermanent, so every row lands in exactly one of the
             // two lists.
             result.PermanentVacations = context.Vacations.Where(v => v.IsPermanent).OrderBy(e => e.Order).ToList<IVacation>();

@@ -205,10 +205,10 @@ namespace ALROLIO.BL.Locks.Programming
             BatteryStatus = -1;
 
             VerificationMessage = string.Empty;
-            VerificationStatus = LockItemVerificationStatus.NotSetted;
+            VerificationStatus = LockItemVerificationStatus.NotVerified;
 
             DataTransmissionMessage = string.Empty;
-            DataTransmissionStatus = LockItemTransmissionStatus.NotProgrammed;
+            DataTransmissionStatus = LockItemTransmissionStatus.NotStarted;
 
             AdministrationCode = null;
 

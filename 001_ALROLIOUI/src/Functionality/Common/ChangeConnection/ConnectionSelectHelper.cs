@@ -22,25 +22,25 @@ namespace ALROLIO.UI.Functionality.Common.ChangeConnection
 			}
 			switch (error.Type)
 			{
-				case CheckConnectionErrorType.ConnectionStringIsNotValid:
+				case CheckConnectionErrorType.EnteredPathIsIncorrectError:
 					return Localization.MigrationShellStrings.EnteredPathIsIncorrectError;
-				case CheckConnectionErrorType.FileExists:
+				case CheckConnectionErrorType.DatabaseFileExistsError:
 					return Localization.MigrationShellStrings.DatabaseFileExistsError;
-				case CheckConnectionErrorType.DatabaseInvalid:
+				case CheckConnectionErrorType.DatabaseFileCorruptedError:
 					return Localization.MigrationShellStrings.DatabaseFileCorruptedError;
-				case CheckConnectionErrorType.FileNotFoundError:
+				case CheckConnectionErrorType.DatabaseFileNotFoundError:
 					return Localization.MigrationShellStrings.DatabaseFileNotFoundError;
-				case CheckConnectionErrorType.DatabasePasswordIsIncorrect:
+				case CheckConnectionErrorType.DatabaseIncorrectPasswordError:
 					return Localization.MigrationShellStrings.DatabaseIncorrectPasswordError;
-				case CheckConnectionErrorType.DatabaseWithNameExists:
+				case CheckConnectionErrorType.DatabaseNameExistsError:
 					return Localization.MigrationShellStrings.DatabaseNameExistsError;
-				case CheckConnectionErrorType.ServerUnavailable:
+				case CheckConnectionErrorType.ServerUnavailableError:
 					return Localization.MigrationShellStrings.ServerUnavailableError;
-				case CheckConnectionErrorType.ServerLoginFiled:
+				case CheckConnectionErrorType.LoginFailedError:
 					return Localization.MigrationShellStrings.LoginFailedError;
-				case CheckConnectionErrorType.OpenConnectionError:
+				case CheckConnectionErrorType.OpenDatabaseError:
 					return Localization.MigrationShellStrings.OpenDatabaseError;
-				case CheckConnectionErrorType.DataBaseVersionIsNotValid:
+				case CheckConnectionErrorType.DatabaseFormatInvalidError:
 					return Localization.MigrationShellStrings.DatabaseFormatInvalidError;
 				// Any other error type falls back to the generic check-failure message.
 				default:

@@ -772,7 +772,7 @@ namespace ALROLIO.UI.Functionality.Locks.EditProxies
             set { throw new System.NotSupportedException(); }
         }
 
-        public IList<Group> Groups
+        public IList<Dal.Entities.Group> Groups
         {
             get { throw new System.NotSupportedException(); }
             set { throw new System.NotSupportedException(); }

@@ -1,0 +1,56 @@
+using System;
+using System.IO;
+using ALROLIO.BL;
+using ALROLIO.Common.Application;
+using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.HW;
+using ALROLIO.Installation;
+using ALROLIO.Versioning.Editions;
+using Unity;
+using Unity.Lifetime;
+
+namespace ALROLIO.BL.Tests
+{
+    /// <summary>
+    /// The container as the program builds it (003 Bootstrapper: hardware entry, installer settings,
+    /// the edition's version module, BlModule) over a client database created as the installer does.
+    /// Each test gets its own folder; the per-user settings folder is moved there (XDG_DATA_HOME).
+    /// </summary>
+    public abstract class BlHost : IDisposable
+    {
+        private static readonly string AppDir = Path.GetDirectoryName(new Uri(typeof(BlHost).Assembly.CodeBase).LocalPath);
+
+        protected readonly string Folder = Path.Combine(Path.GetTempPath(), "alrolio-bl-" + Guid.NewGuid().ToString("N"));
+        protected readonly IUnityContainer Container = new UnityContainer();
+        protected readonly ConnectionSettings Client;
+
+        protected BlHost()
+        {
+            Directory.CreateDirectory(Folder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "home"));
+            Environment.CurrentDirectory = AppDir;
+
+            Container.RegisterType<IHardwareEntry, HardwareEntry>(new ContainerControlledLifetimeManager());
+            InstallerHelper.RegisterInstallerSettings(Container);
+            new SystemPlusVersionModule(Container).Initialize();
+            new BlModule(Container).Initialize();
+
+            Client = new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = "Data Source=" + File("ALROLIO.sdf"), Password = "123456" };
+            Container.Resolve<IClientsManager>().GenerateClient(Client, 2, true);
+        }
+
+        protected string File(string name) => Path.Combine(Folder, name);
+
+        /// <summary>
+        /// A service as a screen gets it: from its own child container, with its own context.
+        /// </summary>
+        protected T Screen<T>() => Container.CreateChildContainer().Resolve<T>();
+
+        public void Dispose()
+        {
+            Container.Resolve<IClientsManager>().CloseClient();
+            Container.Dispose();
+            try { Directory.Delete(Folder, true); } catch (IOException) { }
+        }
+    }
+}

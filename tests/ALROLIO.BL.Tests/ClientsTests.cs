@@ -1,0 +1,24 @@
+using System.Linq;
+using ALROLIO.Common.Application;
+using ALROLIO.Common.Modules.BlServices;
+using Xunit;
+
+namespace ALROLIO.BL.Tests
+{
+    [Trait("Needs", "SQLite")]
+    public class ClientsTests : BlHost
+    {
+        [Fact]
+        public void GeneratedClientIsOpenedAndRefusesAWrongPassword()
+        {
+            var clients = Screen<IClientsManager>();
+
+            Assert.True(clients.IsClientInitialized);
+            Assert.Equal(File("ALROLIO.sdf"), clients.GetCurrentClientLocation());
+            Assert.Equal(2, Screen<ILocksDataService>().Groups.Count());
+            Assert.True(clients.VerifyClientPassword(Client, "123456"));
+            Assert.False(clients.VerifyClientPassword(Client, "654321"));
+            Assert.Null(clients.CheckClientVersion(Client));
+        }
+    }
+}
