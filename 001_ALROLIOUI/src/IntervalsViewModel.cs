@@ -11,7 +11,7 @@ namespace ALROLIO.UI
     /// <summary>
     /// Base view model for Intervals functionality.
     /// </summary>
-    public abstract class IntervalsViewModel : ViewModel
+    public abstract class IntervalsViewModel : FunctionalityViewModel
     {
         private ICommand _addIntervalCommand;
         private ICommand _removeIntervalCommand;

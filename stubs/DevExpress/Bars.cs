@@ -29,6 +29,15 @@ namespace DevExpress.Xpf.Bars
             set { SetValue(CommandProperty, value); }
         }
 
+        public static readonly DependencyProperty CommandParameterProperty =
+            DependencyProperty.Register("CommandParameter", typeof(object), typeof(BarItem));
+
+        public object CommandParameter
+        {
+            get { return GetValue(CommandParameterProperty); }
+            set { SetValue(CommandParameterProperty, value); }
+        }
+
         public bool IsVisible { get; set; } = true;
     }
 

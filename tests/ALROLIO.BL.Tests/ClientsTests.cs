@@ -15,7 +15,9 @@ namespace ALROLIO.BL.Tests
 
             Assert.True(clients.IsClientInitialized);
             Assert.Equal(File("ALROLIO.sdf"), clients.GetCurrentClientLocation());
-            Assert.Equal(2, Screen<ILocksDataService>().Groups.Count());
+            var locks = Screen<ILocksDataService>();
+            locks.RefreshData();
+            Assert.Equal(2, locks.Groups.Count());
             Assert.True(clients.VerifyClientPassword(Client, "123456"));
             Assert.False(clients.VerifyClientPassword(Client, "654321"));
             Assert.Null(clients.CheckClientVersion(Client));

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.BL;
 using ALROLIO.Common.Application;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;
@@ -15,14 +15,6 @@ using Xunit;
 
 namespace ALROLIO.Migration.Tests
 {
-    public class ContextEntityFactory : IEntityFactory
-    {
-        private readonly AlrolioContext _context;
-        public ContextEntityFactory(AlrolioContext context) { _context = context; }
-        public T CreateEntity<T>() where T : class, ALROLIO.Dal.Common.IEntityBase => _context.CreateEntity<T>();
-        public T CreateEntity<T>(Action<T> initFunc) where T : class, ALROLIO.Dal.Common.IEntityBase { var e = CreateEntity<T>(); initFunc(e); return e; }
-    }
-
     [Trait("Needs", "SQLite")]
     public class MigrationServiceTests : IDisposable
     {
@@ -40,7 +32,9 @@ namespace ALROLIO.Migration.Tests
         /// program registers it, over BlModule's context and entity factory) copies the older
         /// database into it. Returns a fresh context on the new database.
         /// </summary>
-        private AlrolioContext Migrate(IVersionStrategy edition, params string[] leaveOut)
+        private AlrolioContext Migrate(IVersionStrategy edition, params string[] leaveOut) => Migrate(edition, true, null, leaveOut);
+
+        private AlrolioContext Migrate(IVersionStrategy edition, bool isLocalMode, string source, params string[] leaveOut)
         {
             Directory.CreateDirectory(_folder);
             var legacy = LegacyDatabaseBuilder.Create(Path.Combine(_folder, "legacy.sdf"), "old", leaveOut);
@@ -56,10 +50,9 @@ namespace ALROLIO.Migration.Tests
             var container = new UnityContainer();
             container.RegisterInstance<IConnectionSettings>(settings);
             container.RegisterInstance<IVersionStrategy>(edition);
-            container.RegisterType<AlrolioContext>(new HierarchicalLifetimeManager());
-            container.RegisterType<IEntityFactory, ContextEntityFactory>();
+            new BlModule(container).Initialize();
             container.RegisterType<IMigrationService, MigrationService>(new ContainerControlledLifetimeManager());
-            container.Resolve<IMigrationService>().MigrateData(true, legacy, "old");
+            container.Resolve<IMigrationService>().MigrateData(isLocalMode, source ?? legacy, "old");
 
             return new AlrolioContext(settings, edition);
         }
@@ -128,6 +121,15 @@ namespace ALROLIO.Migration.Tests
                 Assert.Equal(24 + 16 + 8, db.Intervals.Count());
                 Assert.Empty(db.Users);
             }
+        }
+
+        [Fact]
+        public void SystemPlusOnSqlServerReadsThroughSqlClient()
+        {
+            // No server answers here: the SQL Server branch fails on connecting, wrapped like any other failure.
+            var ex = Assert.Throws<MigrationException>(() =>
+                Migrate(new SystemPlusVersionStrategy(), false, "Data Source=127.0.0.1,1;User ID=sa;Password=***;Connect Timeout=2").Dispose());
+            Assert.IsType<System.Data.SqlClient.SqlException>(ex.InnerException);
         }
     }
 }

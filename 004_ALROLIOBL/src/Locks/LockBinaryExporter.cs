@@ -3,12 +3,18 @@ using Unity;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
+using ALROLIO.BL.Locks.Programming;
+using ALROLIO.Common.Exceptions;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;
+using ALROLIO.HW;
+using ALROLIO.Localization;
+using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.Versioning;
 
 namespace ALROLIO.BL.Locks
@@ -17,11 +23,16 @@ namespace ALROLIO.BL.Locks
     {
         private readonly AlrolioContext _context;
         private readonly IVersionStrategy _versionStrategy;
+        private readonly IHardwareEntry _hardwareEntry;
+        private readonly ISettingsService _settingsService;
 
-        public LockBinaryExporter([Dependency] AlrolioContext context, [Dependency] IVersionStrategy versionStrategy)
+        public LockBinaryExporter([Dependency] AlrolioContext context, [Dependency] IVersionStrategy versionStrategy,
+            [Dependency] IHardwareEntry hardwareEntry, [Dependency] ISettingsService settingsService)
         {
             _context = context;
             _versionStrategy = versionStrategy;
+            _hardwareEntry = hardwareEntry;
+            _settingsService = settingsService;
         }
 
         private string AlrolioVersion() => _versionStrategy.CurrentVersion.ToString();
@@ -53,9 +64,49 @@ namespace ALROLIO.BL.Locks
             CreateBinaryFiles(@lock, hash, folderPath);
         }
 
+        /// <summary>
+        /// Writes the lock's full programming image as {hash}.Lock.bin and each unit's file as
+        /// {hash}.{UnitType}.bin, the files the XML lists. The hardware layer exports them into a
+        /// scratch folder (image, summary, then the unit files in the lock's unit order), from
+        /// where they are renamed.
+        /// </summary>
         private void CreateBinaryFiles(Lock @lock, string hash, string folderPath)
         {
+            string scratchFolder = Path.Combine(folderPath, hash);
+            Directory.CreateDirectory(scratchFolder);
+            try
+            {
+                var fileNames = new List<string>();
+                string error;
+                bool exported = _hardwareEntry.ExportLock(scratchFolder, _settingsService.AdminCode, _settingsService.DatabaseIdentifier,
+                    @lock.SerialNumber_n, false, CommonProgrammingData.CreateFromDb(_context), new LockProgData(@lock), new LockPrgItem(@lock),
+                    LangsManager.GetKeypadStrings(_settingsService.KeypadCulture), _versionStrategy.CurrentVersion, false, null, null, fileNames,
+                    _settingsService.UseReadHistoryPassword, _settingsService.UseDisplayHistoryPassword, _settingsService.DisplayHistoryPassword, out error);
+                if (!exported)
+                    throw new BlException(error ?? ExportLockDatabaseDialogViewModelStrings.ExportFailed);
 
+                List<string> unitFiles = fileNames.Skip(2).ToList();
+                string imageFile = Directory.GetFiles(scratchFolder, "*.bin").Single(f => !unitFiles.Contains(Path.GetFileName(f)));
+                MoveFile(imageFile, Path.Combine(folderPath, $"{hash}.Lock.bin"));
+
+                int unitIndex = 0;
+                @lock.Units.ForEach(unit =>
+                {
+                    string typeStr = unit.ProductTypeTyped.ToString();
+                    MoveFile(Path.Combine(scratchFolder, unitFiles[unitIndex++]), Path.Combine(folderPath, $"{hash}.{typeStr}.bin"));
+                });
+            }
+            finally
+            {
+                Directory.Delete(scratchFolder, true);
+            }
+        }
+
+        private static void MoveFile(string source, string target)
+        {
+            if (File.Exists(target))
+                File.Delete(target);
+            File.Move(source, target);
         }
 
         private string CreateXml(Lock @lock, int num, string folderPath)

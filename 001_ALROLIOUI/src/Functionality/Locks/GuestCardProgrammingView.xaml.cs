@@ -51,9 +51,9 @@ namespace ALROLIO.UI.Functionality.Locks
             // the clicked column changes.
             _locksGrid.AllowColumnChange = canCheckColumn;
             _locksGrid.ChangeClickedColumnOnly = true;
-            // In Programming mode the "program" column allows just checked or unchecked, never the
+            // In Object mode the "program" column allows just checked or unchecked, never the
             // third state; other columns keep it.
-            _locksGrid.AllowThirdState = new Predicate<GridColumn>((GridColumn column) => !(Model.OperationMode == OperationMode.Programming && column == this._programm));
+            _locksGrid.AllowThirdState = new Predicate<GridColumn>((GridColumn column) => !(Model.OperationMode == OperationMode.Object && column == this._programm));
         }
 
         private void groupsView_ShowFilterPopup(object sender, FilterPopupEventArgs e)

@@ -16,7 +16,7 @@ using ALROLIO.UI.Common;
 namespace ALROLIO.UI.Functionality.Locks {
     /// <summary>
     /// Screen for choosing locks and a visitors group and programming guest cards for that group.
-    /// In Archive mode exactly one programmed lock must be marked as main.
+    /// In Hotel mode exactly one programmed lock must be marked as main.
     /// </summary>
     public class GuestCardProgrammingViewModel : FunctionalityViewModel {
         /// <summary>
@@ -347,7 +347,7 @@ namespace ALROLIO.UI.Functionality.Locks {
 
             // Locks are taken in the order of LocksList.
             var locksToProgramm = DataSource.LocksList.Where(g => g.ProgrammCard).Select(g => g.Lock).ToList();
-            if(OperationMode == OperationMode.Archive) {
+            if(OperationMode == OperationMode.Hotel) {
                 
                 // Single throws unless exactly one programmed lock is main, which CanProgrammCards
                 // enforces. The main lock is moved to the front of the list.
@@ -445,8 +445,8 @@ namespace ALROLIO.UI.Functionality.Locks {
         }
 
         private bool CanProgrammCards(object arg) {
-            if (OperationMode == OperationMode.Archive) {
-                // Archive mode requires exactly one lock that is both programmed and main. Other
+            if (OperationMode == OperationMode.Hotel) {
+                // Hotel mode requires exactly one lock that is both programmed and main. Other
                 // modes require at least one programmed lock.
                 return DataSource.LocksList.Where(i => i.ProgrammCard && i.IsMain).Count() == 1;
             }
@@ -470,8 +470,8 @@ namespace ALROLIO.UI.Functionality.Locks {
         }
 
         private bool CanDeleteGroup(object arg) {
-            // Groups cannot be deleted or generated in Archive mode.
-            return DataSource.SelectedGroup != null && Settings.OperationMode != OperationMode.Archive;
+            // Groups cannot be deleted or generated in Hotel mode.
+            return DataSource.SelectedGroup != null && Settings.OperationMode != OperationMode.Hotel;
         }
 
         #endregion
@@ -491,7 +491,7 @@ namespace ALROLIO.UI.Functionality.Locks {
         }
 
         private bool CanGenerateGroup(object arg) {
-            return Settings.OperationMode != OperationMode.Archive;
+            return Settings.OperationMode != OperationMode.Hotel;
         }
 
         #endregion

@@ -1,0 +1,173 @@
+using System;
+using System.Linq;
+using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.Dal.Entities;
+using Xunit;
+
+namespace ALROLIO.BL.Tests
+{
+    /// <summary>
+    /// The data jobs of the screens: each edit is made in one screen's services and read back in
+    /// another screen's, that is from the database.
+    /// </summary>
+    [Trait("Needs", "SQLite")]
+    public class DataTests : BlHost
+    {
+        internal static Lock NewLock(ILocksDataService locks, string name, byte last)
+        {
+            var lk = locks.CreateLock();
+            lk.Name = name;
+            lk.ProductType = ALROLIOUnitType.STE;
+            lk.SetSerialNumber(new byte[] { 0x10, 0x20, 0x30, last });
+            lk.SetMacAddress(new byte[] { 1, 2, 3, 4, 5, last });
+            lk.AesCode_n = Enumerable.Range(1, 16).Select(b => (byte)b).ToArray();
+            return lk;
+        }
+
+        internal static User NewUser(IUserDataService users, string first, string last)
+        {
+            var user = users.CreateUser();
+            user.UserDetail.FirstName = first;
+            user.UserDetail.LastName = last;
+            user.Name = user.NickName = first + last;
+            users.AddUser(user);
+            return user;
+        }
+
+        private ILocksDataService Locks()
+        {
+            var locks = Screen<ILocksDataService>();
+            locks.RefreshData();
+            return locks;
+        }
+
+        [Fact]
+        public void UserWithDetailsAndCodeIsStored()
+        {
+            var users = Screen<IUserDataService>();
+            var user = NewUser(users, "Anna", "Berg");
+            Assert.True(users.GenerateCode(user));
+            user.SmartDeviceKey = "key-1";
+            users.SaveChanges();
+
+            var stored = Screen<IUserDataService>().Users.Single();
+            Assert.Equal("Berg", stored.UserDetail.LastName);
+            Assert.Equal(user.NumOpeningCode, stored.NumOpeningCode);
+            Assert.Matches("^[0-9]{6}$", stored.NumOpeningCode);
+            Assert.Equal("key-1", stored.SmartDeviceKey);
+            Assert.Equal(AccessRight.Admin, stored.AccessRight);
+        }
+
+        [Fact]
+        public void GroupsRelateUsersAndLocks()
+        {
+            var users = Screen<IUserDataService>();
+            NewUser(users, "Anna", "Berg");
+            users.GenerateCode(users.Users.Single());
+            users.SaveChanges();
+
+            var locks = Locks();
+            var lk = NewLock(locks, "Door 1", 1);
+            var group = locks.AddGroup();
+            var user = locks.Users.Single();
+            locks.SetUserToGroupRelations(user, group, UserToGroupRelationTypes.Code);
+            locks.AssignGroupToLock(group, lk, true);
+            locks.SaveChanges();
+
+            locks = Locks();
+            group = locks.Groups.Single(g => g.Name == group.Name);
+            lk = locks.Locks.Single();
+            Assert.Equal(3, locks.Groups.Count());
+            Assert.Equal(UserToGroupRelationTypes.Code, locks.GetUserToGroupRelations(locks.Users.Single(), group));
+            Assert.True(locks.IsGroupToLockAssigned(group, lk));
+            Assert.True(lk.IsProgrammingRequired);
+            Assert.Throws<ValidationException>(() => locks.SetUserToGroupRelations(locks.Users.Single(), group, UserToGroupRelationTypes.Transponder));
+        }
+
+        [Fact]
+        public void LockWithUnitIsStored()
+        {
+            var locks = Locks();
+            var lk = NewLock(locks, "Door 1", 1);
+            var keypad = locks.CreateALROLIOUnitReference(ALROLIOUnitType.KeyPad, new byte[] { 9, 9, 9, 1 }, new byte[] { 8, 8, 8, 8, 8, 1 }, new byte[16]);
+            locks.AssignUnitToLock(lk, keypad, false);
+            locks.SaveChanges();
+
+            lk = Locks().Locks.Single();
+            Assert.Equal("Door 1", lk.Name);
+            Assert.Equal("10.20.30.01", lk.SerialNumber);
+            Assert.Equal(ALROLIOUnitType.KeyPad, lk.Units.Single().ProductTypeTyped);
+            Assert.Throws<ALROLIO.Common.Exceptions.BlException>(() => Locks().CreateALROLIOUnitReference(ALROLIOUnitType.KeyPad, new byte[] { 9, 9, 9, 1 }, null, null));
+        }
+
+        [Fact]
+        public void TimerWithIntervalIsStored()
+        {
+            var timers = Screen<ITimerDataService>();
+            var interval = timers.UserIntervals.Where(i => i.IntervalType == IntervalTimerType.User).OrderBy(i => i.Order).First();
+            interval.IntervalDaysRangeId = 1;
+            interval.StartTime = new TimeSpan(8, 0, 0);
+            interval.EndTime = new TimeSpan(17, 30, 0);
+            var timer = timers.CreateUserTimer();
+            timer.Name = "Office";
+            timer.Intervals.Add(interval);
+            timers.AddTimer(timer);
+            timers.SaveChanges();
+
+            var stored = Screen<ITimerDataService>().UserTimers.Single(t => t.Name == "Office");
+            Assert.Equal(IntervalTimerType.User, stored.TimerType);
+            Assert.Equal(new TimeSpan(17, 30, 0), stored.Intervals.Single().EndTime);
+        }
+
+        [Fact]
+        public void VacationsAreStoredUpToTheEditionLimit()
+        {
+            var calendars = Screen<ICalendarsDataService>();
+            var vacation = calendars.CreatePermanentVacation();
+            vacation.DateStart = new DateTime(2030, 12, 24);
+            vacation.DateEnd = new DateTime(2030, 12, 26);
+            calendars.SaveChanges();
+
+            calendars = Screen<ICalendarsDataService>();
+            calendars.RefreshPermanentVacationData();
+            Assert.Equal(new DateTime(2030, 12, 26), calendars.GetPermanentVacations().Single().DateEnd);
+            for (var i = 1; i < 21; i++)
+                calendars.CreatePermanentVacation();
+            Assert.Throws<VersionLimitationsViolationException>(() => calendars.CreatePermanentVacation());
+        }
+
+        [Fact]
+        public void VisitorsGroupOfTheHotelModeIsStored()
+        {
+            var settings = Screen<ISettingsService>();
+            settings.OperationMode = OperationMode.Hotel;
+            settings.SaveChanges();
+
+            var locks = Locks();
+            var lk = NewLock(locks, "Room 101", 1);
+            var group = locks.GetPredefinedVisitorsGroup();
+            locks.AssignLocksToVisitorsGroup(new[] { lk }, group);
+            locks.SaveChanges();
+
+            locks = Locks();
+            Assert.Same(locks.VisitorsGroups.Single(), locks.GetPredefinedVisitorsGroup());
+            Assert.Equal(OperationMode.Hotel, locks.VisitorsGroups.Single().GroupOperationMode);
+        }
+
+        [Fact]
+        public void SettingsAreSavedAndReadBack()
+        {
+            var settings = Screen<ISettingsService>();
+            var order = settings.GetNextOrder();
+            settings.AdminCode = "654321";
+            settings.AutomaticAdapterSelection = false;
+            Assert.True(settings.SettingsHaveChanges);
+            settings.SaveChanges();
+
+            settings = Screen<ISettingsService>();
+            Assert.Equal("654321", settings.AdminCode);
+            Assert.False(settings.AutomaticAdapterSelection);
+            Assert.Equal(order + 1, settings.GetNextOrder());
+        }
+    }
+}

@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using ALROLIO.Common.Application;
+using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.Common.Modules.Common;
+using ALROLIO.Dal;
+using ALROLIO.Dal.Entities;
+using ALROLIO.Db.Common.Sqlite;
+using ALROLIO.HW;
+using ALROLIO.HW.Data;
+using Unity;
+using Xunit;
+
+namespace ALROLIO.BL.Tests
+{
+    /// <summary>
+    /// The files the program writes and reads: CSV, the hotel set-up database, lock exports.
+    /// </summary>
+    [Trait("Needs", "SQLite")]
+    public class ExportTests : BlHost
+    {
+        /// <summary>
+        /// A saved lock with a keypad, as the lock screen makes it.
+        /// </summary>
+        private void SaveLockWithKeypad(DoorMode doorMode = DoorMode.Unspecified)
+        {
+            var locks = Screen<ILocksDataService>();
+            locks.RefreshData();
+            var lk = DataTests.NewLock(locks, "Door1", 1);
+            lk.DoorModeTyped = doorMode;
+            var keypad = locks.CreateALROLIOUnitReference(ALROLIOUnitType.KeyPad, new byte[] { 9, 9, 9, 1 }, new byte[] { 8, 8, 8, 8, 8, 1 }, new byte[16]);
+            locks.AssignUnitToLock(lk, keypad, false);
+            locks.SaveChanges();
+        }
+
+        [Fact]
+        public void UsersGroupsAndTimersMakeTheRoundTripThroughCsv()
+        {
+            var screen = Container.CreateChildContainer();
+            var timers = screen.Resolve<ITimerDataService>();
+            var interval = timers.UserIntervals.First(i => i.IntervalType == IntervalTimerType.User);
+            interval.IntervalDaysRangeId = 1;
+            interval.EndTime = new TimeSpan(17, 0, 0);
+            var timer = timers.CreateUserTimer();
+            timer.Name = "Office";
+            timer.Intervals.Add(interval);
+            timers.AddTimer(timer);
+            var users = screen.Resolve<IUserDataService>();
+            DataTests.NewUser(users, "Anna", "Berg").Timer = timer;
+            var locks = screen.Resolve<ILocksDataService>();
+            locks.AddGroup().Name = "Staff";
+            users.SaveChanges();
+
+            users.ExportUsersToCsv(File("users.csv"), users.Users, UserExportImportMode.IncludingTimer);
+            locks.ExportGroupsToCsv(File("groups.csv"), locks.Groups.Where(g => g.Name == "Staff"));
+            timers.ExportTimers2Csv(File("timers.csv"), timers.UserTimers.Where(t => t.Name == "Office"));
+
+            // Into a second client.
+            Container.Resolve<IClientsManager>().GenerateClient(new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = "Data Source=" + File("B.sdf"), Password = "123456" }, 0, true);
+            timers = Screen<ITimerDataService>();
+            Assert.True(timers.ImportTimersFromCsv(File("timers.csv"), IntervalTimerType.User, out var timerErrors));
+            Assert.Empty(timerErrors);
+            timers.SaveChanges();
+            locks = Screen<ILocksDataService>();
+            Assert.Equal("Staff", locks.ImportGroupsFromCsv(File("groups.csv"), out var groupErrors).Single().Name);
+            Assert.Empty(groupErrors);
+
+            var imported = Screen<IUserDataService>().ImportUsersFromCsv(File("users.csv"), UserExportImportMode.IncludingTimer, out var userErrors).Single();
+            Assert.Empty(userErrors);
+            Assert.Equal("Berg", imported.UserDetail.LastName);
+            Assert.Equal("Office", imported.Timer.Name);
+            Assert.Equal(new TimeSpan(17, 0, 0), imported.Timer.Intervals.Single().EndTime);
+
+            // A timer file without its two header rows is rejected.
+            System.IO.File.WriteAllText(File("bad.csv"), "Office;False;0\r\n");
+            Assert.False(Screen<ITimerDataService>().ImportTimersFromCsv(File("bad.csv"), IntervalTimerType.User, out timerErrors));
+            Assert.Single(timerErrors);
+        }
+
+        [Fact]
+        public void MobileClientCsvGivesSmartDeviceUsers()
+        {
+            System.IO.File.WriteAllText(File("mobile.csv"),
+                "First name;Last name;Serial number;Random key;Identifier for vendor;Key-ID\r\n" +
+                "Anna;Berg;0A0B0C0D;00112233445566778899AABBCCDDEEFF;FFEEDDCCBBAA99887766554433221100;K1\r\n" +
+                "Bert;Ohm;0A0B0C;00112233445566778899AABBCCDDEEFF;FFEEDDCCBBAA99887766554433221100;K2\r\n");
+            System.IO.File.WriteAllText(File("wrong.csv"), "First name;Surname;Serial number\r\nAnna;Berg;0A0B0C0D\r\n");
+            var importer = Container.CreateChildContainer().Resolve<IMobileClientCsvImporter>();
+
+            var user = importer.Import(File("mobile.csv"), out var errors).Single();
+            Assert.Equal("Anna", user.UserDetail.FirstName);
+            Assert.Equal(new byte[] { 0x0A, 0x0B, 0x0C, 0x0D }, user.SmartDeviceSerialNumber);
+            Assert.Equal(16, user.SmartDeviceCode.Length);
+            Assert.Equal("K1", user.SmartDeviceKey);
+            Assert.Equal(2, errors.Single().RowNumber);
+            Assert.Equal("Serial number", errors.Single().FieldName);
+
+            Assert.Empty(importer.Import(File("wrong.csv"), out errors));
+            Assert.Equal(0, errors.Single().RowNumber);
+        }
+
+        [Fact]
+        public void HotelSetupIsExportedAsSqliteDatabase()
+        {
+            SaveLockWithKeypad(DoorMode.RoomDoor);
+            var screen = Container.CreateChildContainer();
+            var hotel = screen.Resolve<IHotelSetupService>();
+            hotel.AddRoom(101, 1);
+            hotel.AddRoom(102, 1);
+            hotel.AddRoom(201, 2);
+            var locks = screen.Resolve<ILocksDataService>();
+            locks.RefreshData();
+            var lk = locks.Locks.Single();
+            var room = hotel.Rooms.Single(r => r.Number == 101);
+            room.Lock = lk;
+            room.SetHotelKey(hotel.GenerateHotelKey(1, 101, lk.SerialNumber_n), lk.SerialNumber_n);
+            hotel.SaveChanges();
+
+            Screen<IHotelSetupService>().ExportHotelSetup(File("hotel.sqlite"));
+
+            using (var setup = new HotelSetupContext(SqliteConnectionHelper.CreateConnectionString(File("hotel.sqlite"), null)))
+            {
+                var levels = setup.Levels.Include("Rooms").OrderBy(l => l.Number).ToList();
+                Assert.Equal(new[] { 2, 1 }, levels.Select(l => l.RealRoomsCount));
+                Assert.Equal(new[] { 201, 202 }, levels[1].Rooms.Select(r => r.Number).OrderBy(n => n));
+                var exported = levels[0].Rooms.Single(r => r.Number == 101);
+                Assert.Equal("Door1", exported.LockName);
+                Assert.Equal(room.HotelKey, exported.HotelKey);
+            }
+        }
+
+        [Fact]
+        public void LockBinaryExportWritesTheFilesItsXmlLists()
+        {
+            SaveLockWithKeypad();
+            var screen = Container.CreateChildContainer();
+            var locks = screen.Resolve<ILocksDataService>();
+            locks.RefreshData();
+            var folder = Directory.CreateDirectory(File("bin")).FullName;
+
+            screen.Resolve<ILockBinaryExporter>().Export(locks.Locks.ToList(), folder);
+
+            var files = XDocument.Load(Path.Combine(folder, "lock-01.xml")).Descendants("File").ToList();
+            Assert.Equal(new[] { "Lock", "KeyPad" }, files.Select(f => f.Attribute("type").Value));
+            Assert.All(files, f => Assert.True(System.IO.File.Exists(Path.Combine(folder, f.Value)), f.Value));
+            Assert.Equal(3, Directory.GetFiles(folder).Length);
+        }
+
+        [Fact]
+        public void ExportedLocksAreRecordedAsProgrammed()
+        {
+            SaveLockWithKeypad();
+            var screen = Container.CreateChildContainer();
+            var locks = screen.Resolve<ILocksDataService>();
+            locks.RefreshData();
+            var item = locks.CreateLockPrgItem(locks.Locks.Single());
+            item.ForceFullProgramming = true;
+            IList<ILockPrgItem> items = new List<ILockPrgItem> { item };
+            var settings = screen.Resolve<ISettingsService>();
+
+            screen.Resolve<IUnitsInteractionService>().ExportLocks(Folder, locks.CreateCommonProgrammingData(), settings.AdminCode, settings.DatabaseIdentifier,
+                null, false, null, null, false, ref items, out var results, out var files);
+            Assert.True(results.Single().IsSuccess, results.Single().ResultMessage);
+            Assert.Equal(LockItemTransmissionStatus.Ok, item.DataTransmissionStatus);
+            locks.UpdateLocksByProgItems(items);
+
+            locks = Screen<ILocksDataService>();
+            locks.RefreshData();
+            var stored = locks.Locks.Single();
+            Assert.False(stored.IsProgrammingRequired);
+            Assert.Equal(item.NewDataSetId, stored.DataSetId);
+            Assert.Equal(item.NewDataSetId, Container.Resolve<IHardwareEntry>().GetDataSetId(1, settings.AdminCode, settings.DatabaseIdentifier, stored.SerialNumber_n, 1));
+        }
+    }
+}
