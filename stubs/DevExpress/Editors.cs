@@ -159,13 +159,14 @@ namespace DevExpress.Xpf.Editors
         public CharacterCasing CharacterCasing { get; set; }
         public string Mask { get; set; }
         public MaskType MaskType { get; set; }
+        int selectionLength;
+
         public int SelectionStart { get; set; }
-        public int SelectionLength { get; set; }
 
         public void Select(int start, int length)
         {
             SelectionStart = start;
-            SelectionLength = length;
+            selectionLength = length;
         }
     }
 
@@ -201,11 +202,11 @@ namespace DevExpress.Xpf.Editors
     {
         public event EventHandler<ClosePopupEventArgs> PopupClosed;
 
-        public bool IsPopupOpen { get; private set; }
+        bool isPopupOpen;
 
         public void ShowPopup()
         {
-            IsPopupOpen = true;
+            isPopupOpen = true;
         }
 
         public void ClosePopup()
@@ -220,7 +221,7 @@ namespace DevExpress.Xpf.Editors
 
         void ClosePopup(PopupCloseMode mode)
         {
-            IsPopupOpen = false;
+            isPopupOpen = false;
             PopupClosed?.Invoke(this, new ClosePopupEventArgs(mode, EditValue));
         }
     }

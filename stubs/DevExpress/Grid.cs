@@ -94,16 +94,16 @@ namespace DevExpress.Xpf.Grid
 
     public class GridColumnCollection : ObservableCollection<GridColumn>
     {
-        public int UpdateDepth { get; private set; }
+        int updateDepth;
 
         public void BeginUpdate()
         {
-            UpdateDepth++;
+            updateDepth++;
         }
 
         public void EndUpdate()
         {
-            UpdateDepth--;
+            updateDepth--;
         }
     }
 
@@ -160,7 +160,6 @@ namespace DevExpress.Xpf.Grid
         public object Row { get; set; }
         public int RowHandle { get; set; }
         public object Value { get; set; }
-        public object OldValue { get; set; }
     }
 
     public class CustomColumnDisplayTextEventArgs : EventArgs
@@ -168,7 +167,6 @@ namespace DevExpress.Xpf.Grid
         public GridColumn Column { get; set; }
         public object Row { get; set; }
         public int RowHandle { get; set; }
-        public int ListSourceIndex { get; set; }
         public object Value { get; set; }
         public string DisplayText { get; set; }
     }
@@ -325,7 +323,7 @@ namespace DevExpress.Xpf.Grid
                         selectedCells.Add(new GridCell(row, columns[c]));
         }
 
-        public void ClearSelectedCells()
+        internal void ClearSelectedCells()
         {
             selectedCells.Clear();
         }
@@ -413,16 +411,16 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
-        public int DataUpdateDepth { get; private set; }
+        int dataUpdateDepth;
 
         public void BeginDataUpdate()
         {
-            DataUpdateDepth++;
+            dataUpdateDepth++;
         }
 
         public void EndDataUpdate()
         {
-            DataUpdateDepth--;
+            dataUpdateDepth--;
         }
 
         public void RefreshData()

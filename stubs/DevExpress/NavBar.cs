@@ -31,7 +31,6 @@ namespace DevExpress.Xpf.NavBar
 
     public class NavBarItemSelectingEventArgs : EventArgs
     {
-        public NavBarItem PrevItem { get; set; }
         public NavBarItem NewItem { get; set; }
         public bool Cancel { get; set; }
     }

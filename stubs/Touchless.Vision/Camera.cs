@@ -38,7 +38,7 @@ namespace Touchless.Vision.Camera
     public static class CameraService
     {
         /// <summary>The cameras found on the machine: none without a camera driver.</summary>
-        public static IList<Camera> AvailableCameras { get; } = new List<Camera>().AsReadOnly();
+        static readonly IList<Camera> AvailableCameras = new List<Camera>().AsReadOnly();
 
         /// <summary>The first available camera, or null when there is none.</summary>
         public static Camera DefaultCamera
@@ -56,8 +56,6 @@ namespace Touchless.Vision.Camera
         }
 
         public Camera Camera { get; }
-        public bool IsCapturing { get; private set; }
-
         public event Action<IFrameSource, Frame, double> NewFrame;
 
         public bool StartFrameCapture()
@@ -68,7 +66,6 @@ namespace Touchless.Vision.Camera
 
         public void StopFrameCapture()
         {
-            IsCapturing = false;
         }
     }
 }

@@ -24,11 +24,21 @@ namespace ALROLIO.BL.Tests
         protected readonly IUnityContainer Container = new UnityContainer();
         protected readonly ConnectionSettings Client;
 
+        /// <summary>
+        /// The keypad texts of the default culture. ALROLIO.Localization takes the .exe's folder from
+        /// its CodeBase with "file:///" cut off, a path relative to "/" under Mono.
+        /// </summary>
+        static BlHost()
+        {
+            var keypadFolder = Directory.CreateDirectory(Path.Combine(AppDir, "LocalizationFiles", "Keypad")).FullName;
+            System.IO.File.WriteAllText(Path.Combine(keypadFolder, "KeypadStrings.xml"), "<Strings DefaultCulture=\"en-us\"><Welcome Text=\"Welcome\"/></Strings>");
+        }
+
         protected BlHost()
         {
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "home"));
-            Environment.CurrentDirectory = AppDir;
+            Environment.CurrentDirectory = "/";
 
             Container.RegisterType<IHardwareEntry, HardwareEntry>(new ContainerControlledLifetimeManager());
             InstallerHelper.RegisterInstallerSettings(Container);

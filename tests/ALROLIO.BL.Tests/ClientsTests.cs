@@ -1,6 +1,8 @@
 using System.Linq;
 using ALROLIO.Common.Application;
 using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.Versioning.Editions;
+using Unity;
 using Xunit;
 
 namespace ALROLIO.BL.Tests
@@ -21,6 +23,19 @@ namespace ALROLIO.BL.Tests
             Assert.True(clients.VerifyClientPassword(Client, "123456"));
             Assert.False(clients.VerifyClientPassword(Client, "654321"));
             Assert.Null(clients.CheckClientVersion(Client));
+        }
+
+        [Fact]
+        public void ClientOfAGreaterEditionOrWithAWrongPasswordIsNotOpened()
+        {
+            var clients = Screen<IClientsManager>();
+            var smallerEdition = new SystemVersionStrategy();
+
+            Assert.NotNull(clients.CheckClientVersion(Client, smallerEdition));
+            Assert.Throws<OpenClientException>(() => clients.OpenClient(Client, null, smallerEdition));
+            var wrongPassword = new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = Client.ConnectionString, Password = "654321" };
+            Assert.Throws<OpenClientException>(() => clients.OpenClient(wrongPassword));
+            Assert.Equal("123456", Container.Resolve<ALROLIO.Installation.Settings.IInstallerSettings>().Password);
         }
     }
 }

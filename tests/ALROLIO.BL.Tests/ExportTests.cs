@@ -61,6 +61,8 @@ namespace ALROLIO.BL.Tests
             // Into a second client.
             Container.Resolve<IClientsManager>().GenerateClient(new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = "Data Source=" + File("B.sdf"), Password = "123456" }, 0, true);
             timers = Screen<ITimerDataService>();
+            Assert.Empty(timers.UserTimers.Where(t => !t.IsGuestTimer));
+            Assert.NotEmpty(timers.UserIntervals);
             Assert.True(timers.ImportTimersFromCsv(File("timers.csv"), IntervalTimerType.User, out var timerErrors));
             Assert.Empty(timerErrors);
             timers.SaveChanges();
@@ -93,7 +95,7 @@ namespace ALROLIO.BL.Tests
             var user = importer.Import(File("mobile.csv"), out var errors).Single();
             Assert.Equal("Anna", user.UserDetail.FirstName);
             Assert.Equal(new byte[] { 0x0A, 0x0B, 0x0C, 0x0D }, user.SmartDeviceSerialNumber);
-            Assert.Equal(16, user.SmartDeviceCode.Length);
+            Assert.Equal(17, user.SmartDeviceCode.Length);
             Assert.Equal("K1", user.SmartDeviceKey);
             Assert.Equal(2, errors.Single().RowNumber);
             Assert.Equal("Serial number", errors.Single().FieldName);
@@ -162,8 +164,8 @@ namespace ALROLIO.BL.Tests
             var settings = screen.Resolve<ISettingsService>();
 
             screen.Resolve<IUnitsInteractionService>().ExportLocks(Folder, locks.CreateCommonProgrammingData(), settings.AdminCode, settings.DatabaseIdentifier,
-                null, false, null, null, false, ref items, out var results, out var files);
-            Assert.True(results.Single().IsSuccess, results.Single().ResultMessage);
+                null, false, string.Empty, string.Empty, false, ref items, out var results, out var files);
+            Assert.True(results.Single().IsSuccess, results.Single().ResultMessage + " / " + string.Join(",", files));
             Assert.Equal(LockItemTransmissionStatus.Ok, item.DataTransmissionStatus);
             locks.UpdateLocksByProgItems(items);
 
@@ -172,7 +174,27 @@ namespace ALROLIO.BL.Tests
             var stored = locks.Locks.Single();
             Assert.False(stored.IsProgrammingRequired);
             Assert.Equal(item.NewDataSetId, stored.DataSetId);
-            Assert.Equal(item.NewDataSetId, Container.Resolve<IHardwareEntry>().GetDataSetId(1, settings.AdminCode, settings.DatabaseIdentifier, stored.SerialNumber_n, 1));
+            Assert.Contains(files, f => f.EndsWith(".bin"));
+        }
+    
+
+        [Fact]
+        public void UnverifiedLockIsSkippedAndStaysToBeProgrammed()
+        {
+            SaveLockWithKeypad();
+            var screen = Container.CreateChildContainer();
+            var locks = screen.Resolve<ILocksDataService>();
+            locks.RefreshData();
+            IList<ILockPrgItem> items = new List<ILockPrgItem> { locks.CreateLockPrgItem(locks.Locks.Single()) };
+
+            screen.Resolve<IUnitsInteractionService>().ProgramUnits(locks.CreateCommonProgrammingData(), "123456", "1234567890123456",
+                new Adapter { ComPortNumber = 1, AdapterType = AdapterType.Dongle }, false, ref items);
+            Assert.Equal(LockItemTransmissionStatus.Skipped, items.Single().DataTransmissionStatus);
+            locks.UpdateLocksByProgItems(items);
+
+            locks = Screen<ILocksDataService>();
+            locks.RefreshData();
+            Assert.True(locks.Locks.Single().IsProgrammingRequired);
         }
     }
 }

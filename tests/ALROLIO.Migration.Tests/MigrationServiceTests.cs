@@ -90,6 +90,7 @@ namespace ALROLIO.Migration.Tests
                 Assert.Equal("Office", membership.Group.Name);
                 Assert.Same(anna, membership.User);
                 Assert.Equal(1, membership.RelationType_DB);
+                Assert.Equal(1L, membership.Order);
             }
         }
 

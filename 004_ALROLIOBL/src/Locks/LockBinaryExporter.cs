@@ -10,6 +10,7 @@ using System.Xml.Linq;
 using ALROLIO.BL.Locks.Programming;
 using ALROLIO.Common.Exceptions;
 using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.Common.Modules.Common;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;
 using ALROLIO.HW;
@@ -79,8 +80,9 @@ namespace ALROLIO.BL.Locks
                 var fileNames = new List<string>();
                 string error;
                 bool exported = _hardwareEntry.ExportLock(scratchFolder, _settingsService.AdminCode, _settingsService.DatabaseIdentifier,
-                    @lock.SerialNumber_n, false, CommonProgrammingData.CreateFromDb(_context), new LockProgData(@lock), new LockPrgItem(@lock),
-                    LangsManager.GetKeypadStrings(_settingsService.KeypadCulture), _versionStrategy.CurrentVersion, false, null, null, fileNames,
+                    @lock.SerialNumber_n, false, CommonProgrammingData.CreateFromDb(_context), new LockProgData(@lock),
+                    new LockPrgItem(@lock) { RelatedUnits = @lock.Units.Select(unit => new UnitPrgItem(unit)).ToList<IPrgItem>() },
+                    LangsManager.GetKeypadStrings(_settingsService.KeypadCulture), _versionStrategy.CurrentVersion, false, string.Empty, string.Empty, fileNames,
                     _settingsService.UseReadHistoryPassword, _settingsService.UseDisplayHistoryPassword, _settingsService.DisplayHistoryPassword, out error);
                 if (!exported)
                     throw new BlException(error ?? ExportLockDatabaseDialogViewModelStrings.ExportFailed);

@@ -279,6 +279,7 @@ namespace ALROLIO.Migration.Logic
                 userGroup.User = _idToUser[dto.OldUserId.Value];
 
             userGroup.RelationType_DB = dto.RelationTypeDb;            
+            userGroup.Order = dto.Order;
 
             return userGroup;
         }

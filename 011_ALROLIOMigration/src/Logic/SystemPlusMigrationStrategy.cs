@@ -242,7 +242,7 @@ namespace ALROLIO.Migration.Logic
             // Users whose detail first name is exactly "VU_" are not migrated.
             DataRows("select * from Users", connection)
                 .Select(row => GetUser(row, connection))
-                .Where(user => !"VU_".Equals(user.UserDetail.FirstName))
+                .Where(user => user.UserDetail == null || !"VU_".Equals(user.UserDetail.FirstName))
                 .Select(ToEntity)
                 .ForEach(user =>
                 {

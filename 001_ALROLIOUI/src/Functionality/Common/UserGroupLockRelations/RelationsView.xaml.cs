@@ -100,6 +100,12 @@ namespace ALROLIO.UI.Functionality.Common.UserGroupLockRelations
             column.FilterPopupMode = FilterPopupMode.CheckedList;
         }
 
+        private void RelationsEditControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            // The popup's items are the relation types the view model offers.
+            ((RelationsEditControl)sender).RelationTypes = _viewModel.RelationTypes;
+        }
+
         private void RelationsEditControl_EditingCompleted(object sender, EditingCompletedEventArgs e)
         {
             // The active editor is the popup created from PopupBaseEditSettings in
