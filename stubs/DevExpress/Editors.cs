@@ -134,9 +134,30 @@ namespace DevExpress.Xpf.Editors
         public event EventHandler<EditValueChangingEventArgs> EditValueChanging;
         public event EventHandler<ValidationEventArgs> Validate;
 
+        /// <summary>
+        /// The editor an element belongs to: each editor sets itself, and the elements of its
+        /// template inherit the value (bound as (dxe:BaseEdit.OwnerEdit) in the project's XAML).
+        /// </summary>
+        public static readonly DependencyProperty OwnerEditProperty =
+            DependencyProperty.RegisterAttached("OwnerEdit", typeof(BaseEdit), typeof(BaseEdit),
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+
+        public BaseEdit()
+        {
+            SetValue(OwnerEditProperty, this);
+        }
+
+        public static void SetOwnerEdit(DependencyObject element, BaseEdit value)
+        {
+            element.SetValue(OwnerEditProperty, value);
+        }
+
         /// <summary>The editor that contains the element, or null.</summary>
         public static BaseEdit GetOwnerEdit(DependencyObject element)
         {
+            var owner = element == null ? null : element.GetValue(OwnerEditProperty) as BaseEdit;
+            if (owner != null)
+                return owner;
             while (element != null && !(element is BaseEdit))
                 element = element is Visual ? VisualTreeHelper.GetParent(element) : LogicalTreeHelper.GetParent(element);
             return (BaseEdit)element;
@@ -409,7 +430,16 @@ namespace DevExpress.Xpf.Editors.Settings
 
     public class ComboBoxEditSettings : PopupBaseEditSettings
     {
-        public object ItemsSource { get; set; }
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register("ItemsSource", typeof(object), typeof(ComboBoxEditSettings));
+
+        /// <summary>The choices; bound in XAML to the grid's data context.</summary>
+        public object ItemsSource
+        {
+            get { return GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
         public string DisplayMember { get; set; }
         public string ValueMember { get; set; }
     }

@@ -513,8 +513,8 @@ namespace ALROLIO.UI.Functionality.Locks
         private int _currentUnitNumber;
 
         /// <summary>
-        /// Receives progress from the interaction service. PreTransmission sets totals and resets
-        /// counters, Start advances, End sets the number from the data, and PostTransmission marks
+        /// Receives progress from the interaction service. Initialization sets totals and resets
+        /// counters, NextStep advances, GotoStep sets the number from the data, and Finalization marks
         /// completion. Any other stage throws NotSupportedException.
         /// </summary>
         private void ProgressDisplayingCallback(UnitsInteractionProgressNotifyArg arg)
@@ -525,7 +525,7 @@ namespace ALROLIO.UI.Functionality.Locks
             {
                 if (arg.ChannelData != null)
                 {
-                    // In this stage ChannelData and UnitData hold totals, while in Start they hold
+                    // In this stage ChannelData and UnitData hold totals, while in NextStep they hold
                     // names.
                     RadiochannelCount = Convert.ToInt32(arg.ChannelData);
                     CurrenRadiochannelNumber = 0;
@@ -561,7 +561,7 @@ namespace ALROLIO.UI.Functionality.Locks
             {
                 if (arg.ChannelData != null)
                 {
-                    // End sets the number directly from the data instead of incrementing it.
+                    // GotoStep sets the number directly from the data instead of incrementing it.
                     CurrenRadiochannelNumber = Convert.ToInt32(arg.ChannelData);
                     CurrentRadiochannelName = string.Empty;
                 }

@@ -209,7 +209,7 @@ namespace ALROLIO.UI.Functionality.Locks
             {
                 case ProgressNotifyStages.Initialization:
                     {
-                        // Opens a batch that TransmissionCompleted closes. The grid stays disabled
+                        // Opens a batch that Finalization closes. The grid stays disabled
                         // in between so no row is picked while it is being filled.
                         View.BeginUpdate();
                         SearchProgress_CurrentStep = 0;

@@ -194,7 +194,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 case ProgressNotifyStages.Initialization:
                     // ChannelData holds the channel count here, and one extra step is reserved for
                     // completion. For example, 4 channels give 5 steps: the channels advance the
-                    // bar to 4, and ScanCompleted sets it to 5.
+                    // bar to 4, and Finalization sets it to 5.
                     this.SearchProgress_ExpectedStepsCount = arg.ChannelData != null
                         ? Convert.ToInt32(arg.ChannelData) + 1
                         : 0;
