@@ -797,7 +797,7 @@ namespace ALROLIO.HW
                                 int tmp = 0;
                                 // A template whose last ten bytes sum to zero is treated as empty
                                 // and reported as a timeout.
-                                for (int j = scanDataLen; j > size; j--)
+                                for (int j = scanDataLen - 1; j >= size; j--)
                                 {
                                     tmp += ld[j];
                                 }

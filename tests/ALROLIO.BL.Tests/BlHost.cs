@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using ALROLIO.BL;
 using ALROLIO.Common.Application;
 using ALROLIO.Common.Modules.BlServices;
@@ -32,6 +33,10 @@ namespace ALROLIO.BL.Tests
         {
             var keypadFolder = Directory.CreateDirectory(Path.Combine(AppDir, "LocalizationFiles", "Keypad")).FullName;
             System.IO.File.WriteAllText(Path.Combine(keypadFolder, "KeypadStrings.xml"), "<Strings DefaultCulture=\"en-us\"><Welcome Text=\"Welcome\"/></Strings>");
+            // The access-right names of the user CSV files.
+            System.IO.File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(AppDir, "LocalizationFiles", "UI")).FullName, "UsersViewStrings.xml"),
+                "<Strings DefaultCulture=\"en-us\">" + string.Concat(new[] { "No", "Individual", "PersonAddit1", "PersonAddit2", "Admin", "FsPlus" }
+                    .Select(r => "<AccessRight_" + r + " Text=\"" + r + "\"/>")) + "</Strings>");
         }
 
         protected BlHost()

@@ -83,6 +83,38 @@ namespace ALROLIO.BL.Tests
         }
 
         [Fact]
+        public void TimerImportLeavesTheFreeIntervalsOfARejectedTimerFree()
+        {
+            var timers = Screen<ITimerDataService>();
+            Func<int> free = () => timers.UserIntervals.Count(i => i.IntervalDaysRangeId == 0 && i.EndTime == TimeSpan.Zero && i.Timers.Count == 0);
+            int count = free();
+            Func<string, int, string> timer = (name, rows) => name + ";False;0\r\n" + string.Concat(Enumerable.Repeat(";1;08:00:00;09:00:00;0\r\n", rows));
+            System.IO.File.WriteAllText(File("t.csv"), "Name;IsGuest;IsPermanent\r\n;a;b;c;d\r\n" + timer("Big", count + 1) + timer("One", 1));
+
+            // "Big" needs one interval more than are free: it is rejected, and "One" takes one free interval.
+            Assert.True(timers.ImportTimersFromCsv(File("t.csv"), IntervalTimerType.User, out var errors));
+            Assert.Equal(3, errors.Single().RowNumber);
+            Assert.Equal(new[] { "One" }, timers.UserTimers.Where(t => !t.IsGuestTimer).Select(t => t.Name));
+            Assert.Equal(count - 1, free());
+        }
+
+        [Fact]
+        public void RowsOfOneImportFileWithTheSameGroupNameOrCodeAreNotBothTaken()
+        {
+            System.IO.File.WriteAllText(File("groups.csv"), "Staff\r\nStaff\r\n");
+            Assert.Single(Screen<ILocksDataService>().ImportGroupsFromCsv(File("groups.csv"), out var groupErrors));
+            Assert.Equal(2, groupErrors.Single().RowNumber);
+
+            var users = Screen<IUserDataService>();
+            DataTests.NewUser(users, "Anna", "Berg");
+            users.ExportUsersToCsv(File("users.csv"), users.Users, UserExportImportMode.IncludingAccessRights);
+            var row = System.IO.File.ReadAllText(File("users.csv")).TrimEnd().TrimEnd(';') + ";123456;";
+            System.IO.File.WriteAllText(File("users.csv"), row + "\r\n" + row + "\r\n");
+            Assert.Single(Screen<IUserDataService>().ImportUsersFromCsv(File("users.csv"), UserExportImportMode.IncludingCode, out var userErrors));
+            Assert.Equal(2, userErrors.Single().RowNumber);
+        }
+
+        [Fact]
         public void MobileClientCsvGivesSmartDeviceUsers()
         {
             System.IO.File.WriteAllText(File("mobile.csv"),

@@ -191,8 +191,11 @@ namespace ALROLIO.HW.Tests
             var lk = LockWithUsers(2);
             lk.TimerAdjustment = true;
             var common = new TestCommonData();
-            common.UserIntervals.Add(new TestInterval { Monday = true, Tuesday = true, Wednesday = true, Thursday = true, Friday = true,
-                StartDateTime = new DateTime(2020, 1, 1, 8, 0, 0), EndDateTime = new DateTime(2020, 1, 1, 17, 30, 0) });
+            var workdays = new TestInterval { Monday = true, Tuesday = true, Wednesday = true, Thursday = true, Friday = true,
+                StartDateTime = new DateTime(2020, 1, 1, 8, 0, 0), EndDateTime = new DateTime(2020, 1, 1, 17, 30, 0) };
+            common.UserIntervals.Add(workdays);
+            // The permanent timer's block holds 16 intervals.
+            lk.PermanentTimer = new TestTimer { Intervals = Enumerable.Repeat((IInterval)workdays, 16).ToList() };
 
             byte[] image = ExportedImage(lk, common);
             lk.TimerAdjustment = false;
@@ -206,9 +209,21 @@ namespace ALROLIO.HW.Tests
             Assert.Equal(new byte[] { 0x22, 0x22, 0x22, 0x22, 0x22, 0x22 }, image.Skip(69).Take(6));
             Assert.Equal(new byte[] { 8, 8, 0, 17, 30 }, image.Skip(86).Take(5));
             Assert.All(imageWithoutTimers.Skip(86).Take(120), b => Assert.Equal(0, b));
+            Assert.Equal(Enumerable.Repeat(new byte[] { 8, 8, 0, 17, 30 }, 16).SelectMany(r => r), image.Skip(208).Take(80));
             string text = System.Text.Encoding.ASCII.GetString(image);
             Assert.Contains("User1", text);
             Assert.Contains("User2", text);
+        }
+
+        [Fact]
+        public void BluetoothFileTransfer_TakesAFileShorterThanOnePacket()
+        {
+            var messages = new List<string>();
+            _hardware.FileTransmission_UsbAdapter(new Adapter { ComPortNumber = 3, AdapterType = AdapterType.Dongle }, 3, new byte[] { 1, 2, 3, 4, 5, 6 },
+                new byte[16], "123456", new byte[10], 10, "Signal ASU15", (finished, ok, percent, message) => messages.Add(message));
+
+            // No adapter answers here, so listen mode is not confirmed and nothing is sent.
+            Assert.Equal(new[] { "INIT: MAC1-4-5-6", "Sending..." }, messages);
         }
 
         [Fact]

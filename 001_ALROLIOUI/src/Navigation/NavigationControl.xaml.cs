@@ -139,6 +139,7 @@ namespace ALROLIO.UI.Navigation
                     RaisePropertyChanged(nameof(SaveCommand));
                     RaisePropertyChanged(nameof(SaveEnabled));
                     RaisePropertyChanged(nameof(ViewActionsEnabled));
+                    RaisePropertyChanged(nameof(Caption));
                 }
                 if (SaveCommand != null)
                 {

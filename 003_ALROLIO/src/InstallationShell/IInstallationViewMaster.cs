@@ -4,16 +4,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using ALROLIO.Constants;
-using ALROLIO.HW.USB;
 using ALROLIO.InstallationShell.Views;
 using ALROLIO.Localization;
-using ALROLIO.Localization.LocalizationFiles.InstallationShell;
 using ALROLIO.Migration;
 using ALROLIO.Versioning;
-using ALROLIO.Utils;
-using ALROLIO.Common.Constants;
 using ALROLIO.Common.Modules;
-using ALROLIO.Logging;
 using ALROLIO.SqlMigration;
 
 namespace ALROLIO.InstallationShell

@@ -58,7 +58,7 @@ namespace ALROLIO.BL.Locks
                 {
                     // Only the first field counts; any other columns are ignored.
                     Group g = createGroup(csv[0]);
-                    string error = g.Validate(EntityAttributes.Group_Name, g.Name);
+                    string error = g.Validate(EntityAttributes.Group_Name, g.Name) ?? new GroupValidator(groups).ValidateEntity(g, EntityAttributes.Group_Name, g.Name);
                     if (error != null)
                     {
                         errorsLog.Add(new CsvImportError(error, (int)csv.CurrentRecordIndex + 1, GroupsViewStrings.GroupNameColumnHeader));

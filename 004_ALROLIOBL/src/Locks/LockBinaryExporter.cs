@@ -37,7 +37,7 @@ namespace ALROLIO.BL.Locks
         }
 
         private string AlrolioVersion() => _versionStrategy.CurrentVersion.ToString();
-        private string CurrentTime() => String.Format(@"{0:dd-MM-yyyy hh:mm:ss}", DateTime.Now);
+        private string CurrentTime() => String.Format(@"{0:dd-MM-yyyy HH:mm:ss}", DateTime.Now);
         /// <summary>
         /// Pads to ten digits, so Next() returning 42 gives "0000000042".
         /// </summary>

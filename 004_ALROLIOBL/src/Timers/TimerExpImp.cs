@@ -202,6 +202,7 @@ namespace ALROLIO.BL.Timers
 
             Dictionary<IntervalCsvData, Interval> intervalPerImportedInterval = new Dictionary<IntervalCsvData, Interval>();
             List<int> timerChangedIntervals = new List<int>();
+            Dictionary<Interval, IntervalCsvData> filledIntervals = new Dictionary<Interval, IntervalCsvData>();
 
             foreach (IntervalCsvData importedInterval in importedIntervals)
             {
@@ -220,26 +221,32 @@ namespace ALROLIO.BL.Timers
                 {
                     DateTime initialDateTime = ALROLIO.Common.DateTimeHelper.Span2DT(Interval.InitialZeroTime);
                     // Otherwise a free empty interval is taken: range 0, zero times, same type, no
-                    // timers, not claimed earlier in this import.
+                    // timers, not claimed earlier in this import or by this timer.
                     resInterval = context.Intervals.Local.Where(i => i.IntervalDaysRangeId == 0 && i.StartDateTime == initialDateTime
                                                             && i.EndDateTime == initialDateTime && i.IntervalType == importedInterval.IntervalType
                                                             && i.Timers.Count == 0
-                                                            && !changedIntervals.Contains(i.IntervalId)).FirstOrDefault();
+                                                            && !changedIntervals.Contains(i.IntervalId) && !timerChangedIntervals.Contains(i.IntervalId)).FirstOrDefault();
                     if (resInterval == null)
                         return new CsvImportError(TimerSetsViewStrings.ImpErrNotAppropriateEmptyInterval, rowNumber, String.Empty);
 
-                    resInterval.IntervalDaysRangeId = importedInterval.IntervalDaysRangeId;
-                    resInterval.StartTime = importedInterval.StartTime;
-                    resInterval.EndTime = importedInterval.EndTime;
+                    filledIntervals.Add(resInterval, importedInterval);
                 }
-                // changedIntervals lasts across timers in one import, so a filled empty slot is
-                // not handed out twice.
-                changedIntervals.Add(resInterval.IntervalId);
                 timerChangedIntervals.Add(resInterval.IntervalId);
                 // Add throws on a repeated key, but each row is a new IntervalCsvData object, so
                 // keys are never equal.
                 intervalPerImportedInterval.Add(importedInterval, resInterval);
             }
+
+            // Empty intervals are filled and claimed only once every row has one, so a rejected
+            // timer leaves them free. changedIntervals lasts across timers in one import, so a
+            // filled empty slot is not handed out twice.
+            foreach (KeyValuePair<Interval, IntervalCsvData> filled in filledIntervals)
+            {
+                filled.Key.IntervalDaysRangeId = filled.Value.IntervalDaysRangeId;
+                filled.Key.StartTime = filled.Value.StartTime;
+                filled.Key.EndTime = filled.Value.EndTime;
+            }
+            changedIntervals.AddRange(timerChangedIntervals);
 
             Timer addedTimer = entityFactory.CreateEntity<Timer>(t =>
             {

@@ -162,9 +162,8 @@ namespace ALROLIO.BL.Users
             if (csv.FieldCount < CodeColumn)
               throw new BlException(string.Format(UsersViewStrings.UsersCsvImportError_ColumnExistence, UsersViewStrings.DialogImpExpColumnHeader_Code));
             var code = csv[CodeColumn-1];
-            // The code is validated against the existing users only. Two rows in the same file
-            // with the same code are not detected against each other here.
-            error = user.Validate(EntityAttributes.User_Code, code);
+            // The code is validated against the existing users and the rows taken before.
+            error = user.Validate(EntityAttributes.User_Code, code) ?? new UserValidator(result).ValidateEntity(user, EntityAttributes.User_Code, code);
             if (error != null)
               rowErrorsLog.Add(new CsvImportError(error, (int)csv.CurrentRecordIndex + 1, UsersViewStrings.DialogImpExpColumnHeader_Code));
             user.NumOpeningCode = code;

@@ -407,7 +407,7 @@ namespace ALROLIO.HW.LockProgramming
             byte dytype = 0;
             for (byte i = j; i <= j; i++)
             {
-                for (byte n = j; n < 14; n++)
+                for (byte n = j; n < 16; n++)
                 {
                     if (ltimData.PermanentTimer.Intervals[j].DaysRange.Monday == true && ltimData.PermanentTimer.Intervals[j].DaysRange.Sunday == true)
                     {

@@ -387,8 +387,9 @@ namespace ALROLIO.UI.Functionality.Locks
             if (activated)
             {
                 View.Refresh();
-                View<LocksListView>().GridRowSelector.SelectRow(newLock);
-                PagedSource.Add(new LockViewModel(newLock));
+                var lockViewModel = new LockViewModel(newLock);
+                PagedSource.Add(lockViewModel);
+                View<LocksListView>().GridRowSelector.SelectRow(lockViewModel);
             }
             else
             {

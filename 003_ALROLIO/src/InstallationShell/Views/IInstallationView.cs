@@ -1,4 +1,3 @@
-using ALROLIO.Logging;
 using ALROLIO.Migration;
 
 namespace ALROLIO.InstallationShell.Views

@@ -474,7 +474,7 @@ namespace ALROLIO.HW
             double fNumber_paket = Convert.ToDouble(t_number_paket);
             // With 3 full packets the share per packet is 33.33 and the step rounds to 33; with
             // more than 100 packets the share is below 1 and the step is fixed at 1.
-            fProgressRep = 100 / fNumber_paket;
+            fProgressRep = 100 / Math.Max(fNumber_paket, 1);
             if(fProgressRep>1)
             {
                 stepRep = Convert.ToUInt16(fProgressRep);
