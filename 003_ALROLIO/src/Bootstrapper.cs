@@ -125,8 +125,8 @@ namespace ALROLIO
             WriteLogMessage("--------- after theme is set ---------------------");
             SecurityHelper.Initialize();
 
-            // A fresh install clears old version data and shows the installation wizard. Modules
-            // are never initialized on this path.
+            // A fresh install clears old version data and shows the installation wizard. Run
+            // initializes the modules after this method returns; the wizard needs BlModule's services.
             if (!installerSettings.IsInstalled) // Perform version installation
             {
                 installationCore.ClearVersionData();

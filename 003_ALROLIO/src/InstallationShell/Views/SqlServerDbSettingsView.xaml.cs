@@ -204,7 +204,7 @@ namespace ALROLIO.InstallationShell.Views
             dialog.Password = _legacySourcePassword;
 
             if (string.IsNullOrEmpty(tbxLegacyPath.Text))
-                dialog.SetNewLocalDbFolder(ClientsHelper.DefaultClientDirectory);
+                dialog.SetExistingLocalDbFolder(ClientsHelper.DefaultClientDirectory);
             else
                 dialog.SafeConnectionString = tbxLegacyPath.Text;
 
