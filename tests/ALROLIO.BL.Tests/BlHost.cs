@@ -16,6 +16,7 @@ namespace ALROLIO.BL.Tests
     /// The container as the program builds it (003 Bootstrapper: hardware entry, installer settings,
     /// the edition's version module, BlModule) over a client database created as the installer does.
     /// Each test gets its own folder; the per-user settings folder is moved there (XDG_DATA_HOME).
+    /// ALROLIO.Menu.Tests compiles this file too.
     /// </summary>
     public abstract class BlHost : IDisposable
     {
@@ -39,7 +40,7 @@ namespace ALROLIO.BL.Tests
                     .Select(r => "<AccessRight_" + r + " Text=\"" + r + "\"/>")) + "</Strings>");
         }
 
-        protected BlHost()
+        protected BlHost(int groupsCount = 2)
         {
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "home"));
@@ -50,16 +51,27 @@ namespace ALROLIO.BL.Tests
             new SystemPlusVersionModule(Container).Initialize();
             new BlModule(Container).Initialize();
 
-            Client = new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = "Data Source=" + File("ALROLIO.sdf"), Password = "123456" };
-            Container.Resolve<IClientsManager>().GenerateClient(Client, 2, true);
+            Client = LocalClient("ALROLIO.sdf");
+            Container.Resolve<IClientsManager>().GenerateClient(Client, groupsCount, true);
         }
 
         protected string File(string name) => Path.Combine(Folder, name);
 
+        protected ConnectionSettings LocalClient(string fileName)
+        {
+            return new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = "Data Source=" + File(fileName), Password = "123456" };
+        }
+
+        /// <summary>
+        /// The container of one screen: NavigationService resolves each view model from a child
+        /// container of its own, so the services of one screen share one context.
+        /// </summary>
+        protected IUnityContainer Screen() => Container.CreateChildContainer();
+
         /// <summary>
         /// A service as a screen gets it: from its own child container, with its own context.
         /// </summary>
-        protected T Screen<T>() => Container.CreateChildContainer().Resolve<T>();
+        protected T Screen<T>() => Screen().Resolve<T>();
 
         public void Dispose()
         {

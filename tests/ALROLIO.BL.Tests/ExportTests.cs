@@ -59,7 +59,7 @@ namespace ALROLIO.BL.Tests
             timers.ExportTimers2Csv(File("timers.csv"), timers.UserTimers.Where(t => t.Name == "Office"));
 
             // Into a second client.
-            Container.Resolve<IClientsManager>().GenerateClient(new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = "Data Source=" + File("B.sdf"), Password = "123456" }, 0, true);
+            Container.Resolve<IClientsManager>().GenerateClient(LocalClient("B.sdf"), 0, true);
             timers = Screen<ITimerDataService>();
             Assert.Empty(timers.UserTimers.Where(t => !t.IsGuestTimer));
             Assert.NotEmpty(timers.UserIntervals);

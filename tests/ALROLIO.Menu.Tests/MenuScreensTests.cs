@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using ALROLIO.BL.Tests;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal.Entities;
 using Unity;
@@ -10,11 +11,16 @@ namespace ALROLIO.Menu.Tests
 {
     /// <summary>
     /// The service calls of the screens written for the menu entries (UserLocks, Calendars,
-    /// GuestCardSetup, Clients), in the order their view models make them.
+    /// GuestCardSetup, Clients), in the order their view models make them. The screens' view
+    /// models need WPF, which Mono lacks, so the tests call the services they call.
     /// </summary>
     [Trait("Needs", "SQLite")]
-    public class MenuScreensTests : MenuHost
+    public class MenuScreensTests : BlHost
     {
+        public MenuScreensTests() : base(groupsCount: 1)
+        {
+        }
+
         private ILocksDataService Locks(IUnityContainer screen)
         {
             var locks = screen.Resolve<ILocksDataService>();
