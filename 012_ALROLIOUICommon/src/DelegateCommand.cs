@@ -5,14 +5,42 @@ using System.Windows.Input;
 namespace ALROLIO.UI.Common
 {
 	/// <summary>
-	/// A command that calls the given delegates. CanExecuteChanged is raised by
-	/// RaiseCanExecuteChanged and, as WPF re-queries commands, by CommandManager.RequerySuggested.
+	/// CanExecuteChanged of the delegate commands: raised by RaiseCanExecuteChanged and, as WPF
+	/// re-queries commands, by CommandManager.RequerySuggested.
 	/// </summary>
-	public class DelegateCommand : ICommand
+	public abstract class DelegateCommandBase
+	{
+		private EventHandler _canExecuteChanged;
+
+		public event EventHandler CanExecuteChanged
+		{
+			add
+			{
+				_canExecuteChanged += value;
+				CommandRequery.Add(value);
+			}
+			remove
+			{
+				_canExecuteChanged -= value;
+				CommandRequery.Remove(value);
+			}
+		}
+
+		public void RaiseCanExecuteChanged()
+		{
+			var handler = _canExecuteChanged;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
+		}
+	}
+
+	/// <summary>
+	/// A command that calls the given delegates.
+	/// </summary>
+	public class DelegateCommand : DelegateCommandBase, ICommand
 	{
 		private readonly Action _execute;
 		private readonly Func<bool> _canExecute;
-		private EventHandler _canExecuteChanged;
 
 		public DelegateCommand(Action execute, Func<bool> canExecute = null)
 		{
@@ -39,37 +67,15 @@ namespace ALROLIO.UI.Common
 		{
 			Execute();
 		}
-
-		public event EventHandler CanExecuteChanged
-		{
-			add
-			{
-				_canExecuteChanged += value;
-				CommandRequery.Add(value);
-			}
-			remove
-			{
-				_canExecuteChanged -= value;
-				CommandRequery.Remove(value);
-			}
-		}
-
-		public void RaiseCanExecuteChanged()
-		{
-			var handler = _canExecuteChanged;
-			if (handler != null)
-				handler(this, EventArgs.Empty);
-		}
 	}
 
 	/// <summary>
 	/// A command with a typed parameter; a null parameter is passed as default(T).
 	/// </summary>
-	public class DelegateCommand<T> : ICommand
+	public class DelegateCommand<T> : DelegateCommandBase, ICommand
 	{
 		private readonly Action<T> _execute;
 		private readonly Func<T, bool> _canExecute;
-		private EventHandler _canExecuteChanged;
 
 		public DelegateCommand(Action<T> execute, Func<T, bool> canExecute = null)
 		{
@@ -95,27 +101,6 @@ namespace ALROLIO.UI.Common
 		void ICommand.Execute(object parameter)
 		{
 			Execute(parameter == null ? default(T) : (T)parameter);
-		}
-
-		public event EventHandler CanExecuteChanged
-		{
-			add
-			{
-				_canExecuteChanged += value;
-				CommandRequery.Add(value);
-			}
-			remove
-			{
-				_canExecuteChanged -= value;
-				CommandRequery.Remove(value);
-			}
-		}
-
-		public void RaiseCanExecuteChanged()
-		{
-			var handler = _canExecuteChanged;
-			if (handler != null)
-				handler(this, EventArgs.Empty);
 		}
 	}
 

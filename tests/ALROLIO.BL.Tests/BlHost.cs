@@ -4,6 +4,7 @@ using System.Linq;
 using ALROLIO.BL;
 using ALROLIO.Common.Application;
 using ALROLIO.Common.Modules.BlServices;
+using ALROLIO.Dal.Entities;
 using ALROLIO.HW;
 using ALROLIO.Installation;
 using ALROLIO.Versioning.Editions;
@@ -72,6 +73,37 @@ namespace ALROLIO.BL.Tests
         /// A service as a screen gets it: from its own child container, with its own context.
         /// </summary>
         protected T Screen<T>() => Screen().Resolve<T>();
+
+        protected static Lock NewLock(ILocksDataService locks, string name, byte last)
+        {
+            var lk = locks.CreateLock();
+            lk.Name = name;
+            lk.ProductType = ALROLIOUnitType.STE;
+            lk.SetSerialNumber(new byte[] { 0x10, 0x20, 0x30, last });
+            lk.SetMacAddress(new byte[] { 1, 2, 3, 4, 5, last });
+            lk.AesCode_n = Enumerable.Range(1, 16).Select(b => (byte)b).ToArray();
+            return lk;
+        }
+
+        protected static User NewUser(IUserDataService users, string first, string last)
+        {
+            var user = users.CreateUser();
+            user.UserDetail.FirstName = first;
+            user.UserDetail.LastName = last;
+            user.Name = user.NickName = first + last;
+            users.AddUser(user);
+            return user;
+        }
+
+        /// <summary>
+        /// The locks service of a new screen, loaded.
+        /// </summary>
+        protected ILocksDataService Locks()
+        {
+            var locks = Screen<ILocksDataService>();
+            locks.RefreshData();
+            return locks;
+        }
 
         public void Dispose()
         {

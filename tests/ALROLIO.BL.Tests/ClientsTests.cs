@@ -17,8 +17,7 @@ namespace ALROLIO.BL.Tests
 
             Assert.True(clients.IsClientInitialized);
             Assert.Equal(File("ALROLIO.sdf"), clients.GetCurrentClientLocation());
-            var locks = Screen<ILocksDataService>();
-            locks.RefreshData();
+            var locks = Locks();
             Assert.Equal(2, locks.Groups.Count());
             Assert.True(clients.VerifyClientPassword(Client, "123456"));
             Assert.False(clients.VerifyClientPassword(Client, "654321"));

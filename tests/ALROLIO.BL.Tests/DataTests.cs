@@ -13,34 +13,6 @@ namespace ALROLIO.BL.Tests
     [Trait("Needs", "SQLite")]
     public class DataTests : BlHost
     {
-        internal static Lock NewLock(ILocksDataService locks, string name, byte last)
-        {
-            var lk = locks.CreateLock();
-            lk.Name = name;
-            lk.ProductType = ALROLIOUnitType.STE;
-            lk.SetSerialNumber(new byte[] { 0x10, 0x20, 0x30, last });
-            lk.SetMacAddress(new byte[] { 1, 2, 3, 4, 5, last });
-            lk.AesCode_n = Enumerable.Range(1, 16).Select(b => (byte)b).ToArray();
-            return lk;
-        }
-
-        internal static User NewUser(IUserDataService users, string first, string last)
-        {
-            var user = users.CreateUser();
-            user.UserDetail.FirstName = first;
-            user.UserDetail.LastName = last;
-            user.Name = user.NickName = first + last;
-            users.AddUser(user);
-            return user;
-        }
-
-        private ILocksDataService Locks()
-        {
-            var locks = Screen<ILocksDataService>();
-            locks.RefreshData();
-            return locks;
-        }
-
         [Fact]
         public void UserWithDetailsAndCodeIsStored()
         {

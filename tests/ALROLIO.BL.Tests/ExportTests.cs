@@ -27,9 +27,8 @@ namespace ALROLIO.BL.Tests
         /// </summary>
         private void SaveLockWithKeypad(DoorMode doorMode = DoorMode.Unspecified)
         {
-            var locks = Screen<ILocksDataService>();
-            locks.RefreshData();
-            var lk = DataTests.NewLock(locks, "Door1", 1);
+            var locks = Locks();
+            var lk = NewLock(locks, "Door1", 1);
             lk.DoorModeTyped = doorMode;
             var keypad = locks.CreateALROLIOUnitReference(ALROLIOUnitType.KeyPad, new byte[] { 9, 9, 9, 1 }, new byte[] { 8, 8, 8, 8, 8, 1 }, new byte[16]);
             locks.AssignUnitToLock(lk, keypad, false);
@@ -39,7 +38,7 @@ namespace ALROLIO.BL.Tests
         [Fact]
         public void UsersGroupsAndTimersMakeTheRoundTripThroughCsv()
         {
-            var screen = Container.CreateChildContainer();
+            var screen = Screen();
             var timers = screen.Resolve<ITimerDataService>();
             var interval = timers.UserIntervals.First(i => i.IntervalType == IntervalTimerType.User);
             interval.IntervalDaysRangeId = 1;
@@ -49,7 +48,7 @@ namespace ALROLIO.BL.Tests
             timer.Intervals.Add(interval);
             timers.AddTimer(timer);
             var users = screen.Resolve<IUserDataService>();
-            DataTests.NewUser(users, "Anna", "Berg").Timer = timer;
+            NewUser(users, "Anna", "Berg").Timer = timer;
             var locks = screen.Resolve<ILocksDataService>();
             locks.AddGroup().Name = "Staff";
             users.SaveChanges();
@@ -106,7 +105,7 @@ namespace ALROLIO.BL.Tests
             Assert.Equal(2, groupErrors.Single().RowNumber);
 
             var users = Screen<IUserDataService>();
-            DataTests.NewUser(users, "Anna", "Berg");
+            NewUser(users, "Anna", "Berg");
             users.ExportUsersToCsv(File("users.csv"), users.Users, UserExportImportMode.IncludingAccessRights);
             var row = System.IO.File.ReadAllText(File("users.csv")).TrimEnd().TrimEnd(';') + ";123456;";
             System.IO.File.WriteAllText(File("users.csv"), row + "\r\n" + row + "\r\n");
@@ -122,7 +121,7 @@ namespace ALROLIO.BL.Tests
                 "Anna;Berg;0A0B0C0D;00112233445566778899AABBCCDDEEFF;FFEEDDCCBBAA99887766554433221100;K1\r\n" +
                 "Bert;Ohm;0A0B0C;00112233445566778899AABBCCDDEEFF;FFEEDDCCBBAA99887766554433221100;K2\r\n");
             System.IO.File.WriteAllText(File("wrong.csv"), "First name;Surname;Serial number\r\nAnna;Berg;0A0B0C0D\r\n");
-            var importer = Container.CreateChildContainer().Resolve<IMobileClientCsvImporter>();
+            var importer = Screen<IMobileClientCsvImporter>();
 
             var user = importer.Import(File("mobile.csv"), out var errors).Single();
             Assert.Equal("Anna", user.UserDetail.FirstName);
@@ -140,7 +139,7 @@ namespace ALROLIO.BL.Tests
         public void HotelSetupIsExportedAsSqliteDatabase()
         {
             SaveLockWithKeypad(DoorMode.RoomDoor);
-            var screen = Container.CreateChildContainer();
+            var screen = Screen();
             var hotel = screen.Resolve<IHotelSetupService>();
             hotel.AddRoom(101, 1);
             hotel.AddRoom(102, 1);
@@ -170,7 +169,7 @@ namespace ALROLIO.BL.Tests
         public void LockBinaryExportWritesTheFilesItsXmlLists()
         {
             SaveLockWithKeypad();
-            var screen = Container.CreateChildContainer();
+            var screen = Screen();
             var locks = screen.Resolve<ILocksDataService>();
             locks.RefreshData();
             var folder = Directory.CreateDirectory(File("bin")).FullName;
@@ -187,7 +186,7 @@ namespace ALROLIO.BL.Tests
         public void ExportedLocksAreRecordedAsProgrammed()
         {
             SaveLockWithKeypad();
-            var screen = Container.CreateChildContainer();
+            var screen = Screen();
             var locks = screen.Resolve<ILocksDataService>();
             locks.RefreshData();
             var item = locks.CreateLockPrgItem(locks.Locks.Single());
@@ -201,8 +200,7 @@ namespace ALROLIO.BL.Tests
             Assert.Equal(LockItemTransmissionStatus.Ok, item.DataTransmissionStatus);
             locks.UpdateLocksByProgItems(items);
 
-            locks = Screen<ILocksDataService>();
-            locks.RefreshData();
+            locks = Locks();
             var stored = locks.Locks.Single();
             Assert.False(stored.IsProgrammingRequired);
             Assert.Equal(item.NewDataSetId, stored.DataSetId);
@@ -214,7 +212,7 @@ namespace ALROLIO.BL.Tests
         public void UnverifiedLockIsSkippedAndStaysToBeProgrammed()
         {
             SaveLockWithKeypad();
-            var screen = Container.CreateChildContainer();
+            var screen = Screen();
             var locks = screen.Resolve<ILocksDataService>();
             locks.RefreshData();
             IList<ILockPrgItem> items = new List<ILockPrgItem> { locks.CreateLockPrgItem(locks.Locks.Single()) };
@@ -224,8 +222,7 @@ namespace ALROLIO.BL.Tests
             Assert.Equal(LockItemTransmissionStatus.Skipped, items.Single().DataTransmissionStatus);
             locks.UpdateLocksByProgItems(items);
 
-            locks = Screen<ILocksDataService>();
-            locks.RefreshData();
+            locks = Locks();
             Assert.True(locks.Locks.Single().IsProgrammingRequired);
         }
     }

@@ -21,13 +21,6 @@ namespace ALROLIO.Menu.Tests
         {
         }
 
-        private ILocksDataService Locks(IUnityContainer screen)
-        {
-            var locks = screen.Resolve<ILocksDataService>();
-            locks.RefreshData();
-            return locks;
-        }
-
         /// <summary>
         /// UsersLocksViewModel: a cell shows every type the user has on the lock; an edit keeps the
         /// types of a group and stores the rest as the direct relation.
@@ -35,30 +28,21 @@ namespace ALROLIO.Menu.Tests
         [Fact]
         public void UserToLockRelations_EditKeepsTheGroupsTypesAndStoresTheRestDirectly()
         {
-            var users = Screen().Resolve<IUserDataService>();
-            var newUser = users.CreateUser();
-            newUser.UserDetail.FirstName = "Anna";
-            newUser.UserDetail.LastName = "Berg";
-            newUser.Name = newUser.NickName = "AnnaBerg";
-            users.AddUser(newUser);
+            var users = Screen<IUserDataService>();
+            var newUser = NewUser(users, "Anna", "Berg");
             users.GenerateCode(newUser);
             newUser.TransponderSerialNumber = new byte[] { 1, 2, 3, 4 };
             users.SaveChanges();
 
-            var locks = Locks(Screen());
-            var lk = locks.CreateLock();
-            lk.Name = "Door 1";
-            lk.ProductType = ALROLIOUnitType.STE;
-            lk.SetSerialNumber(new byte[] { 0x10, 0x20, 0x30, 1 });
-            lk.SetMacAddress(new byte[] { 1, 2, 3, 4, 5, 1 });
-            lk.AesCode_n = Enumerable.Range(1, 16).Select(b => (byte)b).ToArray();
+            var locks = Locks();
+            var lk = NewLock(locks, "Door 1", 1);
             var group = locks.Groups.Single();
             var user = locks.Users.Single();
             locks.SetUserToGroupRelations(user, group, UserToGroupRelationTypes.Code);
             locks.AssignGroupToLock(group, lk, true);
             locks.SaveChanges();
 
-            locks = Locks(Screen());
+            locks = Locks();
             user = locks.Users.Single();
             lk = locks.Locks.Single();
             Assert.Equal(UserToGroupRelationTypes.Code, locks.GetAllUserToLockRelations(user, lk));
@@ -70,7 +54,7 @@ namespace ALROLIO.Menu.Tests
             Assert.True(locks.UserLockRelationsHaveChanges);
             locks.SaveChanges();
 
-            locks = Locks(Screen());
+            locks = Locks();
             user = locks.Users.Single();
             lk = locks.Locks.Single();
             Assert.Equal(UserToGroupRelationTypes.Code | UserToGroupRelationTypes.Transponder, locks.GetAllUserToLockRelations(user, lk));
@@ -86,7 +70,7 @@ namespace ALROLIO.Menu.Tests
         [Fact]
         public void OneTimeVacations_ExpiredAreListedOnlyWhenAskedForAndDeletionIsSaved()
         {
-            var calendars = Screen().Resolve<ICalendarsDataService>();
+            var calendars = Screen<ICalendarsDataService>();
             calendars.RefreshOneTimeVacationData();
             var expired = calendars.CreateOneTimeVacation();
             expired.DateStart = DateTime.Today.AddDays(-10);
@@ -96,7 +80,7 @@ namespace ALROLIO.Menu.Tests
             Assert.True(calendars.CalendarsDataIsChanged);
             calendars.SaveChanges();
 
-            calendars = Screen().Resolve<ICalendarsDataService>();
+            calendars = Screen<ICalendarsDataService>();
             calendars.RefreshOneTimeVacationData();
             Assert.Equal(3, calendars.GetOneTimeVacations(false).Single().Days);
             Assert.Equal(2, calendars.GetOneTimeVacations(true).Count());
@@ -105,7 +89,7 @@ namespace ALROLIO.Menu.Tests
             Assert.True(calendars.CalendarsDataIsChanged);
             calendars.SaveChanges();
 
-            calendars = Screen().Resolve<ICalendarsDataService>();
+            calendars = Screen<ICalendarsDataService>();
             calendars.RefreshOneTimeVacationData();
             Assert.Empty(calendars.GetOneTimeVacations(false));
             Assert.True(calendars.GetOneTimeVacations(true).Single().Expired);
@@ -136,16 +120,11 @@ namespace ALROLIO.Menu.Tests
             timers.SaveChanges();
             settings.SaveChanges();
 
-            var locks = Locks(Screen());
+            var locks = Locks();
             var group = locks.GetPredefinedVisitorsGroup();
             Assert.Equal(new TimeSpan(14, 0, 0), group.AccessTime_Start);
             Assert.Equal(new TimeSpan(11, 0, 0), group.AccessTime_End);
-            var lk = locks.CreateLock();
-            lk.Name = "Room 101";
-            lk.ProductType = ALROLIOUnitType.STE;
-            lk.SetSerialNumber(new byte[] { 0x10, 0x20, 0x30, 2 });
-            lk.SetMacAddress(new byte[] { 1, 2, 3, 4, 5, 2 });
-            lk.AesCode_n = Enumerable.Range(1, 16).Select(b => (byte)b).ToArray();
+            var lk = NewLock(locks, "Room 101", 2);
             lk.OffsetTimerId = timer.OffsetTimerId;
             locks.SaveChanges();
 
@@ -158,8 +137,8 @@ namespace ALROLIO.Menu.Tests
             timers.RemoveOffsetTimer(timer);
             timers.SaveChanges();
 
-            Assert.Empty(Screen().Resolve<ITimerDataService>().OffsetTimers);
-            Assert.Null(Locks(Screen()).Locks.Single().OffsetTimerId);
+            Assert.Empty(Screen<ITimerDataService>().OffsetTimers);
+            Assert.Null(Locks().Locks.Single().OffsetTimerId);
         }
 
         /// <summary>
@@ -169,7 +148,7 @@ namespace ALROLIO.Menu.Tests
         [Fact]
         public void Clients_GeneratedClientIsOpenedWithABackup()
         {
-            var clients = Screen().Resolve<IClientsManager>();
+            var clients = Screen<IClientsManager>();
             var current = clients.GetCurrentClientLocation();
             var second = LocalClient("Second.sdf");
             clients.GenerateClient(second, 3, false);
@@ -177,7 +156,7 @@ namespace ALROLIO.Menu.Tests
 
             var backupFolder = Path.Combine(Folder, "backup");
             Directory.CreateDirectory(backupFolder);
-            clients = Screen().Resolve<IClientsManager>();
+            clients = Screen<IClientsManager>();
             Assert.False(clients.IsMigrationRequired(second));
             Assert.False(clients.IsVersionUpgradeRequired(second));
             clients.OpenClient(second, backupFolder);
@@ -186,7 +165,7 @@ namespace ALROLIO.Menu.Tests
             Assert.True(clients.IsClientInitialized);
             Assert.Equal(Path.Combine(Folder, "Second.sdf"), clients.GetCurrentClientLocation());
             Assert.Single(Directory.GetFiles(backupFolder, "Second_*.sdf"));
-            var locks = Locks(Screen());
+            var locks = Locks();
             Assert.Equal(3, locks.Groups.Count());
         }
     }

@@ -10,7 +10,7 @@ namespace ALROLIO.UI.Functionality.Clients
     /// Holds a local and a SQL Server connection side by side. IsLocalConnection picks which one
     /// ClientConnectionSettings reports. Subclasses change them in the two abstract commands.
     /// </summary>
-    public abstract class ClientViewModel : FunctionalityViewModel
+    public abstract partial class ClientViewModel : FunctionalityViewModel
     {
         #region Members
 

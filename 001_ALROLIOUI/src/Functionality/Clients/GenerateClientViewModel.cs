@@ -1,9 +1,5 @@
-using System;
 using System.Windows.Input;
-using Unity;
 using ALROLIO.Common;
-using ALROLIO.Common.Exceptions;
-using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.UI.Common;
 using ALROLIO.UI.Functionality.Common.ChangeConnection;
@@ -20,17 +16,6 @@ namespace ALROLIO.UI.Functionality.Clients
         private bool _openGeneratedClient = true;
 
         private ICommand _generateClientCommand;
-
-        [Dependency]
-        public IClientsManager ClientsManager { get; set; }
-
-        [Dependency]
-        public IUINotificationsService UINotificationsService { get; set; }
-
-        public string CurrentClientLocation
-        {
-            get { return ClientsManager.IsClientInitialized ? ClientsManager.GetCurrentClientLocation() : ClientsViewStrings.UndefinedClientCaption; }
-        }
 
         /// <summary>
         /// The groups the new client gets, from 0 to MaxGroupsCount.
@@ -59,35 +44,14 @@ namespace ALROLIO.UI.Functionality.Clients
 
         protected override void ChangeLocalConnectionExecute()
         {
-            var dialog = OpenClientViewModel.CreateConnectionDialog(ConnectionType.LocalNew, _localPassword);
+            var dialog = CreateConnectionDialog(ConnectionType.LocalNew, _localPassword);
             dialog.CustomCheckFunc = connSettings => ClientsHelper.CheckClientDirectory(connSettings.ConnectionString);
-
-            // An empty connection starts the dialog in the default client folder; otherwise it
-            // reopens on the current connection.
-            if (string.IsNullOrEmpty(LocalConnection))
-                dialog.SetNewLocalDbFolder(ClientsHelper.DefaultClientDirectory);
-            else
-                dialog.SafeConnectionString = LocalConnection;
-
-            if (dialog.ShowDialog() == true)
-            {
-                LocalConnection = dialog.SafeConnectionString;
-                _localPassword = dialog.Password;
-                IsLocalConnection = true;
-            }
+            ChangeLocalConnection(dialog, dialog.SetNewLocalDbFolder);
         }
 
         protected override void ChangeSqlConnectionExecute()
         {
-            var dialog = OpenClientViewModel.CreateConnectionDialog(ConnectionType.SqlServerNew, _sqlPassword);
-            dialog.SafeConnectionString = SqlConnection;
-
-            if (dialog.ShowDialog() == true)
-            {
-                SqlConnection = dialog.SafeConnectionString;
-                _sqlPassword = dialog.Password;
-                IsLocalConnection = false;
-            }
+            ChangeSqlConnection(CreateConnectionDialog(ConnectionType.SqlServerNew, _sqlPassword));
         }
 
         private bool GenerateClientCanExecute()
@@ -98,26 +62,14 @@ namespace ALROLIO.UI.Functionality.Clients
 
         private void GenerateClientExecute()
         {
-            try
+            RunClientCommand(() =>
             {
                 using (CursorOverrider.Wait())
                 {
                     ClientsManager.GenerateClient(ClientConnectionSettings, GroupsCount, OpenGeneratedClient);
                 }
                 UINotificationsService.ShowInformation(ClientsViewStrings.ClientGenerateSuccess);
-            }
-            catch (BlException ex)
-            {
-                UINotificationsService.ShowError(ex.Message);
-            }
-            catch (Exception ex)
-            {
-                UINotificationsService.ShowError(ClientsViewStrings.ClientGenerateError + Environment.NewLine + ex.Message);
-            }
-            finally
-            {
-                RaisePropertyChanged("CurrentClientLocation");
-            }
+            }, ClientsViewStrings.ClientGenerateError);
         }
     }
 }

@@ -1,10 +1,5 @@
-using System;
 using System.Windows.Input;
-using CommonServiceLocator;
-using Unity;
 using ALROLIO.Common;
-using ALROLIO.Common.Exceptions;
-using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Localization.LocalizationFiles.Common;
 using ALROLIO.Localization.LocalizationFiles.UI;
 using ALROLIO.UI.Common;
@@ -24,17 +19,6 @@ namespace ALROLIO.UI.Functionality.Clients
 
         private ICommand _openClientCommand;
         private ICommand _browseBackupFolderCommand;
-
-        [Dependency]
-        public IClientsManager ClientsManager { get; set; }
-
-        [Dependency]
-        public IUINotificationsService UINotificationsService { get; set; }
-
-        public string CurrentClientLocation
-        {
-            get { return ClientsManager.IsClientInitialized ? ClientsManager.GetCurrentClientLocation() : ClientsViewStrings.UndefinedClientCaption; }
-        }
 
         public bool MakeBackup
         {
@@ -71,47 +55,14 @@ namespace ALROLIO.UI.Functionality.Clients
             // client-directory check.
             dialog.CustomCheckFunc = connSettings =>
                 ClientsManager.CheckClientVersion(connSettings) ?? ClientsHelper.CheckClientDirectory(connSettings.ConnectionString);
-
-            // An empty connection starts the dialog in the default client folder; otherwise it
-            // reopens on the current connection.
-            if (string.IsNullOrEmpty(LocalConnection))
-                dialog.SetExistingLocalDbFolder(ClientsHelper.DefaultClientDirectory);
-            else
-                dialog.SafeConnectionString = LocalConnection;
-
-            if (dialog.ShowDialog() == true)
-            {
-                LocalConnection = dialog.SafeConnectionString;
-                _localPassword = dialog.Password;
-                IsLocalConnection = true;
-            }
+            ChangeLocalConnection(dialog, dialog.SetExistingLocalDbFolder);
         }
 
         protected override void ChangeSqlConnectionExecute()
         {
             var dialog = CreateConnectionDialog(ConnectionType.SqlServerExist, _sqlPassword);
             dialog.CustomCheckFunc = connSettings => ClientsManager.CheckClientVersion(connSettings);
-            dialog.SafeConnectionString = SqlConnection;
-
-            if (dialog.ShowDialog() == true)
-            {
-                SqlConnection = dialog.SafeConnectionString;
-                _sqlPassword = dialog.Password;
-                IsLocalConnection = false;
-            }
-        }
-
-        /// <summary>
-        /// The choices are set before the password, because the dialog routes the password by
-        /// the selected connection type.
-        /// </summary>
-        internal static ChangeConnectionDialog CreateConnectionDialog(ConnectionType choices, string password)
-        {
-            var dialog = ServiceLocator.Current.GetInstance<ChangeConnectionDialog>();
-            dialog.Owner = System.Windows.Application.Current.MainWindow;
-            dialog.ConnectionTypeChoices = choices;
-            dialog.Password = password;
-            return dialog;
+            ChangeSqlConnection(dialog);
         }
 
         private bool OpenClientCanExecute()
@@ -128,7 +79,7 @@ namespace ALROLIO.UI.Functionality.Clients
         private void OpenClientExecute()
         {
             var connSettings = ClientConnectionSettings;
-            try
+            RunClientCommand(() =>
             {
                 if (ClientsManager.IsMigrationRequired(connSettings)
                     && !UINotificationsService.RequireConfirmation(UiCommon.MigrationRequiredConfirmation))
@@ -151,19 +102,7 @@ namespace ALROLIO.UI.Functionality.Clients
                 }
 
                 UINotificationsService.ShowInformation(ClientsViewStrings.ClientOpenSuccess);
-            }
-            catch (BlException ex)
-            {
-                UINotificationsService.ShowError(ex.Message);
-            }
-            catch (Exception ex)
-            {
-                UINotificationsService.ShowError(ClientsViewStrings.ClientOpenError + Environment.NewLine + ex.Message);
-            }
-            finally
-            {
-                RaisePropertyChanged("CurrentClientLocation");
-            }
+            }, ClientsViewStrings.ClientOpenError);
         }
 
         private void BrowseBackupFolderExecute()
