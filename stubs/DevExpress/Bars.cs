@@ -92,11 +92,6 @@ namespace DevExpress.Xpf.Bars
         public static readonly DependencyProperty ItemLinkIndexProperty =
             DependencyProperty.RegisterAttached("ItemLinkIndex", typeof(int), typeof(BarItemLinkActionBase), new PropertyMetadata(-1));
 
-        public static int GetItemLinkIndex(DependencyObject d)
-        {
-            return (int)d.GetValue(ItemLinkIndexProperty);
-        }
-
         public static void SetItemLinkIndex(DependencyObject d, int value)
         {
             d.SetValue(ItemLinkIndexProperty, value);

@@ -147,11 +147,6 @@ namespace DevExpress.Xpf.Editors
             SetValue(OwnerEditProperty, this);
         }
 
-        public static void SetOwnerEdit(DependencyObject element, BaseEdit value)
-        {
-            element.SetValue(OwnerEditProperty, value);
-        }
-
         /// <summary>The editor that contains the element, or null.</summary>
         public static BaseEdit GetOwnerEdit(DependencyObject element)
         {
