@@ -6,23 +6,22 @@ namespace ALROLIO.UI.Controls
 {
     /// <summary>
     /// A password box whose check is given as a delegate: ValidateDelegate gets the typed text and
-    /// returns an error message, or null when the text is valid. The check runs on every change of
-    /// the text and when DoValidate is called. Written for this build (the password dialogs' XAML
-    /// names it, the first commit did not hold it).
+    /// returns an error message, or null or an empty string when the text is valid. The check runs
+    /// on every change of the text and when DoValidate is called.
     /// </summary>
     public class ExtendedPasswordEditor : PasswordBoxEdit
     {
         public Func<string, string> ValidateDelegate { get; set; }
 
         /// <summary>
-        /// The message of the last failed check, or null.
+        /// The message of the last check; null or empty when it passed.
         /// </summary>
         public string ValidationError { get; private set; }
 
         public void DoValidate()
         {
             ValidationError = ValidateDelegate == null ? null : ValidateDelegate(Text);
-            HasValidationError = ValidationError != null;
+            HasValidationError = !string.IsNullOrEmpty(ValidationError);
             ToolTip = ValidationError;
         }
 
