@@ -3,6 +3,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using DevExpress.Xpf.Grid;
 using ALROLIO.UI.Common;
+using ALROLIO.Common.Modules.Common;
 using System.Windows.Controls;
 
 namespace ALROLIO.UI.Functionality.Users
@@ -17,6 +18,7 @@ namespace ALROLIO.UI.Functionality.Users
         private void columnsSelector_SelectedIndexChanged(object sender, RoutedEventArgs e)
         {
             RefreshColumnsVisibility(columnsSelector.SelectedIndex);
+            ((UsersImportExportDialogViewModel)DataContext).ImportExportMode = (UserExportImportMode)columnsSelector.SelectedIndex;
         }
 
         /// <summary>
