@@ -716,6 +716,7 @@ namespace ALROLIO.UI.Functionality.Users
       timerDescrs.AddRange(
         TimerDataService.UserTimers.Where(t => !t.IsGuestTimer).Select(t => new TimerDescr {Value = t, Text = t.Name}).ToList());
       TimerDescrs = timerDescrs;
+      RaisePropertyChanged("TimerDescrs");
 
       // This entry is added only when fingerscan management is enabled, and it goes after the five
       // entries from the constructor.
