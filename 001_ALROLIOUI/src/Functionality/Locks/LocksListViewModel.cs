@@ -401,7 +401,7 @@ namespace ALROLIO.UI.Functionality.Locks
         {
             // Licence limit: with AvailableLocksCount 50 and 50 locks already listed, creation is
             // disabled.
-            return PagedSource.TotalLocksCount < VersionStrategy.AvailableLocksCount;
+            return PagedSource != null && PagedSource.TotalLocksCount < VersionStrategy.AvailableLocksCount;
         }
         #endregion
         #region DeleteLock

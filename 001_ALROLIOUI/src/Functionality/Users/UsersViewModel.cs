@@ -798,7 +798,7 @@ namespace ALROLIO.UI.Functionality.Users
     {
       // The comparison is strict. Example: with a limit of 100, adding is possible at 99 users and
       // disabled at 100.
-      return this.PagedSource.TotalUsersCount < VersionStrategy.AvailableUsersCount;
+      return this.PagedSource != null && this.PagedSource.TotalUsersCount < VersionStrategy.AvailableUsersCount;
     }
 
     private void RemoveUserExecute()
@@ -931,7 +931,7 @@ namespace ALROLIO.UI.Functionality.Users
     private bool ExportUsersCanExecute()
     {
       // Export is disabled when there are no users.
-      return _users.Count > 0;
+      return _users != null && _users.Count > 0;
     }
 
     private void ImportUsersFromAnotherClientExecute()
