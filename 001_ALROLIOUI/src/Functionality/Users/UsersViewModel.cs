@@ -716,6 +716,7 @@ namespace ALROLIO.UI.Functionality.Users
       timerDescrs.AddRange(
         TimerDataService.UserTimers.Where(t => !t.IsGuestTimer).Select(t => new TimerDescr {Value = t, Text = t.Name}).ToList());
       TimerDescrs = timerDescrs;
+      RaisePropertyChanged("TimerDescrs");
 
       // This entry is added only when fingerscan management is enabled, and it goes after the five
       // entries from the constructor.
@@ -797,7 +798,7 @@ namespace ALROLIO.UI.Functionality.Users
     {
       // The comparison is strict. Example: with a limit of 100, adding is possible at 99 users and
       // disabled at 100.
-      return this.PagedSource.TotalUsersCount < VersionStrategy.AvailableUsersCount;
+      return this.PagedSource != null && this.PagedSource.TotalUsersCount < VersionStrategy.AvailableUsersCount;
     }
 
     private void RemoveUserExecute()
@@ -930,7 +931,7 @@ namespace ALROLIO.UI.Functionality.Users
     private bool ExportUsersCanExecute()
     {
       // Export is disabled when there are no users.
-      return _users.Count > 0;
+      return _users != null && _users.Count > 0;
     }
 
     private void ImportUsersFromAnotherClientExecute()
