@@ -1116,7 +1116,7 @@ namespace ALROLIO.UI.Functionality.Users
     {
         // The command is enabled when at least one user qualifies, and it then passes all users to
         // the export.
-        return _users.Any(u => IsAppropriateUserForExport(u));
+        return _users != null && _users.Any(u => IsAppropriateUserForExport(u));
     }
 
     private bool DeleteEKeyCanExecute()
@@ -1572,7 +1572,7 @@ namespace ALROLIO.UI.Functionality.Users
 
     private bool RemoveAllAllocationsCanExecute()
     {
-        return _users.Any(u => u.RemoteKeyLockId != null);
+        return _users != null && _users.Any(u => u.RemoteKeyLockId != null);
     }
 
     private void GenerateOpeningCodeExecute()
