@@ -129,8 +129,8 @@ namespace ALROLIO.SqlMigration
 
             var sb2 = new StringBuilder();
             // This batch is appended after the generated script, so the table is dropped only once
-            // it has been created and filled in the target; databases made by EF6 have none.
-            sb2.AppendLine("IF OBJECT_ID(N'[EdmMetadata]') IS NOT NULL DROP TABLE [EdmMetadata]");
+            // it has been created and filled in the target.
+            sb2.AppendLine("DROP TABLE [EdmMetadata]");
             sb2.AppendLine(_batchSeparator);
             try
             {
