@@ -59,7 +59,7 @@ namespace ALROLIO.UI
                                         AllowMoving = DevExpress.Utils.DefaultBoolean.True,
                                         AllowSorting = DevExpress.Utils.DefaultBoolean.True,
                                         FieldName = "Position",
-                                        Header = Localization.LocalizationFiles.UI.TimerSetsViewStrings.NumericColumnHeader,
+                                        Header = LocalizationFiles.UI.TimerSetsViewStrings.NumericColumnHeader,
                                         Name = NumericColumnName,
                                         Fixed = DevExpress.Xpf.Grid.FixedStyle.Near,
                                         Width = 40,
@@ -74,7 +74,7 @@ namespace ALROLIO.UI
                             AllowGrouping = DevExpress.Utils.DefaultBoolean.True,
                             AllowColumnFiltering = DevExpress.Utils.DefaultBoolean.True,
                             AllowMoving = DevExpress.Utils.DefaultBoolean.True,
-                            Header = Localization.LocalizationFiles.UI.TimerSetsViewStrings.PeriodsColumnHeader,
+                            Header = LocalizationFiles.UI.TimerSetsViewStrings.PeriodsColumnHeader,
                             Name = PeriodColumnName,
                             Fixed = DevExpress.Xpf.Grid.FixedStyle.Near,
                             Width = 140,
@@ -252,7 +252,7 @@ namespace ALROLIO.UI
                     Command = TimerSetsViewModel.RenameTimerCommand,
                     Tag = e.MenuInfo.Column, 
                     Name = "renameTimerItem",
-                    Content = Localization.LocalizationFiles.UI.TimerSetsViewStrings.RenameTimerCaption,
+                    Content = LocalizationFiles.UI.TimerSetsViewStrings.RenameTimerCaption,
                 };
                 // Indices 0, 1 and 2 place rename, delete and the separator at the top of the
                 // menu, ahead of the remaining built-in items.
@@ -264,7 +264,7 @@ namespace ALROLIO.UI
                     Command = TimerSetsViewModel.RemoveTimerCommand,       
                     Tag = e.MenuInfo.Column, 
                     Name = "removeTimerItem",
-                    Content = Localization.LocalizationFiles.UI.TimerSetsViewStrings.DeleteTimerCaption,
+                    Content = LocalizationFiles.UI.TimerSetsViewStrings.DeleteTimerCaption,
                 };
                 DevExpress.Xpf.Bars.BarItemLinkActionBase.SetItemLinkIndex(deleteItem, 1);
                 e.Customizations.Add(deleteItem);
@@ -297,9 +297,9 @@ namespace ALROLIO.UI
                 return;
 
             Common.GridControlHelper.ChangePopupFilterCaptions(e, 
-                Localization.LocalizationFiles.UI.TimerSetsViewStrings.IntervalFilterAllCaption, 
-                new Tuple<string, object>(Localization.LocalizationFiles.UI.TimerSetsViewStrings.IntervalFilterSelectedCaption, true), 
-                new Tuple<string, object>(Localization.LocalizationFiles.UI.TimerSetsViewStrings.IntervalFilterUnselectedCaption, false));
+                LocalizationFiles.UI.TimerSetsViewStrings.IntervalFilterAllCaption, 
+                new Tuple<string, object>(LocalizationFiles.UI.TimerSetsViewStrings.IntervalFilterSelectedCaption, true), 
+                new Tuple<string, object>(LocalizationFiles.UI.TimerSetsViewStrings.IntervalFilterUnselectedCaption, false));
         }
         
         private void tableView_SelectionChanged(object sender, DevExpress.Xpf.Grid.GridSelectionChangedEventArgs e)

@@ -22,7 +22,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrCodeDialog
 	    public ICommand ScanQrCodeCommand { get; private set; }
 		public bool ScanningSucceed { get; private set; }
 
-		[Unity.Dependency]
+		[Microsoft.Practices.Unity.Dependency]
 	    public UINotificationsService UiNotificationsService { get; set; }
 		
 	    private Touchless.Vision.Camera.CameraFrameSource _frameSource;

@@ -13,7 +13,7 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Input;
 using System.Windows.Threading;
-using Unity;
+using Microsoft.Practices.Unity;
 using ALROLIO.UI.Common;
 using Touchless.Vision.Camera;
 using Touchless.Vision.Contracts;

@@ -26,7 +26,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrConfigDialog
         /// address and AES code with valid lengths.
         /// </summary>
         public DelegateCommand ScanQrCodeCommand { get; private set; }
-        [Unity.Dependency]
+        [Microsoft.Practices.Unity.Dependency]
         public UINotificationsService UiNotificationsService { get; set; }
         public string AesCodeString { get; private set; }
         public UnitType UnitType { get; private set; }
