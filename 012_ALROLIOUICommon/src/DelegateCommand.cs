@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Windows.Input;
 
 namespace ALROLIO.UI.Common
@@ -17,12 +16,12 @@ namespace ALROLIO.UI.Common
 			add
 			{
 				_canExecuteChanged += value;
-				CommandRequery.Add(value);
+				CommandManager.RequerySuggested += value;
 			}
 			remove
 			{
 				_canExecuteChanged -= value;
-				CommandRequery.Remove(value);
+				CommandManager.RequerySuggested -= value;
 			}
 		}
 
@@ -101,39 +100,6 @@ namespace ALROLIO.UI.Common
 		void ICommand.Execute(object parameter)
 		{
 			Execute(parameter == null ? default(T) : (T)parameter);
-		}
-	}
-
-	/// <summary>
-	/// Hooks CanExecuteChanged handlers to CommandManager.RequerySuggested. CommandManager lives in
-	/// WPF's PresentationCore; where that is absent (Mono), only RaiseCanExecuteChanged notifies.
-	/// </summary>
-	internal static class CommandRequery
-	{
-		public static void Add(EventHandler handler)
-		{
-			try { AddToCommandManager(handler); }
-			catch (System.IO.FileNotFoundException) { }
-			catch (TypeLoadException) { }
-		}
-
-		public static void Remove(EventHandler handler)
-		{
-			try { RemoveFromCommandManager(handler); }
-			catch (System.IO.FileNotFoundException) { }
-			catch (TypeLoadException) { }
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void AddToCommandManager(EventHandler handler)
-		{
-			CommandManager.RequerySuggested += handler;
-		}
-
-		[MethodImpl(MethodImplOptions.NoInlining)]
-		private static void RemoveFromCommandManager(EventHandler handler)
-		{
-			CommandManager.RequerySuggested -= handler;
 		}
 	}
 }
