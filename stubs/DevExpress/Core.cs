@@ -44,13 +44,6 @@ namespace DevExpress.Xpf.Core
     /// <summary>The captions of DXMessageBox's buttons.</summary>
     public class DXMessageBoxLocalizer : XtraLocalizer<DXMessageBoxStringId>
     {
-        protected override void PopulateStringTable()
-        {
-            AddString(DXMessageBoxStringId.Ok, "OK");
-            AddString(DXMessageBoxStringId.Cancel, "Cancel");
-            AddString(DXMessageBoxStringId.Yes, "Yes");
-            AddString(DXMessageBoxStringId.No, "No");
-        }
     }
 
     /// <summary>A named visual theme.</summary>

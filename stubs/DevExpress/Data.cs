@@ -6,7 +6,7 @@ using System.ComponentModel;
 
 namespace DevExpress.Data
 {
-    public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
+    public enum UnboundColumnType { Bound, Integer, Boolean }
 
     /// <summary>A column as the data layer sees it; the project reads its field type.</summary>
     public interface IDataColumnInfo
@@ -17,11 +17,6 @@ namespace DevExpress.Data
     /// <summary>A bound column of a grid's data controller.</summary>
     public class DataColumnInfo
     {
-        public DataColumnInfo(PropertyDescriptor propertyDescriptor)
-        {
-            PropertyDescriptor = propertyDescriptor;
-        }
-
         public PropertyDescriptor PropertyDescriptor { get; }
     }
 
@@ -48,15 +43,6 @@ namespace DevExpress.Data.Filtering
     /// <summary>A constant in a filter expression.</summary>
     public class OperandValue : CriteriaOperator
     {
-        public OperandValue()
-        {
-        }
-
-        public OperandValue(object value)
-        {
-            Value = value;
-        }
-
         public object Value { get; set; }
     }
 }
@@ -70,14 +56,7 @@ namespace DevExpress.Data.Filtering.Helpers
     {
         public ExpressionEvaluator(PropertyDescriptorCollection properties, CriteriaOperator criteria, bool caseSensitive)
         {
-            Properties = properties;
-            Criteria = criteria;
-            CaseSensitive = caseSensitive;
         }
-
-        public PropertyDescriptorCollection Properties { get; }
-        public CriteriaOperator Criteria { get; }
-        public bool CaseSensitive { get; }
 
         public object Evaluate(object row)
         {
@@ -96,21 +75,14 @@ namespace DevExpress.Utils.Localization
 {
     using DevExpress.Utils.Localization.Internal;
 
-    /// <summary>Base of the localizers: a table of strings keyed by an enum id.</summary>
+    /// <summary>
+    /// Base of the localizers: a table of strings keyed by an enum id. The stand-in keeps no
+    /// strings: its DXMessageBox shows the framework's message box, which reads none.
+    /// </summary>
     public abstract class XtraLocalizer<T> where T : struct
     {
-        static ActiveLocalizerProvider<T> activeProvider;
-        readonly Dictionary<T, string> strings = new Dictionary<T, string>();
-        bool populated;
-
         public static void SetActiveLocalizerProvider(ActiveLocalizerProvider<T> provider)
         {
-            activeProvider = provider;
-        }
-
-        public static XtraLocalizer<T> Active
-        {
-            get { return activeProvider == null ? null : activeProvider.GetActiveLocalizer(); }
         }
 
         protected virtual void PopulateStringTable()
@@ -119,18 +91,6 @@ namespace DevExpress.Utils.Localization
 
         protected void AddString(T id, string value)
         {
-            strings[id] = value;
-        }
-
-        public string GetLocalizedString(T id)
-        {
-            if (!populated)
-            {
-                populated = true;
-                PopulateStringTable();
-            }
-            string value;
-            return strings.TryGetValue(id, out value) ? value : id.ToString();
         }
     }
 }
@@ -141,22 +101,13 @@ namespace DevExpress.Utils.Localization.Internal
 
     public abstract class ActiveLocalizerProvider<T> where T : struct
     {
-        public abstract XtraLocalizer<T> GetActiveLocalizer();
     }
 
     /// <summary>Hands out one fixed localizer.</summary>
     public class DefaultActiveLocalizerProvider<T> : ActiveLocalizerProvider<T> where T : struct
     {
-        readonly XtraLocalizer<T> localizer;
-
         public DefaultActiveLocalizerProvider(XtraLocalizer<T> localizer)
         {
-            this.localizer = localizer;
-        }
-
-        public override XtraLocalizer<T> GetActiveLocalizer()
-        {
-            return localizer;
         }
     }
 }

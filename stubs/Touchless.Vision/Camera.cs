@@ -7,14 +7,8 @@ using Touchless.Vision.Contracts;
 namespace Touchless.Vision.Camera
 {
     /// <summary>A webcam and its capture settings.</summary>
-    public class Camera : IDisposable
+    public class Camera
     {
-        public Camera(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
         public int CaptureWidth { get; set; }
         public int CaptureHeight { get; set; }
         public int Fps { get; set; }
@@ -23,15 +17,6 @@ namespace Touchless.Vision.Camera
         public void GetCameraInfo()
         {
             throw new InvalidOperationException("No camera driver is available.");
-        }
-
-        public void Dispose()
-        {
-        }
-
-        public override string ToString()
-        {
-            return Name;
         }
     }
 
