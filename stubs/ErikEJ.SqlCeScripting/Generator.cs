@@ -17,7 +17,6 @@ namespace ErikEJ.SqlCeScripting
         private readonly StringBuilder _script = new StringBuilder();
         private readonly IList<string> _tables;
         private readonly Dictionary<string, IList<ColumnInfo>> _columns = new Dictionary<string, IList<ColumnInfo>>();
-        private bool _keepIdentityValues;
 
         public Generator(DBRepository repository)
         {
@@ -30,12 +29,10 @@ namespace ErikEJ.SqlCeScripting
         public string GeneratedScript => _script.ToString();
 
         /// <summary>
-        /// CREATE TABLE for every table. With includeData the rows are scripted as well, keeping
-        /// the values of identity columns (GenerateTableContent turns IDENTITY_INSERT on for them).
+        /// CREATE TABLE for every table.
         /// </summary>
         public void GenerateTable(bool includeData)
         {
-            _keepIdentityValues = includeData;
             foreach (string table in _tables)
             {
                 IList<ColumnInfo> columns = _columns[table];
@@ -48,13 +45,11 @@ namespace ErikEJ.SqlCeScripting
         }
 
         /// <summary>
-        /// INSERT statements for the rows of every table, binary values written inline.
+        /// INSERT statements for the rows of every table, binary values written inline; the values
+        /// of identity columns are kept (IDENTITY_INSERT is on for those tables).
         /// </summary>
         public void GenerateTableContent(bool saveImageFiles)
         {
-            if (saveImageFiles)
-                throw new NotSupportedException("Writing binary values to separate files is not supported.");
-
             foreach (string table in _tables)
             {
                 IList<ColumnInfo> columns = _columns[table];
@@ -62,7 +57,7 @@ namespace ErikEJ.SqlCeScripting
                 if (rows.Count == 0)
                     continue;
 
-                bool identityInsert = _keepIdentityValues && columns.Any(c => IsIdentity(c, columns));
+                bool identityInsert = columns.Any(c => IsIdentity(c, columns));
                 var batch = new StringBuilder();
                 if (identityInsert)
                     batch.AppendFormat("SET IDENTITY_INSERT {0} ON;{1}", DBRepository.Quote(table), Environment.NewLine);

@@ -67,7 +67,7 @@ namespace System.Data.SqlServerCe
             }
             catch (SQLiteException e)
             {
-                throw new SqlCeException(string.Format("The database file may be corrupted. [ File name = {0} ]", FilePath), SqlCeDatabaseFile.FileCorrupted, e);
+                throw new SqlCeException("Not a database file: " + FilePath, SqlCeDatabaseFile.FileCorrupted, e);
             }
 
             try

@@ -11,11 +11,9 @@ namespace System.Data.SqlServerCe
 {
     internal static class SqlCeDatabaseFile
     {
-        internal const int InvalidPath = 25009;
         internal const int FileCorrupted = 25017;
         internal const int IncorrectPassword = 25028;
         internal const int FileNotFound = 25046;
-        internal const int FileExists = 25114;
 
         /// <summary>
         /// A Windows path ("C:\data\ALROLIO.sdf", "folder\ALROLIO.sdf") becomes a path of this system.
@@ -54,10 +52,8 @@ namespace System.Data.SqlServerCe
 
         internal static void CheckPath(string path)
         {
-            if (string.IsNullOrEmpty(path))
-                throw new SqlCeException("The path is not valid. Check the directory for the database.", InvalidPath);
             if (!File.Exists(path))
-                throw new SqlCeException(string.Format("The database file cannot be found. Check the path to the database. [ Data Source = {0} ]", path), FileNotFound);
+                throw new SqlCeException("No database file: " + path, FileNotFound);
         }
 
         /// <summary>
@@ -74,11 +70,11 @@ namespace System.Data.SqlServerCe
             }
             catch (SQLiteException e)
             {
-                throw new SqlCeException(string.Format("The database file may be corrupted. [ File name = {0} ]", path), FileCorrupted, e);
+                throw new SqlCeException("Not a database file: " + path, FileCorrupted, e);
             }
 
             if (stored != PasswordTag(password))
-                throw new SqlCeException("The specified password does not match the database password.", IncorrectPassword);
+                throw new SqlCeException("Wrong database password.", IncorrectPassword);
         }
 
         /// <summary>
@@ -86,11 +82,6 @@ namespace System.Data.SqlServerCe
         /// </summary>
         internal static void Create(string path, string password)
         {
-            if (string.IsNullOrEmpty(path) || !Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(path))))
-                throw new SqlCeException("The path is not valid. Check the directory for the database.", InvalidPath);
-            if (File.Exists(path))
-                throw new SqlCeException(string.Format("The database file already exists. [ File name = {0} ]", path), FileExists);
-
             using (var connection = new SQLiteConnection(SqliteConnectionString(path, false)))
             {
                 connection.Open();

@@ -14,7 +14,7 @@ namespace System.Data.SqlServerCe
 
         /// <summary>
         /// The engine's error number: 25046 file not found, 25017 file corrupted, 25028 wrong
-        /// password, 25009 invalid path, 25114 file already exists.
+        /// password.
         /// </summary>
         public int NativeError { get; }
     }
