@@ -8,8 +8,7 @@ namespace ALROLIO.UI.Controls
 {
     /// <summary>
     /// Edits an AES key in the text form of LockEditProxy.AesCodeString: 16 two-digit hex groups
-    /// joined by colons, or empty for no key. Written for this build (the dialogs' XAML names it,
-    /// the first commit did not hold it).
+    /// joined by colons, or empty for no key.
     /// </summary>
     public class AesCodeEditor : UserControl
     {

@@ -7,8 +7,7 @@ namespace ALROLIO.UI.Controls
     /// <summary>
     /// A password box whose check is given as a delegate: ValidateDelegate gets the typed text and
     /// returns an error message, or null when the text is valid. The check runs on every change of
-    /// the text and when DoValidate is called. Written for this build (the password dialogs' XAML
-    /// names it, the first commit did not hold it).
+    /// the text and when DoValidate is called.
     /// </summary>
     public class ExtendedPasswordEditor : PasswordBoxEdit
     {

@@ -111,10 +111,6 @@ namespace ALROLIO.UI.Controls
             this.relationsGrid.ItemsSource = _dataSource;
         }
 
-        /// <summary>
-        /// The rule "admin needs owner" of another version: this version's UserToGroupRelationTypes
-        /// has no owner or admin relation, so a change of one row affects no other row.
-        /// </summary>
         private void Data_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
         }

@@ -24,8 +24,8 @@ namespace ALROLIO.Dal.Helpers
                     , nameof(oldPassword));
             }
 
-            // Compacting in place (a destination without a data source) rewrites the database
-            // under the new password; a destination naming the same file would already exist.
+            // Compacting into a connection string with the new password rewrites the database
+            // under that password.
             using (var engine = new SqlCeEngine(ConnectionFactory.CreateSqlCeConnectionString(connectionSettings, oldPassword)))
             {
                 engine.Compact(SqlCeConnectionHelper.CreateConnectionString(string.Empty, newPassword));

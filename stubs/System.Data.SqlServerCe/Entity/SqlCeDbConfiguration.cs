@@ -1,7 +1,7 @@
 // Part of the SQL Server Compact stand-in: the Entity Framework registration that the provider's
 // installation would make. It registers the stand-in under System.Data.SqlServerCe.4.0 and
 // SQLite's provider (used directly by the SQLite contexts), and finds the factory of a connection
-// that reports none (this build's SQLiteConnection). Entity Framework allows one configuration per
+// that reports none (the SQLiteConnection of the netstandard package). Entity Framework allows one configuration per
 // application: the assembly holding the contexts declares a class deriving from this one.
 using System.Data.Common;
 using System.Data.Entity.Core.Common;

@@ -10,8 +10,7 @@ using ALROLIO.UI.Functionality.Common.ChangeConnection;
 namespace ALROLIO.UI.Functionality.Clients
 {
     /// <summary>
-    /// Written for this build: what the two client screens (GenerateClientViewModel,
-    /// OpenClientViewModel) share: their services, the current client's location, the connection
+    /// What the two client screens (GenerateClientViewModel, OpenClientViewModel) share: their services, the current client's location, the connection
     /// dialog and the error handling of their commands.
     /// </summary>
     public abstract partial class ClientViewModel

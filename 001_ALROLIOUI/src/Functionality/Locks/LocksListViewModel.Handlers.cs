@@ -7,9 +7,9 @@ using ALROLIO.UI.Functionality.Common.ChangeConnection;
 namespace ALROLIO.UI.Functionality.Locks
 {
     /// <summary>
-    /// Written for this build: the handler that ImportFromAnotherClientCommand names, which the
-    /// first commit did not hold. It follows the users' import from another client
-    /// (UsersViewModel.ImportUsersFromAnotherClientExecute) and adds the locks through addLocks.
+    /// The handler that ImportFromAnotherClientCommand names. It follows the users' import from
+    /// another client (UsersViewModel.ImportUsersFromAnotherClientExecute) and adds the locks
+    /// through addLocks.
     /// </summary>
     public partial class LocksListViewModel
     {

@@ -7,9 +7,9 @@ using ALROLIO.Localization.LocalizationFiles.UI;
 namespace ALROLIO.UI.Functionality.Users
 {
   /// <summary>
-  /// Written for this build: the handlers that the commands of UsersViewModel.cs name, which the
-  /// first commit did not hold. Each hands on to the helper of its group (DeleteExecute,
-  /// PasteExecute, SearchExecute) with the IUserDataService call for its identifier.
+  /// The handlers that the commands of UsersViewModel.cs name. Each hands on to the helper of its
+  /// group (DeleteExecute, PasteExecute, SearchExecute) with the IUserDataService call for its
+  /// identifier.
   /// </summary>
   public partial class UsersViewModel
   {

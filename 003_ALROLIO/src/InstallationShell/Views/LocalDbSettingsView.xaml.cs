@@ -198,8 +198,6 @@ namespace ALROLIO.InstallationShell.Views
             var dialog = ViewsHelper.CreateConnDialog();
             dialog.ConnectionTypeChoices = ConnectionType.LocalExist;
             dialog.Password = _legacyPassword;
-            // The directory check only: the older program's database has none of this program's
-            // tables, so the current-version check would reject every one.
             dialog.CustomCheckFunc = connSettings => ClientsHelper.CheckClientDirectory(connSettings.ConnectionString);
 
             if (string.IsNullOrEmpty(tbxLegacyPath.Text))

@@ -5,7 +5,7 @@ using System.Windows.Data;
 namespace ALROLIO.UI.Functionality.Common.UserGroupLockRelations
 {
     /// <summary>
-    /// Written for this build: makes the RelationInfo that RelationsDisplayControl shows from a
+    /// Makes the RelationInfo that RelationsDisplayControl shows from a
     /// relation cell: the cell value, its row and the column's field name. The row's error for the
     /// cell, when there is one, is shown instead of the value.
     /// </summary>
