@@ -218,7 +218,11 @@ namespace ALROLIO.UI.Functionality.Settings
         {
             // The service stores the opposite flag, so both directions are negated.
             get { return !SettingsService.AutomaticAdapterSelection; }
-            set { SettingsService.AutomaticAdapterSelection = !value; }
+            set
+            {
+                SettingsService.AutomaticAdapterSelection = !value;
+                RaisePropertyChanged(nameof(SetAdapterManually));
+            }
         }
 
         /// <summary>
