@@ -136,6 +136,12 @@ namespace ALROLIO.UI.Functionality.Calendars
 
         private void SaveExecute()
         {
+            // A vacation that ends before it starts is not saved; the grid shows the same message.
+            if (Vacations.Any(v => !v.IsPermanent && v.DateEnd < v.DateStart))
+            {
+                UINotificationsService.ShowError(CalendarsViewStrings.EndBeforeStartMessage);
+                return;
+            }
             CalendarsDataService.SaveChanges();
         }
 
