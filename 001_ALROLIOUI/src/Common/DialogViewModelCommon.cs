@@ -9,10 +9,10 @@ using Unity.Lifetime;
 namespace ALROLIO.UI.Common
 {
 	/// <summary>
-	/// View model of a dialog window: Activate creates the window, makes this its DataContext,
-	/// calls OnInitView, shows it modally and returns true when it was closed with OK
-	/// (CloseDialog(true)). Dialogs it opens itself are resolved through Unity like
-	/// FunctionalityViewModel's.
+	/// View model of a dialog window: Activate creates the window, calls OnInitView, makes this
+	/// its DataContext (so the bindings find what OnInitView set up), shows it modally and returns
+	/// true when it was closed with OK (CloseDialog(true)). Dialogs it opens itself are resolved
+	/// through Unity like FunctionalityViewModel's.
 	/// </summary>
 	public abstract class DialogViewModelCommon<TView> : NotificationObject, IDialogViewModelCommon, IDialogViewModelActivator
 		where TView : DXWindow, new()
@@ -25,13 +25,13 @@ namespace ALROLIO.UI.Common
 		public bool Activate()
 		{
 			View = new TView();
-			View.DataContext = this;
 			var owner = Application.Current == null ? null
 				: Application.Current.Windows.OfType<Window>().FirstOrDefault(w => w.IsActive && w != View);
 			if (owner != null)
 				View.Owner = owner;
 			View.ContentRendered += view_ContentRendered;
 			OnInitView(View);
+			View.DataContext = this;
 			return View.ShowDialog() == true;
 		}
 
