@@ -40,6 +40,13 @@ namespace ALROLIO.UI.Functionality.Locks
                 : Localization.LocalizationFiles.UI.LocksViewStrings.ManualConfigurationDlg_ConfigurationCaption;
         }
 
+        private void DXWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            // Closing by any way (Cancel, Esc, the title bar) runs the cancel command with the
+            // event args: it asks before dropping edits and may keep the window open.
+            ViewModel.CancelChangesCommand.Execute(e);
+        }
+
         private void TableView_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
             if (!GridControlHelper.GridEvents_IsDoubleClickOnDataRow(sender, e))
