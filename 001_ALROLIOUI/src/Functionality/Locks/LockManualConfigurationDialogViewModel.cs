@@ -76,7 +76,7 @@ namespace ALROLIO.UI.Functionality.Locks
 
             _selectedLock = new LockEditProxy(Target, AvailableAdapters);
             _selectedLock.PropertyChanged += _selectedLock_PropertyChanged;
-            _selectedLock.ALROLIOControlTimerPropertyEnabled = _selectedLock.ProductType == ALROLIOUnitType.AWE;
+            _selectedLock.ALROLIOControlTimerPropertyEnabled = ALROLIO.Dal.Entities.LockExtension.IsALROLIOControlTimerEnabled(Target, _selectedLock.ProductType);
 
             // The first adapter is the default. With no adapters, the value from the proxy stays.
             if (AvailableAdapters.Count > 0)
