@@ -32,8 +32,8 @@ namespace ALROLIO.HW
         }
 
         /// <summary>
-        /// Checksum text of an export image: names the image file (plain image) and is written to
-        /// the summary file (encrypted image).
+        /// Checksum text of export data; the checksum of the encrypted bytes names each exported
+        /// file.
         /// </summary>
         protected static string na(byte[] data)
         {

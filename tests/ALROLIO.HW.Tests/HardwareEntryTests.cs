@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Xml.Linq;
 using ALROLIO.HW;
 using ALROLIO.HW.Data;
 using ALROLIO.HW.Exceptions;
@@ -154,18 +156,21 @@ namespace ALROLIO.HW.Tests
             Assert.Equal(LockItemTransmissionStatus.Ok, progress.UnitStatus[0]);
             Assert.Equal(lk.DataSetId, _hardware.GetDataSetId(3, "123456", "0123456789ABCDEF", lk.SerialNumber, 1));
 
-            string[] summary = File.ReadAllLines(Path.Combine(_folder, "Door1.txt"));
-            Assert.Equal(new[] { "Door1", "A0-A1-A2-A3-A4-A5", "System" }, summary.Take(3));
-            string[] image = summary[3].Split(';');
-            byte[] encrypted = File.ReadAllBytes(Path.Combine(_folder, image[0]));
-            Assert.Equal(image[2], Md5(encrypted));
-            Assert.Equal(image[1], Md5(Decrypt(encrypted, lk.AesCode_n)));
+            // The summary read as the Bluetooth dialog reads it (ProgramViaBluetoothDialogViewModel.ParseDirectory):
+            // "<lock name>.xml", the root's Unit elements with a type attribute and Name, MAC and File children.
+            var units = XDocument.Parse(File.ReadAllText(Path.Combine(_folder, "Door1.xml"))).Root.Elements("Unit").ToList();
+            Assert.Equal(new[] { "Lock", "Keypad" }, units.Select(u => u.Attribute("type").Value));
+            Assert.Equal(new[] { "Door1", "Keypad" }, units.Select(u => u.Element("Name").Value));
+            Assert.Equal(new[] { lk.MacAddress_n, new byte[] { 6, 5, 4, 3, 2, 1 } },
+                units.Select(u => u.Element("MAC").Value.Split(':').Select(s => byte.Parse(s, NumberStyles.HexNumber)).ToArray()));
+            // Each file's name before its first dot is the MD5 of the bytes the transfer sends.
+            Assert.All(units.Select(u => u.Element("File").Value), name =>
+                Assert.Equal(Md5(File.ReadAllBytes(Path.Combine(_folder, name))), name.Split('.').First(), StringComparer.OrdinalIgnoreCase));
 
-            string[] unitFile = summary[4].Split(';');
-            Assert.Contains(unitFile[0], files);
-            byte[] unitData = Decrypt(File.ReadAllBytes(Path.Combine(_folder, unitFile[0])), lk.AesCode_n);
+            Assert.Contains("User1", System.Text.Encoding.ASCII.GetString(Decrypt(File.ReadAllBytes(Path.Combine(_folder, units[0].Element("File").Value)), lk.AesCode_n)));
+            Assert.Contains(units[1].Element("File").Value, files);
+            byte[] unitData = Decrypt(File.ReadAllBytes(Path.Combine(_folder, units[1].Element("File").Value)), lk.AesCode_n);
             Assert.Equal(new byte[] { 1, 2, 3, 4, 0x0D, 0x0A, 6, 5, 4, 3, 2, 1, 0x0D, 0x0A, 0x10, 0x2D, 0, 5 }, unitData.Take(18));
-            Assert.Equal(new[] { "Keypad", "06-05-04-03-02-01", "Keypad", Md5(unitData) }, unitFile.Skip(1).Take(4));
         }
 
         [Fact]
@@ -179,9 +184,7 @@ namespace ALROLIO.HW.Tests
                 new Dictionary<string, string>(), AppVersion.System, false, "111111", "222222", files, false, false, null, out string error);
 
             Assert.True(exported);
-            string[] image = File.ReadAllLines(Path.Combine(_folder, "Door1.txt"))[3].Split(';');
-            byte[] plain = Decrypt(File.ReadAllBytes(Path.Combine(_folder, image[0])), lk.AesCode_n);
-            Assert.Equal(image[1], Md5(plain));
+            byte[] plain = Decrypt(File.ReadAllBytes(Path.Combine(_folder, ImageFile())), lk.AesCode_n);
             Assert.Contains("User2", System.Text.Encoding.ASCII.GetString(plain));
         }
 
@@ -264,8 +267,13 @@ namespace ALROLIO.HW.Tests
         {
             Assert.True(_hardware.ExportLock(_folder, "123456", "0123456789ABCDEF", lk.SerialNumber, false, common, lk, new TestProgress(),
                 new Dictionary<string, string>(), AppVersion.System, false, "111111", "222222", new List<string>(), false, false, null, out string error));
-            string imageFile = File.ReadAllLines(Path.Combine(_folder, "Door1.txt"))[3].Split(';')[0];
-            return Decrypt(File.ReadAllBytes(Path.Combine(_folder, imageFile)), lk.AesCode_n);
+            return Decrypt(File.ReadAllBytes(Path.Combine(_folder, ImageFile())), lk.AesCode_n);
+        }
+
+        // The summary's Unit of type "Lock" names the image file.
+        private string ImageFile()
+        {
+            return XDocument.Load(Path.Combine(_folder, "Door1.xml")).Root.Elements("Unit").Single(u => u.Attribute("type").Value == "Lock").Element("File").Value;
         }
 
         private static string Md5(byte[] data)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using ALROLIO.HW.Data;
 using ALROLIO.HW.Interfaces;
 using ALROLIO.HW.LockProgramming;
@@ -87,18 +88,17 @@ namespace ALROLIO.HW
                 }
             }
 
-            string unitSerial = BitConverter.ToString(unit.SerialNumber).Replace("-", "");
-
             return new DrvPayload
             {
                 Unit = unit,
-                FilePath = Path.Combine(filePath, string.Format(Properties.Resources.File1_BinaryName, macString + "_" + driverName + "_" + unitSerial)),
+                FolderPath = filePath,
                 Data = strm.ToArray()
             };
         }
 
         /// <summary>
-        /// Pads the payload to whole 16-byte blocks, encrypts it and writes it.
+        /// Pads the payload to whole 16-byte blocks, encrypts it and writes it, named after the
+        /// checksum of the encrypted bytes.
         /// </summary>
         private d.e WriteUnitFile(DrvPayload payload, byte[] aesCode)
         {
@@ -110,36 +110,38 @@ namespace ALROLIO.HW
             EncryptBlocks(ref padded, aesCode);
             string encryptedChecksum = na(padded);
 
-            File.WriteAllBytes(payload.FilePath, padded);
+            string fileName = string.Format(Properties.Resources.File1_BinaryName, encryptedChecksum);
+            File.WriteAllBytes(Path.Combine(payload.FolderPath, fileName), padded);
 
             return new d.e
             {
                 First = payload.Unit.Name,
-                Second = BitConverter.ToString(payload.Unit.MacAddress),
+                Second = BitConverter.ToString(payload.Unit.MacAddress).Replace('-', ':'),
                 Third = payload.Unit.Type.ToString(),
                 Fourth = plainChecksum,
                 Fifth = encryptedChecksum,
-                ux = Path.GetFileName(payload.FilePath)
+                ux = fileName
             };
         }
 
         /// <summary>
-        /// Writes the summary of an export (lock name, MAC, version, the image file with the
-        /// checksums of its plain and encrypted data, then one line per unit file) to
-        /// "&lt;lock name&gt;.txt".
+        /// Writes the summary of an export to "&lt;lock name&gt;.xml", the file the Bluetooth dialog
+        /// reads: one Unit element for the lock image (type "Lock") and one per unit file, each
+        /// with its Name, MAC (hex pairs joined by ':') and File (the name in the folder, whose
+        /// part before the first dot is the hex MD5 of the file's bytes). text is the checksum of
+        /// the encrypted image, which names the image file.
         /// </summary>
         private void nb(string folderPath, ILock lockToProgram, AppVersion version, string file, string text, IList<d.e> unitFiles, string mac)
         {
-            var lines = new List<string>
-            {
-                lockToProgram.Name,
-                mac,
-                version.ToString(),
-                string.Format(Properties.Resources.File1_BinaryName, file) + ";" + file + ";" + text
-            };
-            lines.AddRange(unitFiles.Select(unitFile => string.Join(";", unitFile.ux, unitFile.First, unitFile.Second, unitFile.Third, unitFile.Fourth, unitFile.Fifth)));
+            var units = new XElement("Units", Unit("Lock", lockToProgram.Name, mac.Replace('-', ':'), string.Format(Properties.Resources.File1_BinaryName, text)));
+            units.Add(unitFiles.Select(unitFile => Unit(unitFile.Third, unitFile.First, unitFile.Second, unitFile.ux)));
 
-            File.WriteAllLines(Path.Combine(folderPath, lockToProgram.Name + ".txt"), lines);
+            new XDocument(units).Save(Path.Combine(folderPath, lockToProgram.Name + ".xml"));
+        }
+
+        private static XElement Unit(string type, string name, string mac, string file)
+        {
+            return new XElement("Unit", new XAttribute("type", type), new XElement("Name", name), new XElement("MAC", mac), new XElement("File", file));
         }
     }
 }

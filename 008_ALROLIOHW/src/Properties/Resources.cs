@@ -12,8 +12,9 @@ namespace ALROLIO.HW.Properties
         internal static readonly byte[] CrLf = { 0x0D, 0x0A };
 
         /// <summary>
-        /// File name of an exported lock image; {0} is the image's checksum text.
+        /// File name of an exported lock image or unit file; {0} is the hex MD5 of the file's
+        /// bytes, which the Bluetooth transfer reads back from the name.
         /// </summary>
-        internal const string File1_BinaryName = "File1_{0}.bin";
+        internal const string File1_BinaryName = "{0}.bin";
     }
 }
