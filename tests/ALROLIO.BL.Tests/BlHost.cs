@@ -21,30 +21,16 @@ namespace ALROLIO.BL.Tests
     /// </summary>
     public abstract class BlHost : IDisposable
     {
-        private static readonly string AppDir = Path.GetDirectoryName(new Uri(typeof(BlHost).Assembly.CodeBase).LocalPath);
-
         protected readonly string Folder = Path.Combine(Path.GetTempPath(), "alrolio-bl-" + Guid.NewGuid().ToString("N"));
         protected readonly IUnityContainer Container = new UnityContainer();
         protected readonly ConnectionSettings Client;
-
-        /// <summary>
-        /// The keypad texts of the default culture. ALROLIO.Localization takes the .exe's folder from
-        /// its CodeBase with "file:///" cut off, a path relative to "/" under Mono.
-        /// </summary>
-        static BlHost()
-        {
-            var keypadFolder = Directory.CreateDirectory(Path.Combine(AppDir, "LocalizationFiles", "Keypad")).FullName;
-            System.IO.File.WriteAllText(Path.Combine(keypadFolder, "KeypadStrings.xml"), "<Strings DefaultCulture=\"en-us\"><Welcome Text=\"Welcome\"/></Strings>");
-            // The access-right names of the user CSV files.
-            System.IO.File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(AppDir, "LocalizationFiles", "UI")).FullName, "UsersViewStrings.xml"),
-                "<Strings DefaultCulture=\"en-us\">" + string.Concat(new[] { "No", "Individual", "PersonAddit1", "PersonAddit2", "Admin", "FsPlus" }
-                    .Select(r => "<AccessRight_" + r + " Text=\"" + r + "\"/>")) + "</Strings>");
-        }
 
         protected BlHost(int groupsCount = 2)
         {
             Directory.CreateDirectory(Folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "home"));
+            // The program's text files are copied beside this .exe; ALROLIO.Localization reads its
+            // folder as a path relative to "/" under Mono.
             Environment.CurrentDirectory = "/";
 
             Container.RegisterType<IHardwareEntry, HardwareEntry>(new ContainerControlledLifetimeManager());
