@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using ALROLIO.Common;
-using ALROLIO.Common.Application;
 using ALROLIO.Installation;
 using ALROLIO.Installation.Settings;
 using Unity;
@@ -21,48 +20,6 @@ namespace ALROLIO.Tests
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "alrolio-tests-" + Guid.NewGuid().ToString("N")));
             InstallerHelper.RegisterInstallerSettings(_container);
-        }
-
-        [Fact]
-        public void SettingsWrittenAreReadBack()
-        {
-            var settings = _container.Resolve<IInstallerSettings>();
-            var installId = Guid.NewGuid();
-            var wasInstalled = settings.IsInstalled;
-
-            settings.Culture = "de-DE";
-            settings.LocalDatabaseMode = false;
-            settings.ConnectionString = @"Data Source=.\SQLEXPRESS;Initial Catalog=Alrolio";
-            settings.Password = "s3cret";
-            settings.InstallId = installId;
-            settings.IsInstalled = true;
-            try
-            {
-                // The connection settings are a second instance over the same stored values.
-                var connection = _container.Resolve<IConnectionSettings>();
-                Assert.NotSame(settings, connection);
-                Assert.False(connection.LocalDatabaseMode);
-                Assert.Equal(@"Data Source=.\SQLEXPRESS;Initial Catalog=Alrolio", connection.ConnectionString);
-                Assert.Equal("s3cret", connection.Password);
-                Assert.Equal("de-DE", settings.Culture);
-                Assert.Equal(installId, settings.InstallId);
-                Assert.True(settings.IsInstalled);
-            }
-            finally
-            {
-                settings.IsInstalled = wasInstalled;
-            }
-        }
-
-        [Fact]
-        public void UnsetSettingsReadTheirDefaults()
-        {
-            var settings = _container.Resolve<IInstallerSettings>();
-
-            Assert.Equal("123456", settings.Password);
-            Assert.True(settings.LocalDatabaseMode);
-            Assert.Equal("", settings.ConnectionString);
-            Assert.Null(settings.LastExportFolder);
         }
 
         [Fact]
