@@ -37,37 +37,6 @@ namespace ALROLIO.HW.Tests
         public bool RightHand2 { get; set; }
     }
 
-    internal class TestUnit : IUnit
-    {
-        public int Id { get; set; }
-        public UnitType Type { get; set; }
-        public string Name { get; set; }
-        public byte[] SerialNumber { get; set; }
-        public byte[] MacAddress { get; set; }
-        public byte[] AesCode { get; set; }
-        public bool ProgKeypadLanguage { get; set; }
-    }
-
-    internal class TestInterval : IInterval, IDaysRange
-    {
-        public int IntervalIndex { get; set; }
-        public DateTime StartDateTime { get; set; }
-        public DateTime EndDateTime { get; set; }
-        public IDaysRange DaysRange => this;
-        public bool Monday { get; set; }
-        public bool Tuesday { get; set; }
-        public bool Wednesday { get; set; }
-        public bool Thursday { get; set; }
-        public bool Friday { get; set; }
-        public bool Saturday { get; set; }
-        public bool Sunday { get; set; }
-    }
-
-    internal class TestTimer : ITimer
-    {
-        public IList<IInterval> Intervals { get; set; } = new List<IInterval>();
-    }
-
     internal class TestCommonData : ICommonProgrammingData
     {
         public IList<IInterval> UserIntervals { get; set; } = new List<IInterval>();
@@ -87,7 +56,6 @@ namespace ALROLIO.HW.Tests
         public string AesCode { get; set; } = "000102030405060708090A0B0C0D0E0F";
         public byte[] AesCode_n { get; set; } = { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 13, 14, 15 };
         public string Name { get; set; } = "Door1";
-        // A secuENTRY serial number (49 users).
         public byte[] SerialNumber { get; set; } = { 0x10, 0x2D, 0x00, 0x05 };
         public byte[] MacAddress_n { get; set; } = { 0xA0, 0xA1, 0xA2, 0xA3, 0xA4, 0xA5 };
         public bool TimerAdjustment { get; set; }
@@ -106,8 +74,8 @@ namespace ALROLIO.HW.Tests
         public int CycleTime_ValueMin { get; set; }
         public int CycleTime_ValueSec { get; set; }
         public bool ProgrammCardsAlways { get; set; }
-        public ITimer PermanentTimer { get; set; } = new TestTimer();
-        public ITimer ALROLIOControlTimer { get; set; } = new TestTimer();
+        public ITimer PermanentTimer { get; set; }
+        public ITimer ALROLIOControlTimer { get; set; }
         public IOffsetTimer OffsetTimer { get; set; }
         public IList<Tuple<IUser, UserToLockRelationTypes>> Users { get; set; } = new List<Tuple<IUser, UserToLockRelationTypes>>();
         public IList<IUnit> Units { get; set; } = new List<IUnit>();
@@ -122,43 +90,20 @@ namespace ALROLIO.HW.Tests
         public byte DeltaProgrammingCounter { get; set; }
     }
 
-    internal class TestLevel : ILevel
-    {
-        public int Number { get; set; }
-        public int RealRoomsCount { get; set; }
-        public IList<IRoom> Rooms { get; } = new List<IRoom>();
-    }
-
-    internal class TestRoom : IRoom
-    {
-        public int Number { get; set; }
-        public string HotelKey { get; set; }
-        public string LockName { get; set; }
-        public byte[] LockSerialNumber { get; set; }
-        public byte[] LockMacAddress { get; set; }
-        public ILevel Level { get; set; }
-    }
-
     /// <summary>
-    /// Records what the hardware layer reports, like the business layer's programming items.
+    /// Records the status the hardware layer reports, like the business layer's programming items.
     /// </summary>
-    internal class TestProgress : IHardwareTransmissionAsyncResult, IHardwareVerificationAsyncResult
+    internal class TestProgress : IHardwareTransmissionAsyncResult
     {
         public LockItemTransmissionStatus Status;
-        public readonly Dictionary<int, LockItemTransmissionStatus> UnitStatus = new Dictionary<int, LockItemTransmissionStatus>();
-        public readonly List<HardwareTransmitAsyncResultDataPortion> Portions = new List<HardwareTransmitAsyncResultDataPortion>();
 
-        public void TransmitDataPortion(HardwareTransmitAsyncResultDataPortion dataPortion) => Portions.Add(dataPortion);
+        public void TransmitDataPortion(HardwareTransmitAsyncResultDataPortion dataPortion) { }
         public void SetTramsmissionStatus(LockItemTransmissionStatus status) => Status = status;
         public void SetTramsmissionMessage(string message) { }
-        public void SetTramsmissionUnitStatus(int relatedUnitId, LockItemTransmissionStatus status) => UnitStatus[relatedUnitId] = status;
+        public void SetTramsmissionUnitStatus(int relatedUnitId, LockItemTransmissionStatus status) { }
         public void SetTramsmissionUnitMessage(int relatedUnitId, string message) { }
         public void OnUnitTransmissionStarted(int relatedUnitId) { }
         public bool IsTransmissionCancelled => false;
         public void ThrowIfCancelled() { }
-        public void SetVerificationStatus(LockItemVerificationStatus status) { }
-        public void SetVerificationMessage(string message) { }
-        public void SetVerificationUnitStatus(int relatedUnitId, LockItemVerificationStatus status) { }
-        public void SetVerificationUnitMessage(int relatedUnitId, string message) { }
     }
 }
