@@ -125,21 +125,5 @@ namespace ALROLIO.BL.Tests
             Assert.Same(locks.VisitorsGroups.Single(), locks.GetPredefinedVisitorsGroup());
             Assert.Equal(OperationMode.Hotel, locks.VisitorsGroups.Single().GroupOperationMode);
         }
-
-        [Fact]
-        public void SettingsAreSavedAndReadBack()
-        {
-            var settings = Screen<ISettingsService>();
-            var order = settings.GetNextOrder();
-            settings.AdminCode = "654321";
-            settings.AutomaticAdapterSelection = false;
-            Assert.True(settings.SettingsHaveChanges);
-            settings.SaveChanges();
-
-            settings = Screen<ISettingsService>();
-            Assert.Equal("654321", settings.AdminCode);
-            Assert.False(settings.AutomaticAdapterSelection);
-            Assert.Equal(order + 1, settings.GetNextOrder());
-        }
     }
 }

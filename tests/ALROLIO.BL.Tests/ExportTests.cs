@@ -136,7 +136,7 @@ namespace ALROLIO.BL.Tests
         }
 
         [Fact]
-        public void HotelSetupIsExportedAsSqliteDatabase()
+        public void HotelSetupIsExportedAsSqliteDatabaseAndBinaryFile()
         {
             SaveLockWithKeypad(DoorMode.RoomDoor);
             var screen = Screen();
@@ -152,6 +152,8 @@ namespace ALROLIO.BL.Tests
             room.SetHotelKey(hotel.GenerateHotelKey(1, 101, lk.SerialNumber_n), lk.SerialNumber_n);
             hotel.SaveChanges();
 
+            // The second export into the same file replaces the first.
+            Screen<IHotelSetupService>().ExportHotelSetup(File("hotel.sqlite"));
             Screen<IHotelSetupService>().ExportHotelSetup(File("hotel.sqlite"));
 
             using (var setup = new HotelSetupContext(SqliteConnectionHelper.CreateConnectionString(File("hotel.sqlite"), null)))
@@ -163,6 +165,11 @@ namespace ALROLIO.BL.Tests
                 Assert.Equal("Door1", exported.LockName);
                 Assert.Equal(room.HotelKey, exported.HotelKey);
             }
+
+            // The binary form: each level's number, real and exported room counts, then its rooms.
+            Screen<IHotelSetupService>().ExportHotelSetup(File("hotel.bin"));
+            var room101 = new byte[] { 1, 2, 2, 0x0D, 0x0A, 101, 0, 0x0D, 0x0A }.Concat(System.Text.Encoding.ASCII.GetBytes(room.HotelKey + "\r\nDoor1\r\n"));
+            Assert.Equal(room101, System.IO.File.ReadAllBytes(File("hotel.bin")).Take(room101.Count()));
         }
 
         [Fact]
@@ -180,6 +187,45 @@ namespace ALROLIO.BL.Tests
             Assert.Equal(new[] { "Lock", "KeyPad" }, files.Select(f => f.Attribute("type").Value));
             Assert.All(files, f => Assert.True(System.IO.File.Exists(Path.Combine(folder, f.Value)), f.Value));
             Assert.Equal(3, Directory.GetFiles(folder).Length);
+        }
+
+        [Fact]
+        public void LockImageHoldsTheLockAndItsSixteenPermanentIntervals()
+        {
+            var screen = Screen();
+            var timers = screen.Resolve<ITimerDataService>();
+            var timer = timers.CreatePermanentTimer();
+            timer.Name = "Office";
+            foreach (var interval in timers.PermanentIntervals.Where(i => i.IntervalType == IntervalTimerType.Permanent).ToList())
+            {
+                interval.IntervalDaysRangeId = 8; // Monday to Friday
+                interval.StartTime = new TimeSpan(8, 0, 0);
+                interval.EndTime = new TimeSpan(17, 30, 0);
+                timer.Intervals.Add(interval);
+            }
+            timers.AddTimer(timer);
+            var locks = screen.Resolve<ILocksDataService>();
+            locks.RefreshData();
+            var lk = NewLock(locks, "Door1", 1);
+            lk.PermanentTimer = timer;
+            locks.SaveChanges();
+            var folder = Directory.CreateDirectory(File("bin")).FullName;
+
+            Screen<ILockBinaryExporter>().Export(Locks().Locks.ToList(), folder);
+
+            byte[] image;
+            using (var aes = System.Security.Cryptography.Aes.Create())
+            {
+                // The lock decrypts its image block by block (AES-128, ECB) with its own code.
+                aes.Mode = System.Security.Cryptography.CipherMode.ECB;
+                aes.Padding = System.Security.Cryptography.PaddingMode.None;
+                aes.Key = lk.AesCode_n;
+                var encrypted = System.IO.File.ReadAllBytes(Directory.GetFiles(folder, "*.Lock.bin").Single());
+                image = aes.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
+            }
+            Assert.Equal(new byte[] { 0x10, 0x20, 0x30, 1, 0x0D, 0x0A, 1, 2, 3, 4, 5, 1, 0x0D, 0x0A }, image.Take(14));
+            // Monday to Friday (day type 8), 08:00 to 17:30, in each of the 16 records.
+            Assert.Equal(Enumerable.Repeat(new byte[] { 8, 8, 0, 17, 30 }, 16).SelectMany(r => r), image.Skip(208).Take(80));
         }
 
         [Fact]
@@ -205,6 +251,14 @@ namespace ALROLIO.BL.Tests
             Assert.False(stored.IsProgrammingRequired);
             Assert.Equal(item.NewDataSetId, stored.DataSetId);
             Assert.Contains(files, f => f.EndsWith(".bin"));
+
+            // Not forced, the next export writes the changes only (delta) and counts it.
+            items = new List<ILockPrgItem> { locks.CreateLockPrgItem(stored) };
+            screen.Resolve<IUnitsInteractionService>().ExportLocks(Folder, locks.CreateCommonProgrammingData(), settings.AdminCode, settings.DatabaseIdentifier,
+                null, false, string.Empty, string.Empty, false, ref items, out results, out files);
+            Assert.True(results.Single().IsSuccess, results.Single().ResultMessage);
+            locks.UpdateLocksByProgItems(items);
+            Assert.Equal(1, Locks().Locks.Single().DeltaProgrammingCounter);
         }
     
 
