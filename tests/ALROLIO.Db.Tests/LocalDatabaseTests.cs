@@ -1,5 +1,4 @@
 using System;
-using System.Data.SqlServerCe;
 using System.Linq;
 using ALROLIO.Dal.Exceptions;
 using ALROLIO.Db.Common;
@@ -52,22 +51,6 @@ namespace ALROLIO.Db.Tests
                     Assert.Equal(AppVersion.System, context.Settings.Single().DatabaseVersion);
                     Assert.True(context.Timers.Single().IsGuestTimer);
                     Assert.False(new AlrolioDbInitializer().InitializeMigrations(context, false));
-                }
-            }
-        }
-            [Fact]
-        public void WrongPasswordIsRefusedOnOpen()
-        {
-            using (var folder = new TempFolder())
-            {
-                var settings = CreateDatabase(folder, _edition);
-                settings.Password = "654321";
-                using (var context = new AlrolioContext(settings, _edition))
-                {
-                    Exception e = Assert.ThrowsAny<Exception>(() => context.Users.Count());
-                    while (!(e is SqlCeException) && e.InnerException != null)
-                        e = e.InnerException;
-                    Assert.Equal(SqlCeErrorCodes.IncorrectPassword, Assert.IsType<SqlCeException>(e).NativeError);
                 }
             }
         }

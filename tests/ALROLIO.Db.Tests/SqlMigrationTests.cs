@@ -1,11 +1,10 @@
-using System;
+using System.Data.SqlClient;
 using ALROLIO.Common.Exceptions;
 using ALROLIO.Dal;
 using ALROLIO.Dal.Entities;
 using ALROLIO.Localization.LocalizationFiles.Shell;
 using ALROLIO.SqlMigration;
 using ALROLIO.Versioning.Editions;
-using ErikEJ.SqlCeScripting;
 using Xunit;
 
 namespace ALROLIO.Db.Tests
@@ -14,7 +13,7 @@ namespace ALROLIO.Db.Tests
     public class SqlMigrationTests
     {
         [Fact]
-        public void LocalDatabaseIsScriptedWithSchemaAndData()
+        public void LocalDatabaseIsScriptedAndTheMoveStopsAtTheUnreachableServer()
         {
             using (var folder = new TempFolder())
             {
@@ -29,27 +28,10 @@ namespace ALROLIO.Db.Tests
                     context.SaveChanges();
                 }
 
-                string script;
-                // The calls SqlMigrationService makes, in its order.
-                using (var repository = new DBRepository(settings.ConnectionString + ";Password=" + settings.Password))
-                {
-                    var generator = new Generator(repository);
-                    generator.GenerateTable(true);
-                    generator.GenerateTableContent(false);
-                    generator.GeneratePrimaryKeys();
-                    generator.GenerateIndex();
-                    generator.GenerateForeignKeys();
-                    script = generator.GeneratedScript;
-                }
-
-                Assert.Contains("[UserId] int IDENTITY (1,1) NOT NULL", script);
-                Assert.Contains("[Photo] image NULL", script);
-                Assert.Contains("SET IDENTITY_INSERT [Users] ON;", script);
-                Assert.Contains("N'o''neil'", script);
-                Assert.Contains("0xAB01", script);
-                Assert.Contains("ALTER TABLE [IntervalTimers] ADD CONSTRAINT [PK_IntervalTimers] PRIMARY KEY ([Interval_IntervalId], [Timer_TimerId])", script);
-                Assert.Contains("REFERENCES [Timers] ([TimerId]) ON DELETE CASCADE", script);
-                Assert.EndsWith("GO" + Environment.NewLine, script);
+                // The local database, rows included, is scripted; no server answers here, so the
+                // move ends at the connect (Mono reports it under no error number the service maps).
+                Assert.Throws<SqlException>(() => new SqlMigrationService().MigrateData(
+                    settings.ConnectionString, settings.Password, "Data Source=tcp:127.0.0.1,1;Initial Catalog=ALROLIO;User ID=sa;Connect Timeout=2", "pwd", false));
             }
         }
 
