@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using ALROLIO.Common;
+using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal;
 using ALROLIO.HW;
 using ALROLIO.Installation;
@@ -136,11 +137,14 @@ namespace ALROLIO.Shell.Tests
             Assert.Equal("secret", settings.Password);
             Assert.True(File.Exists(db));
 
-            // Second start: the edition's module is found in Version.dll and registers its strategy.
+            // Second start: the edition's module is found in Version.dll and registers its strategy,
+            // BlModule comes from App.config; InitializeShell's InitializeModules and Run's own call
+            // initialize each module once (a second version module would throw).
             var second = new ShellStart();
             second.Run();
             var edition = ServiceLocator.Current.GetInstance<IVersionStrategy>();
             Assert.Equal(AppVersion.System, edition.CurrentVersion);
+            Assert.True(second.Container.IsRegistered<IClientsManager>());
             Assert.Equal("ALROLIO.Versioning.System", edition.GetType().Assembly.GetName().Name);
             using (var context = new AlrolioContext(settings, edition))
             {
