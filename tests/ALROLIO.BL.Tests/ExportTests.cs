@@ -251,6 +251,16 @@ namespace ALROLIO.BL.Tests
             Assert.False(stored.IsProgrammingRequired);
             Assert.Equal(item.NewDataSetId, stored.DataSetId);
             Assert.Contains(files, f => f.EndsWith(".bin"));
+            // The summary as the Bluetooth dialog reads it: "<lock name>.xml", a Unit per file (the
+            // lock's image first) with Name, MAC and File, each file named by the MD5 of its bytes.
+            var units = XDocument.Load(Path.Combine(Folder, "Door1.xml")).Root.Elements("Unit").ToList();
+            Assert.Equal(new[] { "Lock", "Keypad" }, units.Select(u => u.Attribute("type").Value));
+            Assert.Equal("08:08:08:08:08:01", units[1].Element("MAC").Value);
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+            {
+                Assert.All(units.Select(u => u.Element("File").Value), name => Assert.Equal(name.Split('.')[0],
+                    BitConverter.ToString(md5.ComputeHash(System.IO.File.ReadAllBytes(Path.Combine(Folder, name)))).Replace("-", ""), StringComparer.OrdinalIgnoreCase));
+            }
 
             // Not forced, the next export writes the changes only (delta) and counts it.
             items = new List<ILockPrgItem> { locks.CreateLockPrgItem(stored) };
