@@ -127,7 +127,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnSqlNewChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew | ConnectionType.LocalNew;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew;
             dialog.Password = _sqlNewPassword;
             dialog.SafeConnectionString = tbxSqlNewConn.Text;
 
@@ -141,7 +141,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnSqlExistChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.SqlServerExist | ConnectionType.LocalExist;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerExist;
             dialog.Password = _sqlExistPassword;
             dialog.SafeConnectionString = tbxSqlExistConn.Text;
 
@@ -183,7 +183,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLocalTargetChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew | ConnectionType.LocalNew;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew;
             dialog.Password = _localTargetPassword;
             if (string.IsNullOrEmpty(tbxLocalTargetConn.Text))
                 dialog.SetNewLocalDbFolder(ClientsHelper.DefaultClientDirectory);
@@ -200,7 +200,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLegacyPathBrowse_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.SqlServerExist | ConnectionType.LocalExist;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerExist;
             dialog.Password = _legacySourcePassword;
 
             if (string.IsNullOrEmpty(tbxLegacyPath.Text))
@@ -218,7 +218,7 @@ namespace ALROLIO.InstallationShell.Views
         private void btnLegacyTargetChange_Click(object sender, RoutedEventArgs e)
         {
             var dialog = ViewsHelper.CreateConnDialog();
-            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew | ConnectionType.LocalNew;
+            dialog.ConnectionTypeChoices = ConnectionType.SqlServerNew;
             dialog.Password = _legacyTargetPassword;
 
             if (string.IsNullOrEmpty(tbxLegacyTargetConn.Text))
