@@ -162,6 +162,11 @@ namespace ALROLIO.Shell.Tests
         {
             var db = Path.Combine(_folder, "ALROLIO.sdf");
             var legacy = LegacyDatabaseBuilder.Create(Path.Combine(_folder, "legacy.sdf"), "old");
+            // The legacy page's check of the chosen file (LocalDbSettingsView): no version message.
+            var start = new ShellStart();
+            start.Run();
+            start.Core.Context = new InstallationContext { Version = AppVersion.System };
+            Assert.Null(start.Core.CheckDatabaseVersion(new ALROLIO.Common.Application.ConnectionSettings { ConnectionString = legacy, Password = "old", LocalDatabaseMode = true }));
             // The same edition as above: within one process the version file's path keeps the assembly
             // first loaded from it (a real install is followed by a new start).
             var settings = Install(AppVersion.System, c =>

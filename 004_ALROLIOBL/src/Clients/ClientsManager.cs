@@ -1,5 +1,6 @@
 using System;
 using System.Data.Entity;
+using System.Data.Entity.Core;
 using System.Data.SqlClient;
 using System.Data.SqlServerCe;
 using System.IO;
@@ -126,7 +127,8 @@ namespace ALROLIO.BL.Clients
         }
 
         /// <summary>
-        /// Null when the client can be opened with this edition, otherwise the reason.
+        /// Null when the client can be opened with this edition or is an older program's database,
+        /// otherwise the reason.
         /// </summary>
         public string CheckClientVersion(IConnectionSettings connSettings, IVersionStrategy versStrat = null)
         {
@@ -139,6 +141,12 @@ namespace ALROLIO.BL.Clients
             catch (DatabaseStructureChangedException)
             {
                 return ClientsViewStrings.ErrClientDbChangedError;
+            }
+            catch (EntityCommandExecutionException)
+            {
+                // The database opens but has no settings version to read: an older program's
+                // database, which holds no edition to check.
+                return null;
             }
             catch (Exception)
             {

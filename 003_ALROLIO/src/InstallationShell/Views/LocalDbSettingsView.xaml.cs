@@ -198,9 +198,13 @@ namespace ALROLIO.InstallationShell.Views
             var dialog = ViewsHelper.CreateConnDialog();
             dialog.ConnectionTypeChoices = ConnectionType.LocalExist;
             dialog.Password = _legacyPassword;
-            // The directory check only: the older program's database has none of this program's
-            // tables, so the current-version check would reject every one.
-            dialog.CustomCheckFunc = connSettings => ClientsHelper.CheckClientDirectory(connSettings.ConnectionString);
+            // Same checks as the existing-database dialog: the version message wins, else the
+            // directory check.
+            dialog.CustomCheckFunc = connSettings =>
+            {
+                var versionErrMsg = Core.CheckDatabaseVersion(connSettings);
+                return versionErrMsg ?? ClientsHelper.CheckClientDirectory(connSettings.ConnectionString);
+            };
 
             if (string.IsNullOrEmpty(tbxLegacyPath.Text))
             {
