@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal.Entities;
+using Unity;
 using Xunit;
 
 namespace ALROLIO.BL.Tests
@@ -28,6 +29,21 @@ namespace ALROLIO.BL.Tests
             Assert.Matches("^[0-9]{6}$", stored.NumOpeningCode);
             Assert.Equal("key-1", stored.SmartDeviceKey);
             Assert.Equal(AccessRight.Admin, stored.AccessRight);
+        }
+
+        [Fact]
+        public void UserTakenFromAnotherClientLosesItsCodeBeforeSaving()
+        {
+            var source = Screen<IUserDataService>();
+            source.GenerateCode(NewUser(source, "Anna", "Berg"));
+            source.SaveChanges();
+
+            Container.Resolve<IClientsManager>().GenerateClient(LocalClient("B.sdf"), 0, true);
+            var users = Screen<IUserDataService>();
+            var user = users.ImportUsersFromAnotherClient(Client).Single();
+            users.AddUser(user);
+            Assert.True(users.DeleteCode(user, () => true));
+            Assert.Null(user.OpeningCode);
         }
 
         [Fact]

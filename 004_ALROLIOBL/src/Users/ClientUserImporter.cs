@@ -40,7 +40,7 @@ namespace ALROLIO.BL.Users
                     user.TimerId = null;
                     // Timer and group references belong to the source project and are cleared so
                     // they are not carried into the current project.
-                    user.UserGroups = null;
+                    user.UserGroups = new List<UserGroup>();
 
                     // Entity validators are re-targeted to the parent context because the users
                     // will be validated and saved there.
