@@ -36,5 +36,19 @@ namespace ALROLIO.BL.Tests
             Assert.Throws<OpenClientException>(() => clients.OpenClient(wrongPassword));
             Assert.Equal("123456", Container.Resolve<ALROLIO.Installation.Settings.IInstallerSettings>().Password);
         }
+
+        [Fact]
+        public void ClientOfASmallerEditionTakesThisEditionWhenOpened()
+        {
+            var clients = Screen<IClientsManager>();
+            var smaller = LocalClient("System.sdf");
+            ALROLIO.Installation.InstallerHelper.CreateDatabase(new SystemVersionStrategy(), smaller);
+            Assert.True(clients.IsVersionUpgradeRequired(smaller));
+
+            clients.OpenClient(smaller);
+
+            Assert.False(clients.IsVersionUpgradeRequired(smaller));
+            Assert.NotNull(clients.CheckClientVersion(smaller, new SystemVersionStrategy()));
+        }
     }
 }

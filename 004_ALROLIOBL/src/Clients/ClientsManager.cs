@@ -59,8 +59,8 @@ namespace ALROLIO.BL.Clients
 
         /// <summary>
         /// Checks the client's edition, backs the local file up into backupFolder when one is given,
-        /// migrates the database when needed and makes it the current client. Any failure is an
-        /// OpenClientException.
+        /// migrates the database when needed, stores this edition in a client made by a smaller one
+        /// and makes it the current client. Any failure is an OpenClientException.
         /// </summary>
         public void OpenClient(IConnectionSettings connSettings, string backupFolder = null, IVersionStrategy versStrat = null)
         {
@@ -76,6 +76,8 @@ namespace ALROLIO.BL.Clients
                     BackupDatabaseFile(connSettings, backupFolder);
 
                 ExecuteMigrationIfRequired(connSettings, versStrat);
+                if (IsVersionUpgradeRequired(connSettings, versStrat))
+                    StoreVersion(connSettings, versStrat);
             }
             catch (OpenClientException)
             {
@@ -262,6 +264,20 @@ namespace ALROLIO.BL.Clients
             using (var context = new AlrolioContext(connSettings, versStrat))
             {
                 return (AppVersion)context.Settings.Select(s => s.DbVersion).First();
+            }
+        }
+
+        /// <summary>
+        /// Writes this edition into the client's settings, so the client is no longer one of a
+        /// smaller edition.
+        /// </summary>
+        private static void StoreVersion(IConnectionSettings connSettings, IVersionStrategy versStrat)
+        {
+            using (var context = new AlrolioContext(connSettings, versStrat))
+            {
+                var settingsService = new SettingsService(context);
+                settingsService.DatabaseVersion = versStrat.CurrentVersion;
+                settingsService.SaveChanges();
             }
         }
 
