@@ -10,7 +10,7 @@ namespace ALROLIO.Migration.Tests
     /// intervals 10 (user), 11 (permanent), 12 (ALROLIO Control), each linked to timer 20, 21, 22
     /// of the same type; a one-time and a permanent vacation; user 40 (details "Anna Berg", timer 20,
     /// BioCode1 1:2:3), virtual user 41 ("VU_"), user 42 (no details, timer 21); group 50 "Office"
-    /// with user 40 in it.
+    /// with users 40 and 41 in it.
     /// </summary>
     public static class LegacyDatabaseBuilder
     {
@@ -77,6 +77,7 @@ namespace ALROLIO.Migration.Tests
                 Insert("Users", "UserId, NickName, TransponderType, TimerId, Order", 42, "nodetail", 0, 21, 3L);
                 Insert("groups", "GroupId, Hidden, Name, Order", 50, false, "Office", 1L);
                 Insert("UserGroups", "UserId, GroupId, RelationType_DB, Order", 40, 50, 1, 1L);
+                Insert("UserGroups", "UserId, GroupId, RelationType_DB, Order", 41, 50, 1, 2L);
             }
             return new SqlCeConnectionStringBuilder { DataSource = path, Password = "***" }.ConnectionString;
         }

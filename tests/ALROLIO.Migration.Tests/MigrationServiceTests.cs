@@ -86,6 +86,7 @@ namespace ALROLIO.Migration.Tests
                 Assert.Equal("", users[1].UserDetail.FirstName);
                 Assert.Equal("Timer1", users[1].Timer.Name);
 
+                // The virtual user's membership is left out with the user.
                 var membership = db.UserGroups.Include("User").Include("Group").Single();
                 Assert.Equal("Office", membership.Group.Name);
                 Assert.Same(anna, membership.User);

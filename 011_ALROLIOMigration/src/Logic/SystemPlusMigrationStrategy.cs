@@ -295,6 +295,7 @@ namespace ALROLIO.Migration.Logic
             DataRows("select * from UserGroups", connection)
                 .Select(GetUserGroup)
                 .Select(ToEntity)
+                .Where(userGroup => userGroup.User != null)
                 .ForEach(userGroup =>
                 {
                     _context.UserGroups.Add(userGroup);
