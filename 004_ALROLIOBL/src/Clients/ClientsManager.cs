@@ -1,5 +1,6 @@
 using System;
 using System.Data.Entity;
+using System.Data.Entity.Core;
 using System.Data.SqlClient;
 using System.Data.SqlServerCe;
 using System.IO;
@@ -58,8 +59,8 @@ namespace ALROLIO.BL.Clients
 
         /// <summary>
         /// Checks the client's edition, backs the local file up into backupFolder when one is given,
-        /// migrates the database when needed and makes it the current client. Any failure is an
-        /// OpenClientException.
+        /// migrates the database when needed, stores this edition in a client made by a smaller one
+        /// and makes it the current client. Any failure is an OpenClientException.
         /// </summary>
         public void OpenClient(IConnectionSettings connSettings, string backupFolder = null, IVersionStrategy versStrat = null)
         {
@@ -75,6 +76,8 @@ namespace ALROLIO.BL.Clients
                     BackupDatabaseFile(connSettings, backupFolder);
 
                 ExecuteMigrationIfRequired(connSettings, versStrat);
+                if (IsVersionUpgradeRequired(connSettings, versStrat))
+                    StoreVersion(connSettings, versStrat);
             }
             catch (OpenClientException)
             {
@@ -126,7 +129,8 @@ namespace ALROLIO.BL.Clients
         }
 
         /// <summary>
-        /// Null when the client can be opened with this edition, otherwise the reason.
+        /// Null when the client can be opened with this edition or is an older program's database,
+        /// otherwise the reason.
         /// </summary>
         public string CheckClientVersion(IConnectionSettings connSettings, IVersionStrategy versStrat = null)
         {
@@ -139,6 +143,12 @@ namespace ALROLIO.BL.Clients
             catch (DatabaseStructureChangedException)
             {
                 return ClientsViewStrings.ErrClientDbChangedError;
+            }
+            catch (EntityCommandExecutionException)
+            {
+                // The database opens but has no settings version to read: an older program's
+                // database, which holds no edition to check.
+                return null;
             }
             catch (Exception)
             {
@@ -254,6 +264,20 @@ namespace ALROLIO.BL.Clients
             using (var context = new AlrolioContext(connSettings, versStrat))
             {
                 return (AppVersion)context.Settings.Select(s => s.DbVersion).First();
+            }
+        }
+
+        /// <summary>
+        /// Writes this edition into the client's settings, so the client is no longer one of a
+        /// smaller edition.
+        /// </summary>
+        private static void StoreVersion(IConnectionSettings connSettings, IVersionStrategy versStrat)
+        {
+            using (var context = new AlrolioContext(connSettings, versStrat))
+            {
+                var settingsService = new SettingsService(context);
+                settingsService.DatabaseVersion = versStrat.CurrentVersion;
+                settingsService.SaveChanges();
             }
         }
 
