@@ -13,5 +13,14 @@ namespace ALROLIO.UI.Functionality.Locks
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// Closing by any way runs the cancel command with the event args: during the search it
+        /// asks, cancels the search and may keep the window open.
+        /// </summary>
+        private void DXWindow_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            ((VerifyUnitParametersDialogModel)DataContext).CancelActionCommand.Execute(e);
+        }
     }
 }
