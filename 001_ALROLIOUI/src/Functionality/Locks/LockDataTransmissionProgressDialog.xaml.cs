@@ -148,12 +148,16 @@ namespace ALROLIO.UI.Functionality.Locks
         }
 
         /// <summary>
-        /// The window cannot be closed while a cancellation is in progress.
+        /// The window cannot be closed while a cancellation is in progress. Otherwise closing by
+        /// any way runs the cancel command with the event args: it asks, cancels the running
+        /// stage and closes the window once that is done.
         /// </summary>
         private void DXWindow_Closing(object sender, CancelEventArgs e)
         {
             if (Model.IsInCancellation)
                 e.Cancel = true;
+            else
+                Model.CancelActionCommand.Execute(e);
         }
 
         internal void SelectItem(int index)

@@ -889,8 +889,9 @@ namespace ALROLIO.UI.Functionality.Locks
 
         private void OnCancel(object arg)
         {
-            // After OK has set DialogResult to true, nothing is cancelled or confirmed.
-            if (View.DialogResult == true)
+            // Once a result is set (true by OK, false when the cancellation has finished) the
+            // window closes: nothing is cancelled or confirmed.
+            if (View.DialogResult != null)
             {
                 return;
             }
