@@ -39,7 +39,7 @@ namespace ALROLIO.UI.Controls
         }
 
         /// <summary>
-        /// Returns the same command as TestSerialNumberCommand; the Test button binds to this name.
+        /// Returns the same command as TestSerialNumberCommand.
         /// </summary>
         public ICommand TestSn
         {
