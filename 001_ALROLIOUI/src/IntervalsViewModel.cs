@@ -35,6 +35,8 @@ namespace ALROLIO.UI
         {
             Intervals = GetIntervals();
             IntervalDaysRanges = TimerDataService.IntervalWeekRanges;
+            RaisePropertyChanged("Intervals");
+            RaisePropertyChanged("IntervalDaysRanges");
         }
 
         public ObservableCollection<Interval> Intervals { get; private set; }

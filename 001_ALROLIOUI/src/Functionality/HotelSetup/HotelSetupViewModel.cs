@@ -244,6 +244,7 @@ namespace ALROLIO.UI.Functionality.HotelSetup {
             }));
             // The blank first entry with a null id lets the user remove a room's lock.
             LockItems.Insert(0, new LockItem {Name = string.Empty, LockId = null});
+            RaisePropertyChanged("LockItems");
 
             // Opens in generate mode only when the service has no rooms yet.
             IsGenerateRoomsMode = !HotelSetupService.Rooms.Any();
