@@ -42,6 +42,7 @@ namespace ALROLIO.UI.Functionality.Locks {
             // The collection exists only after the functionality starts; FillData before that
             // would meet null.
             HistoryEntries = new RangedObservableCollection<HistoryEntry>();
+            RaisePropertyChanged("HistoryEntries");
         }
 
         public override bool IsSaveCommandEnabled {
