@@ -76,8 +76,7 @@ namespace ALROLIO.BL.Clients
                     BackupDatabaseFile(connSettings, backupFolder);
 
                 ExecuteMigrationIfRequired(connSettings, versStrat);
-                if (IsVersionUpgradeRequired(connSettings, versStrat))
-                    StoreVersion(connSettings, versStrat);
+                StoreVersion(connSettings, versStrat);
             }
             catch (OpenClientException)
             {
@@ -268,14 +267,16 @@ namespace ALROLIO.BL.Clients
         }
 
         /// <summary>
-        /// Writes this edition into the client's settings, so the client is no longer one of a
-        /// smaller edition.
+        /// Writes this edition into the settings of a client made by a smaller edition, so it is
+        /// no longer one.
         /// </summary>
         private static void StoreVersion(IConnectionSettings connSettings, IVersionStrategy versStrat)
         {
             using (var context = new AlrolioContext(connSettings, versStrat))
             {
                 var settingsService = new SettingsService(context);
+                if (settingsService.DatabaseVersion >= versStrat.CurrentVersion)
+                    return;
                 settingsService.DatabaseVersion = versStrat.CurrentVersion;
                 settingsService.SaveChanges();
             }
