@@ -132,7 +132,7 @@ partial class d : p
         string file = na(array2);
         EncryptBlocks(ref array2, aesCode_n);
         string text = na(array2);
-        file1Write(folderPath, text, array2);
+        file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
             jo = true;
@@ -187,7 +187,7 @@ partial class d : p
         string file = na(array2);
         EncryptBlocks(ref array2, aesCode_n);
         string text = na(array2);
-        file1Write(folderPath, text, array2);
+        file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
             jo = true;

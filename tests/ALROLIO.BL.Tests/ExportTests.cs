@@ -252,14 +252,23 @@ namespace ALROLIO.BL.Tests
             Assert.Equal(item.NewDataSetId, stored.DataSetId);
             Assert.Contains(files, f => f.EndsWith(".bin"));
             // The summary as the Bluetooth dialog reads it: "<lock name>.xml", a Unit per file (the
-            // lock's image first) with Name, MAC and File, each file named by the MD5 of its bytes.
+            // lock's image first) with Name, MAC and File, each file named by the MD5 of its bytes
+            // before encryption.
             var units = XDocument.Load(Path.Combine(Folder, "Door1.xml")).Root.Elements("Unit").ToList();
             Assert.Equal(new[] { "Lock", "Keypad" }, units.Select(u => u.Attribute("type").Value));
             Assert.Equal("08:08:08:08:08:01", units[1].Element("MAC").Value);
             using (var md5 = System.Security.Cryptography.MD5.Create())
+            using (var aes = System.Security.Cryptography.Aes.Create())
             {
-                Assert.All(units.Select(u => u.Element("File").Value), name => Assert.Equal(name.Split('.')[0],
-                    BitConverter.ToString(md5.ComputeHash(System.IO.File.ReadAllBytes(Path.Combine(Folder, name)))).Replace("-", ""), StringComparer.OrdinalIgnoreCase));
+                aes.Mode = System.Security.Cryptography.CipherMode.ECB;
+                aes.Padding = System.Security.Cryptography.PaddingMode.None;
+                aes.Key = stored.AesCode_n;
+                Assert.All(units.Select(u => u.Element("File").Value), name =>
+                {
+                    var encrypted = System.IO.File.ReadAllBytes(Path.Combine(Folder, name));
+                    var plain = aes.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
+                    Assert.Equal(name.Split('.')[0], BitConverter.ToString(md5.ComputeHash(plain)).Replace("-", ""), StringComparer.OrdinalIgnoreCase);
+                });
             }
 
             // Not forced, the next export writes the changes only (delta) and counts it.

@@ -107,12 +107,35 @@ namespace ALROLIO.UI.Controls
                 item.PropertyChanged += Data_PropertyChanged;
             }
 
+            // Handlers are attached before this call, so loading a value that has admin without
+            // owner ticks owner too.
             this.UpdateSelection();
             this.relationsGrid.ItemsSource = _dataSource;
         }
 
+        /// <summary>
+        /// Each rule sets the other row, which raises this handler again. That nested call matches
+        /// neither rule, so the chain stops. Single throws unless the list holds the needed row
+        /// exactly once.
+        /// </summary>
         private void Data_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
+            if (e.PropertyName == nameof(RelationData.Selected))
+            {
+                var data = (RelationData)sender;
+
+                // Связь "Админ" не может быть без связи "Владелец". Поэтому, если пользователь не отмечен как владелец, то отменяем и его права администратора.
+                if (!data.Selected && data.Value == UserToGroupRelationTypes.IsOwner)
+                {
+                    _dataSource.Single(d => d.Value == UserToGroupRelationTypes.IsAdmin).Selected = false;
+                }
+
+                // Связь "Админ" не может быть без связи "Владелец". Поэтому, если пользователю дают права администратора, то необходимо сделать его владельцем.
+                if (data.Selected && data.Value == UserToGroupRelationTypes.IsAdmin)
+                {
+                    _dataSource.Single(d => d.Value == UserToGroupRelationTypes.IsOwner).Selected = true;
+                }
+            }
         }
 
         public event EventHandler<EditingCompletedEventArgs> EditingCompleted;

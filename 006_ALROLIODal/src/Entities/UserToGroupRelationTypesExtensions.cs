@@ -55,7 +55,15 @@ namespace ALROLIO.Dal.Entities
         PermanentDoorRelease = 1 << 8,
         ReleaseSwitch = 1 << 9,
         PermantDoorReleaseAndValveSwitching = 1 << 10,
-        PermanentAccess = 1 << 11
+        PermanentAccess = 1 << 11,
+        /// <summary>
+        /// Owner of the group (RelationsEditControl's owner/admin rule)
+        /// </summary>
+        IsOwner = 1 << 12,
+        /// <summary>
+        /// Administrator of the group; implies IsOwner
+        /// </summary>
+        IsAdmin = 1 << 13
     }
 
     /// <summary>

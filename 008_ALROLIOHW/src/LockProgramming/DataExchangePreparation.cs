@@ -1012,7 +1012,7 @@ namespace ALROLIO.HW
 
         /// <summary>
         /// File.Create replaces an existing file of the same name; the name is the File1_BinaryName
-        /// pattern filled with the given string (the callers pass the hex MD5 of retStream).
+        /// pattern filled with the MAC string.
         /// </summary>
         private static void file1Write(string dipath, string macString, byte[] retStream)
         {

@@ -98,7 +98,7 @@ namespace ALROLIO.HW
 
         /// <summary>
         /// Pads the payload to whole 16-byte blocks, encrypts it and writes it, named after the
-        /// checksum of the encrypted bytes.
+        /// checksum of the plain padded bytes, as the lock image.
         /// </summary>
         private d.e WriteUnitFile(DrvPayload payload, byte[] aesCode)
         {
@@ -110,7 +110,7 @@ namespace ALROLIO.HW
             EncryptBlocks(ref padded, aesCode);
             string encryptedChecksum = na(padded);
 
-            string fileName = string.Format(Properties.Resources.File1_BinaryName, encryptedChecksum);
+            string fileName = string.Format(Properties.Resources.File1_BinaryName, plainChecksum);
             File.WriteAllBytes(Path.Combine(payload.FolderPath, fileName), padded);
 
             return new d.e
@@ -128,12 +128,12 @@ namespace ALROLIO.HW
         /// Writes the summary of an export to "&lt;lock name&gt;.xml", the file the Bluetooth dialog
         /// reads: one Unit element for the lock image (type "Lock") and one per unit file, each
         /// with its Name, MAC (hex pairs joined by ':') and File (the name in the folder, whose
-        /// part before the first dot is the hex MD5 of the file's bytes). text is the checksum of
-        /// the encrypted image, which names the image file.
+        /// part before the first dot is the hex MD5 of the plain data before encryption). file is
+        /// that checksum of the image, which names the image file.
         /// </summary>
         private void nb(string folderPath, ILock lockToProgram, AppVersion version, string file, string text, IList<d.e> unitFiles, string mac)
         {
-            var units = new XElement("Units", Unit("Lock", lockToProgram.Name, mac.Replace('-', ':'), string.Format(Properties.Resources.File1_BinaryName, text)));
+            var units = new XElement("Units", Unit("Lock", lockToProgram.Name, mac.Replace('-', ':'), string.Format(Properties.Resources.File1_BinaryName, file)));
             units.Add(unitFiles.Select(unitFile => Unit(unitFile.Third, unitFile.First, unitFile.Second, unitFile.ux)));
 
             new XDocument(units).Save(Path.Combine(folderPath, lockToProgram.Name + ".xml"));

@@ -204,7 +204,7 @@ namespace ALROLIO.InstallationShell.Views
             dialog.Password = _legacySourcePassword;
 
             if (string.IsNullOrEmpty(tbxLegacyPath.Text))
-                dialog.SetExistingLocalDbFolder(ClientsHelper.DefaultClientDirectory);
+                dialog.SetNewLocalDbFolder(ClientsHelper.DefaultClientDirectory);
             else
                 dialog.SafeConnectionString = tbxLegacyPath.Text;
 
