@@ -213,19 +213,24 @@ namespace ALROLIO.BL.Tests
 
             Screen<ILockBinaryExporter>().Export(Locks().Locks.ToList(), folder);
 
-            byte[] image;
-            using (var aes = System.Security.Cryptography.Aes.Create())
-            {
-                // The lock decrypts its image block by block (AES-128, ECB) with its own code.
-                aes.Mode = System.Security.Cryptography.CipherMode.ECB;
-                aes.Padding = System.Security.Cryptography.PaddingMode.None;
-                aes.Key = lk.AesCode_n;
-                var encrypted = System.IO.File.ReadAllBytes(Directory.GetFiles(folder, "*.Lock.bin").Single());
-                image = aes.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
-            }
+            byte[] image = Decrypt(lk.AesCode_n, System.IO.File.ReadAllBytes(Directory.GetFiles(folder, "*.Lock.bin").Single()));
             Assert.Equal(new byte[] { 0x10, 0x20, 0x30, 1, 0x0D, 0x0A, 1, 2, 3, 4, 5, 1, 0x0D, 0x0A }, image.Take(14));
             // Monday to Friday (day type 8), 08:00 to 17:30, in each of the 16 records.
             Assert.Equal(Enumerable.Repeat(new byte[] { 8, 8, 0, 17, 30 }, 16).SelectMany(r => r), image.Skip(208).Take(80));
+        }
+
+        /// <summary>
+        /// The lock decrypts an exported file block by block (AES-128, ECB) with its own code.
+        /// </summary>
+        private static byte[] Decrypt(byte[] aesCode, byte[] encrypted)
+        {
+            using (var aes = System.Security.Cryptography.Aes.Create())
+            {
+                aes.Mode = System.Security.Cryptography.CipherMode.ECB;
+                aes.Padding = System.Security.Cryptography.PaddingMode.None;
+                aes.Key = aesCode;
+                return aes.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
+            }
         }
 
         [Fact]
@@ -258,17 +263,9 @@ namespace ALROLIO.BL.Tests
             Assert.Equal(new[] { "Lock", "Keypad" }, units.Select(u => u.Attribute("type").Value));
             Assert.Equal("08:08:08:08:08:01", units[1].Element("MAC").Value);
             using (var md5 = System.Security.Cryptography.MD5.Create())
-            using (var aes = System.Security.Cryptography.Aes.Create())
             {
-                aes.Mode = System.Security.Cryptography.CipherMode.ECB;
-                aes.Padding = System.Security.Cryptography.PaddingMode.None;
-                aes.Key = stored.AesCode_n;
-                Assert.All(units.Select(u => u.Element("File").Value), name =>
-                {
-                    var encrypted = System.IO.File.ReadAllBytes(Path.Combine(Folder, name));
-                    var plain = aes.CreateDecryptor().TransformFinalBlock(encrypted, 0, encrypted.Length);
-                    Assert.Equal(name.Split('.')[0], BitConverter.ToString(md5.ComputeHash(plain)).Replace("-", ""), StringComparer.OrdinalIgnoreCase);
-                });
+                Assert.All(units.Select(u => u.Element("File").Value), name => Assert.Equal(name.Split('.')[0],
+                    BitConverter.ToString(md5.ComputeHash(Decrypt(stored.AesCode_n, System.IO.File.ReadAllBytes(Path.Combine(Folder, name))))).Replace("-", ""), StringComparer.OrdinalIgnoreCase));
             }
 
             // Not forced, the next export writes the changes only (delta) and counts it.
