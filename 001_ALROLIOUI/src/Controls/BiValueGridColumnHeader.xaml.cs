@@ -19,11 +19,17 @@ namespace ALROLIO.UI.Controls
         }
 
         /// <summary>
-        /// No change callback is registered. The rotation is applied only by the CLR setter, not
-        /// when the dependency property is set directly.
+        /// A change callback applies the rotation whenever the value changes, including when the
+        /// dependency property is set directly.
         /// </summary>
         public static readonly DependencyProperty TextRotateAngleProperty =
-            DependencyProperty.Register("TextRotateAngle", typeof(Double), typeof(BiValueGridColumnHeader));
+            DependencyProperty.Register("TextRotateAngle", typeof(Double), typeof(BiValueGridColumnHeader),
+                new PropertyMetadata(0.0, new PropertyChangedCallback(textRotateAnglePropertyChanged)));
+
+        private static void textRotateAnglePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((BiValueGridColumnHeader)d).onTextRotateAngleChanged();
+        }
 
         private void onTextRotateAngleChanged()
         {
@@ -92,6 +98,7 @@ namespace ALROLIO.UI.Controls
             {
                 this._gridLabel.Visibility = Visibility.Visible;
                 this._st.Visibility = Visibility.Collapsed;
+                this._text.Visibility = Visibility.Visible;
                 this._text.Text = temp.Item1;
                 this._text.ToolTip = temp.Item1;
             }
