@@ -124,7 +124,7 @@ namespace ALROLIO.UI.Functionality.Common.ExportLockDatabaseDialog
 
         /// <summary>
         /// Runs on the worker thread. Any call with isSuccess false closes the dialog. A call with
-        /// isFinish true sets Success before closing.
+        /// isFinish true and isSuccess true sets Success before closing.
         /// </summary>
         private void ProgressPercentageCallback(bool isFinish, bool isSuccess, int percent, string message)
         {
@@ -138,6 +138,7 @@ namespace ALROLIO.UI.Functionality.Common.ExportLockDatabaseDialog
                     UINotifications.ShowError(message);
                 }
                 Close();
+                return;
             }
 
             if (isFinish)
