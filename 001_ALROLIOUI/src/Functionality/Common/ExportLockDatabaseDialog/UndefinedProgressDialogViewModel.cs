@@ -64,8 +64,17 @@ namespace ALROLIO.UI.Functionality.Common.ExportLockDatabaseDialog
         private void ReadLockHistory()
         {
             // The service reports progress through ProgressCallback, which Message then reflects.
-            InteractionService.ReadLockHistory(Adapter, Adapter.ComPortNumber, AdminCode, 
-                    ProgrammingUnit.MacAddressBytes,StartDate, SettingsService.HistoryFolder, ProgressCallback);
+            try
+            {
+                InteractionService.ReadLockHistory(Adapter, Adapter.ComPortNumber, AdminCode, 
+                        ProgrammingUnit.MacAddressBytes,StartDate, SettingsService.HistoryFolder, ProgressCallback);
+            }
+            catch (Exception ex)
+            {
+                Message = ex.Message;
+                UINotifications.ShowError(ex.Message);
+                Close();
+            }
         }
         
         private void Close()
@@ -90,7 +99,7 @@ namespace ALROLIO.UI.Functionality.Common.ExportLockDatabaseDialog
                 UINotifications.ShowError(message);
                 Close();
             }
-            if (isFinished)
+            else if (isFinished)
             {
                 UINotifications.ShowInformation(ALROLIO.Localization.LocalizationFiles.UI.ProgramViaBluetoothDialogStrings.Success);
                 Close();
