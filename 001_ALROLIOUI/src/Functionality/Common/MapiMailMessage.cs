@@ -68,7 +68,7 @@ namespace ALROLIO.UI.Functionality.Common {
                 var fileDescSize = Marshal.SizeOf(typeof(MapiFileDesc));
                 var fileDescPtr = Marshal.AllocHGlobal(fileDescSize);
 
-                var lp = (int) fileDescPtr;
+                var lp = (long) fileDescPtr;
 
                 var fileDesc = new MapiFileDesc();
                 // -1 keeps the attachment out of the body text.
@@ -93,7 +93,7 @@ namespace ALROLIO.UI.Functionality.Common {
 
                 var recipSize = Marshal.SizeOf(typeof(MapiRecipDesc));
                 IntPtr recips = Marshal.AllocHGlobal(recipDescList.Count*recipSize);
-                int rp = (int) recips;
+                long rp = (long) recips;
 
                 foreach (MapiRecipDesc curRecip in recipDescList) {
                     Marshal.StructureToPtr(curRecip, (IntPtr) rp, false);
