@@ -219,6 +219,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrCodeDialog
 
             // Decoding a copy keeps the displayed frame separate from the one the reader consumes.
             var result = _barcodeReader.Decode(barcodeBitmap);
+            barcodeBitmap.Dispose();
 
             if (result != null)
             {
