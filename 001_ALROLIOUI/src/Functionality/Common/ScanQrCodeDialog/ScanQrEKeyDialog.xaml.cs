@@ -220,6 +220,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrCodeDialog
 
             // Runs on the capture callback, so UI changes below go through the Dispatcher.
             var result = _barcodeReader.Decode(bitmap);
+            bitmap.Dispose();
             if (result != null)
             {
                 // Every decoded code adds one more Paint handler, so the overlay stays drawn after
