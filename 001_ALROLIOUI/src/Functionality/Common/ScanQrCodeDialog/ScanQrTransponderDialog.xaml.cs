@@ -220,6 +220,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrCodeDialog
 
             // Called from the capture callback; the Dispatcher calls below carry UI work.
             var result = _barcodeReader.Decode(bitmap);
+            bitmap.Dispose();
             if (result != null)
             {
                 // Adds one Paint handler per decoded code, so the overlay stays on the last frame.
