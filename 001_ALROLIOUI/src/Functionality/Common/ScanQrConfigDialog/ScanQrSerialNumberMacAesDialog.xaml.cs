@@ -276,6 +276,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrConfigDialog
             // The decoder gets a copy, so the displayed frame and the decoded bitmap are separate
             // objects.
             var result = _barcodeReader.Decode(barcodeBitmap);
+            barcodeBitmap.Dispose();
 
             if (result != null)
             {
@@ -284,7 +285,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrConfigDialog
                 try
                 {
                     // Parse throws ArgumentException for text not matching the expected four-line
-                    // layout; other exceptions (unknown unit type) are not caught here.
+                    // layout or naming an unknown unit type.
                     var scanResult = ScanResult.Parse(result.Text);
 
                     Dispatcher.Invoke(new Action(() =>
@@ -375,7 +376,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrConfigDialog
             private static readonly string[] Separators = { "/", ".", ":" };
             /// <summary>
             /// Multiline lets ^ and $ match at line breaks, so the pattern may match inside longer
-            /// text; the split below still reads the first four lines.
+            /// text; the split below reads only the matched four lines.
             /// </summary>
             private static readonly Regex InputRegex = new Regex(
                 $"^{AesCodePrefix}: ?{AesCodePattern}\\r?\\n" +
@@ -397,12 +398,13 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrConfigDialog
 
             public static ScanResult Parse(string input)
             {
-                if (!InputRegex.IsMatch(input))
+                var match = InputRegex.Match(input);
+                if (!match.Success)
                 {
                     throw new ArgumentException("wrong data format");
                 }
 
-                string[] values = input.Split(new[] { "\n", "\r\n" }, StringSplitOptions.None)
+                string[] values = match.Value.Split(new[] { "\n", "\r\n" }, StringSplitOptions.None)
                     .Select(s =>
                     {
                         // Skips the colon and, when present, the single space after it, so "SN:
@@ -456,7 +458,7 @@ namespace ALROLIO.UI.Functionality.Common.ScanQrConfigDialog
                         unitType = UnitType.AlrolioTws;
                         break;
                     default:
-                        throw new Exception($@"Unknown unit type");
+                        throw new ArgumentException($@"Unknown unit type");
                 }
 
                 return new ScanResult
