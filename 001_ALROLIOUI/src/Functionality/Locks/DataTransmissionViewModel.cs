@@ -326,7 +326,7 @@ namespace ALROLIO.UI.Functionality.Locks
                 vm.DialogCaption = Localization.LocalizationFiles.UI.LocksViewStrings.ChangeAdminCodeDialogTitle;
                 vm.ChangeButtonCaption = Localization.LocalizationFiles.UI.LocksViewStrings.ChangeLockAdminCode_ChangeButtonCaption;
                 vm.ShowPasswordInPlainText = SettingsService.ShowAdminCodeInPlainText;
-                vm.Password.OldPasswordUnchanged = SelectedLock.AdministrationCode;
+                vm.Password.OldPasswordUnchanged = SelectedLock?.AdministrationCode;
                 vm.Password.ApplyDefaultCodeSettings();
                 vm.Password.IsValidateOldPassword = false;
                 viewModel = vm;
