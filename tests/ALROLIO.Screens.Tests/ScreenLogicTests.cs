@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using ALROLIO.Dal.Entities;
 using ALROLIO.UI.Functionality.Locks;
+using ALROLIO.UI.Functionality.Locks.EditProxies;
 using ALROLIO.UI.Functionality.TimerSets;
 using Xunit;
 
@@ -96,6 +97,19 @@ namespace ALROLIO.Screens.Tests
             column.SetValue(guestInterval, false);
             Assert.Empty(timer.Intervals);
             Assert.Empty(guestInterval.Timers);
+        }
+
+        [Fact]
+        public void UnitEdit_AesKeyWithSeventeenPairsIsRefused()
+        {
+            var unit = new ALROLIOUnitEditProxy();
+            var sixteen = string.Join(":", Enumerable.Repeat("0A", 16));
+
+            unit.AesCodeString = sixteen;
+            Assert.Equal(16, unit.AesCode_n.Length);
+
+            Assert.Throws<ArgumentException>(() => unit.AesCodeString = sixteen + ":0B");
+            Assert.Equal(sixteen, unit.AesCodeString);
         }
     }
 }

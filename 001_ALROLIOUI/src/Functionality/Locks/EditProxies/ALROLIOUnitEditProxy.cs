@@ -319,7 +319,7 @@ namespace ALROLIO.UI.Functionality.Locks.EditProxies
             {
                 // Expects 16 two-digit hex bytes separated by colons, in either case. An empty
                 // string clears the key, and any other input throws ArgumentException.
-                Regex r = new Regex( @"([0-9A-F]{2}:){15}[0-9A-F]{2}", RegexOptions.IgnoreCase );
+                Regex r = new Regex( @"^([0-9A-F]{2}:){15}[0-9A-F]{2}\z", RegexOptions.IgnoreCase );
                 if( r.IsMatch( value ) )
                 {
                     AesCode_n = value.Split( ':' ).Select( s => byte.Parse( s, System.Globalization.NumberStyles.HexNumber ) ).ToArray();
