@@ -78,8 +78,8 @@ namespace ALROLIO.UI.Functionality.Locks
             _selectedLock.PropertyChanged += _selectedLock_PropertyChanged;
             _selectedLock.ALROLIOControlTimerPropertyEnabled = ALROLIO.Dal.Entities.LockExtension.IsALROLIOControlTimerEnabled(Target, _selectedLock.ProductType);
 
-            // The first adapter is the default. With no adapters, the value from the proxy stays.
-            if (AvailableAdapters.Count > 0)
+            // The first adapter is the default for a lock without one. Otherwise the value from the proxy stays.
+            if (AvailableAdapters.Count > 0 && _selectedLock.NetworkAdapter == null)
             {
                 _selectedLock.NetworkAdapter = AvailableAdapters[0];
             }
@@ -333,9 +333,17 @@ namespace ALROLIO.UI.Functionality.Locks
 
         private void cancelChanges()
         {
-            // Only units still in the list are rolled back. Proxies without an entity have nothing
-            // to roll back.
+            // Units still in the list and units deleted in this session are rolled back. Proxies
+            // without an entity have nothing to roll back.
             foreach (ALROLIOUnitEditProxy unit in Lock.Units)
+            {
+                if (unit.Entity != null)
+                {
+                    LocksDataService.Rollback(unit.Entity);
+                }
+            }
+
+            foreach (var unit in _deletedUnits.Select(u => u.Item1))
             {
                 if (unit.Entity != null)
                 {
