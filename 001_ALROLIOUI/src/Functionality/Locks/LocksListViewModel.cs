@@ -228,6 +228,7 @@ namespace ALROLIO.UI.Functionality.Locks
             _createLockCommand.RaiseCanExecuteChanged();
             _manualConfigurationCommand.RaiseCanExecuteChanged();
             _autoConfigurationCommand.RaiseCanExecuteChanged();
+            _scanQrCodeCommand.RaiseCanExecuteChanged();
             _saveCommand.RaiseCanExecuteChanged();
             _initializeCommand.RaiseCanExecuteChanged();
         }
