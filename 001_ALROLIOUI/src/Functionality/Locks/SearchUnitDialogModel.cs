@@ -155,15 +155,13 @@ namespace ALROLIO.UI.Functionality.Locks
             }
             finally
             {
-                // This also runs after a failed search: partial results are trimmed and the marker
-                // is cleared so a new search can start.
+                // This also runs after a failed search: partial results are trimmed, the marker is
+                // cleared and the commands are refreshed so a new search can start.
                 FilterUnits();
                 _searchIsStarted.Reset();
                 activateView();
+                RaiseCommandCanExecuteChanged();
             }
-
-            // Reached only when the search returned without throwing.
-            RaiseCommandCanExecuteChanged();
         }
 
         private void ClearResults()
