@@ -281,13 +281,13 @@ namespace ALROLIO.UI.Functionality.Locks
         {
             get
             {
-                // Reads back midnight of the stored day, but the setter stores the value as given,
-                // time included.
+                // Reads back midnight of the stored day. The setter replaces only the day and
+                // keeps the stored hour and minute.
                 return _programmingTimeDelay.Date;
             }
             set
             {
-                _programmingTimeDelay = value;
+                _programmingTimeDelay = value.Date.AddHours(_programmingTimeDelay.Hour).AddMinutes(_programmingTimeDelay.Minute);
                 RaisePropertyChanged("TimeDelayDate");
             }
         }
@@ -302,7 +302,8 @@ namespace ALROLIO.UI.Functionality.Locks
             {
                 // Replaces only the hour by adding the difference. For example, 09:15 set to 14
                 // adds 5 hours, giving 14:15. Values outside 0–23 move the day.
-                TimeDelayDate = _programmingTimeDelay.AddHours(_programmingTimeDelay.Hour * -1 + value);
+                _programmingTimeDelay = _programmingTimeDelay.AddHours(_programmingTimeDelay.Hour * -1 + value);
+                RaisePropertyChanged("TimeDelayDate");
                 RaisePropertyChanged("TimeDelayHours");
             }
         }
@@ -324,8 +325,8 @@ namespace ALROLIO.UI.Functionality.Locks
 
         private void useTimeDelayChanged()
         {
-            // The order matters: the date resets the time to midnight, then the hour and minute
-            // offsets are added to it. Turning the delay off keeps the old value, but onStartPrg
+            // The date is set first, keeping the stored hour and minute, then those are
+            // replaced. Turning the delay off keeps the old value, but onStartPrg
             // then sends null.
             if (_useTimeDelay)
             {
