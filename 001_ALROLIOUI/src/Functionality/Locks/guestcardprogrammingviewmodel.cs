@@ -315,9 +315,12 @@ namespace ALROLIO.UI.Functionality.Locks {
                 DataSource.VisitorsGroups.Remove(menuItemToRemove);
             }
 
-            // When the list becomes empty, no new selection is made.
+            // When the list becomes empty, the selection is cleared.
             if (DataSource.VisitorsGroups.Count > 0) {
                 SelectVisitorsGroup(DataSource.VisitorsGroups.Last().Item2);
+            }
+            else {
+                SelectVisitorsGroup(null);
             }
         }
 
