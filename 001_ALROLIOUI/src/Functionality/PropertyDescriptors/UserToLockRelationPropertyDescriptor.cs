@@ -172,7 +172,7 @@ namespace ALROLIO.UI.Functionality.PropertyDescriptors
     /// to the default value.</param>
     public override void ResetValue(Object component)
     {
-      SetValue(component, false);
+      SetValue(component, null);
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ namespace ALROLIO.UI.Functionality.PropertyDescriptors
 
       if (value == null)
       {
-        value = false;
+        value = default(UserToGroupRelationType);
       }
 
       // The value is unboxed directly, so it must already be a boxed UserToGroupRelationType;
