@@ -5,6 +5,7 @@ using ALROLIO.Dal.Entities;
 using ALROLIO.UI.Functionality.Locks;
 using ALROLIO.UI.Functionality.Locks.EditProxies;
 using ALROLIO.UI.Functionality.TimerSets;
+using ALROLIO.UI.Functionality.Users;
 using Xunit;
 
 namespace ALROLIO.Screens.Tests
@@ -110,6 +111,23 @@ namespace ALROLIO.Screens.Tests
 
             Assert.Throws<ArgumentException>(() => unit.AesCodeString = sixteen + ":0B");
             Assert.Equal(sixteen, unit.AesCodeString);
+        }
+
+        [Fact]
+        public void Users_PremiumFlagRefreshesItsShownLetter()
+        {
+            var user = new UserViewModel(NewEntity<User>());
+            var changed = new System.Collections.Generic.List<string>();
+            user.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            user.IsFsPremium1 = true;
+            user.User.IsFsPremium2 = false;
+            user.RaiseFsChanged(1);
+
+            Assert.Contains("IsFsPremium1Formatted", changed);
+            Assert.Contains("IsFsPremium2Formatted", changed);
+            Assert.Equal("P", user.IsFsPremium1Formatted);
+            Assert.Equal("S", user.IsFsPremium2Formatted);
         }
     }
 }

@@ -396,6 +396,7 @@ namespace ALROLIO.UI.Functionality.Users
                 {
                     User.IsFsPremium1 = value;
                     RaisePropertyChanged("IsFsPremium1");
+                    RaisePropertyChanged("IsFsPremium1Formatted");
                     HasChanges = true;
                 }
             }
@@ -413,6 +414,7 @@ namespace ALROLIO.UI.Functionality.Users
                 {
                     User.IsFsPremium2 = value;
                     RaisePropertyChanged("IsFsPremium2");
+                    RaisePropertyChanged("IsFsPremium2Formatted");
                     HasChanges = true;
                 }
             }
@@ -738,12 +740,14 @@ namespace ALROLIO.UI.Functionality.Users
                 case 0:
                     RaisePropertyChanged("SlotNr1Formatted");
                     RaisePropertyChanged("IsFsPremium1");
+                    RaisePropertyChanged("IsFsPremium1Formatted");
                     RaisePropertyChanged("Fs1CompareStatus");
                     RaisePropertyChanged("IsFs1CompareSucceeded");
                     break;
                 case 1:
                     RaisePropertyChanged("SlotNr2Formatted");
                     RaisePropertyChanged("IsFsPremium2");
+                    RaisePropertyChanged("IsFsPremium2Formatted");
                     RaisePropertyChanged("Fs2CompareStatus");
                     RaisePropertyChanged("IsFs2CompareSucceeded");
                     break;
