@@ -437,7 +437,7 @@ namespace ALROLIO.BL.Common
 
         private void UpdateProgrammingUnits(IEnumerable<DbEntityEntry<ALROLIOUnit>> units)
         {
-            var lockIds = units.Where(u => u.State == EntityState.Added).Select(u => u.Entity.LockId).ToList();
+            var lockIds = units.Where(u => u.State != EntityState.Deleted).Select(u => u.Entity.LockId).ToList();
             // For modified or deleted units the original LockId is used, so the lock a unit was
             // moved away from is reprogrammed as well as the one it now points to.
             var oldLockIds = units.Where(u => u.State != EntityState.Added).Select(u => (int?) u.OriginalValues["LockId"]).ToList();
