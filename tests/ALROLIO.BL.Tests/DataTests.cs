@@ -141,5 +141,33 @@ namespace ALROLIO.BL.Tests
             Assert.Same(locks.VisitorsGroups.Single(), locks.GetPredefinedVisitorsGroup());
             Assert.Equal(OperationMode.Hotel, locks.VisitorsGroups.Single().GroupOperationMode);
         }
+
+        [Fact]
+        public void UserAddedRemovedAndAddedAgainToTheLocksGroupIsProgrammedIntoTheLock()
+        {
+            var users = Screen<IUserDataService>();
+            NewUser(users, "Anna", "Berg");
+            users.GenerateCode(users.Users.Single());
+            users.SaveChanges();
+            var locks = Locks();
+            var group = locks.AddGroup();
+            locks.AssignGroupToLock(group, NewLock(locks, "Door 1", 1), true);
+            locks.SaveChanges();
+
+            foreach (var relation in new[] { UserToGroupRelationTypes.Code, UserToGroupRelationTypes.None, UserToGroupRelationTypes.Code })
+            {
+                locks = Locks();
+                locks.SetUserToGroupRelations(locks.Users.Single(), locks.Groups.Single(g => g.Name == group.Name), relation);
+                locks.SaveChanges();
+            }
+
+            // The delta of the lock, as programming the lock asks for it.
+            var screen = Screen();
+            locks = screen.Resolve<ILocksDataService>();
+            locks.RefreshData();
+            var deltaService = typeof(BlModule).Assembly.GetType("ALROLIO.BL.Common.IDeltaProgrammingService");
+            var delta = (ALROLIO.HW.Interfaces.ILockDelta)deltaService.GetMethod("GetLockProgData").Invoke(screen.Resolve(deltaService), new object[] { locks.Locks.Single() });
+            Assert.Equal("AnnaBerg", delta.AddedUsers.Single().Item1.NickName);
+        }
     }
 }

@@ -808,9 +808,19 @@ namespace ALROLIO.BL.Common
             {
                 var logChangeTypes = unitGroup.Select(e => e.DeltaChangeType).ToList();
                 // An entity both added and deleted since the last programming never reached the
-                // lock in a state it still has, so nothing is sent for it.
+                // lock in a state it still has, so nothing is sent for it unless it was added
+                // again last.
                 if (logChangeTypes.Contains(DeltaChangeType.Added) && logChangeTypes.Contains(DeltaChangeType.Deleted))
                 {
+                    var addDeleteEntries = unitGroup.Where(c => c.DeltaChangeType != DeltaChangeType.Modified)
+                                                    .OrderBy(c => c.TimePoint)
+                                                    .ToList();
+                    if (addDeleteEntries.First().DeltaChangeType == DeltaChangeType.Added &&
+                        addDeleteEntries.Last().DeltaChangeType == DeltaChangeType.Added)
+                    {
+                        addChangeHandler(addDeleteEntries.Last());
+                    }
+
                     // The entity was deleted and added manually in the SqlServer.
                     continue;
                 }
