@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using ALROLIO.Common.Modules.BlServices;
 using ALROLIO.Dal.Entities;
@@ -168,6 +169,21 @@ namespace ALROLIO.BL.Tests
             var deltaService = typeof(BlModule).Assembly.GetType("ALROLIO.BL.Common.IDeltaProgrammingService");
             var delta = (ALROLIO.HW.Interfaces.ILockDelta)deltaService.GetMethod("GetLockProgData").Invoke(screen.Resolve(deltaService), new object[] { locks.Locks.Single() });
             Assert.Equal("AnnaBerg", delta.AddedUsers.Single().Item1.NickName);
+        }
+
+        [Fact]
+        public void NameOfALaterOffsetTimerIsReportedOnTheRenamedOffsetTimer()
+        {
+            var timers = Screen<ITimerDataService>();
+            var early = timers.CreateOffsetTimer();
+            early.Name = "Early";
+            timers.AddOffsetTimer(early);
+            var late = timers.CreateOffsetTimer();
+            late.Name = "Late";
+            timers.AddOffsetTimer(late);
+            early.Name = "Late";
+
+            Assert.NotNull(((IDataErrorInfo)early)[EntityAttributes.OffsetTimer_Name]);
         }
     }
 }

@@ -42,7 +42,7 @@ namespace ALROLIO.BL.Timers
         if (result != null)
           return result;
 
-        var timerE = _offsetTimers.FirstOrDefault(t => t.Name == stringValue);
+        var timerE = _offsetTimers.FirstOrDefault(t => t != entity && t.Name == stringValue);
         // A match with the same instance is allowed, so editing a timer without renaming it does
         // not report a duplicate.
         if (timerE != null && timerE != entity)
