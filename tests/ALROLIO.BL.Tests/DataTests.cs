@@ -185,5 +185,20 @@ namespace ALROLIO.BL.Tests
 
             Assert.NotNull(((IDataErrorInfo)early)[EntityAttributes.OffsetTimer_Name]);
         }
+
+        [Fact]
+        public void NameOfALaterTimerIsReportedOnTheRenamedTimer()
+        {
+            var timers = Screen<ITimerDataService>();
+            var office = timers.CreateUserTimer();
+            office.Name = "Office";
+            timers.AddTimer(office);
+            var night = timers.CreateUserTimer();
+            night.Name = "Night";
+            timers.AddTimer(night);
+            office.Name = "Night";
+
+            Assert.NotNull(((IDataErrorInfo)office)[EntityAttributes.Timer_Name]);
+        }
     }
 }

@@ -44,7 +44,7 @@ namespace ALROLIO.BL.Timers
                      return error;
 
                 // Проверяем на наличие уже существуюего имени
-                Timer existingTimer = _timers.FirstOrDefault(t => t.Name == name);
+                Timer existingTimer = _timers.FirstOrDefault(t => t.Name == name && t != entity);
                 // A match on the entity itself is allowed, so keeping an existing name does not
                 // fail.
                 if ((existingTimer!=null) && (existingTimer!=entity))
