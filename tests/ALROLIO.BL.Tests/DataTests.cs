@@ -200,5 +200,20 @@ namespace ALROLIO.BL.Tests
 
             Assert.NotNull(((IDataErrorInfo)office)[EntityAttributes.Timer_Name]);
         }
+
+        [Fact]
+        public void SecondFingerprintSlotStillHeldIsNotGivenToAnotherUser()
+        {
+            var users = Screen<IUserDataService>();
+            var anna = NewUser(users, "Anna", "Berg");
+            var ben = NewUser(users, "Ben", "Dahl");
+            users.LearnFs1(anna, new byte[] { 1 }, 1, true);
+            users.LearnFs2(anna, new byte[] { 2 }, 2, true);
+            Assert.True(users.DeleteFs1(anna, () => true));
+
+            users.LearnFs1(ben, new byte[] { 3 }, 1, true);
+            users.LearnFs2(ben, new byte[] { 4 }, 2, true);
+            Assert.NotEqual(anna.SlotNr2, ben.SlotNr2);
+        }
     }
 }

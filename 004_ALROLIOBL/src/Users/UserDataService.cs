@@ -532,9 +532,9 @@ namespace ALROLIO.BL.Users
         {
             for (var slotNr = MinSlotNumber; slotNr <= MaxSlotNumber; ++slotNr)
             {
-                // Only SlotNr1 values are taken as used. Second slots start at 1001, above
-                // MaxSlotNumber, so they never collide with this range.
-                if (Users.All(u => u.SlotNr1 != slotNr))
+                // A slot is taken when it is a SlotNr1 value or its derived second slot is still
+                // held. Second slots start at 1001, above MaxSlotNumber, so they never collide with this range.
+                if (Users.All(u => u.SlotNr1 != slotNr && u.SlotNr2 != slotNr + SlotNumbersShift))
                     return slotNr;
             }
             return -1;
