@@ -35,7 +35,10 @@ namespace ALROLIO.Dal
         public void InitializeCreation(AlrolioContext context, IVersionStrategy versionStrategy)
         {
             ApplyConnectionData(context);
-            context.Database.CreateIfNotExists();
+            if (!context.Database.CreateIfNotExists())
+            {
+                return;
+            }
             Seed(context, versionStrategy);
             context.SaveChanges();
         }

@@ -56,6 +56,22 @@ namespace ALROLIO.Db.Tests
         }
 
         [Fact]
+        public void CreatingOverAnExistingDatabaseSeedsItNoSecondTime()
+        {
+            using (var folder = new TempFolder())
+            {
+                var settings = CreateDatabase(folder, _edition);
+                InstallerHelper.CreateDatabase(_edition, settings);
+                using (var context = new AlrolioContext(settings, _edition))
+                {
+                    Assert.Single(context.Settings);
+                    Assert.Single(context.Timers);
+                    Assert.Equal(_edition.UserIntervalCount + _edition.PermanentIntervalCount + _edition.ALROLIOControlIntervalCount, context.Intervals.Count());
+                }
+            }
+        }
+
+        [Fact]
         public void MissingFileIsReportedBeforeOpening()
         {
             using (var folder = new TempFolder())
