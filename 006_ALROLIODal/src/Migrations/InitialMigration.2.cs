@@ -156,7 +156,7 @@ namespace ALROLIO.Dal.Migrations
             Sql(@"INSERT INTO [dbo].[StoreAndForwardProfileSettings] ([MessageQueueFilePath], [MessageNotificationUserId], [MessageNotifySuccess], [MessageNotifyFailure], [MessageCustomSubject], [MessageCustomText], [MessageAttachContent], [MessageStartEarly], [MessageUseTaskBar], [MessageProcessingDelay], [MaxActivePartners], [MessageUseSNTPTime], [TimeBetweenRetries], [SoftwareSystem], [EncryptionLibraryKeyStore], [OutputQueueIDStart], [OutputQueueIDKeepName], [ObjectCategory], [ObjectCodeStore], [ObjectCodeForward], [ObjectCodeDelete], [ObjectCodeSchedule], [ObjectPriority], [MessageMaximumProcessingTime]) VALUES (N'DefaultQueue', NULL, 0, 1, N'From:%FromFacility%, FileName:%FileName%, Size:%MessageSize%, Time:%Time%', N'From:%FromFacility%, To:%ToFacility%, FileName:%FileName%, Size:%MessageSize%, Time:%Time%', 1, 0, 1, 1, 32, 0, 10, 3276100, N'Default checksum v28.16.18.1', N'D:\DefaultCryptoKeyStore.xml', 0, 1, 50000, 50000, 50000, 50000, 128, 60)");
 
             // The default SSL row has SSL turned off.
-            Sql(@"INSERT INTO [dbo].[SSLSettings] ([EnableSSL], [RequireSSLClientCert], [SSLVersion]) VALUES (0, 0, 2)");
+            Sql(@"INSERT INTO [dbo].[SSLSettings] ([EnableSSL], [Revision], [SSLVersion]) VALUES (0, 0, 2)");
         }
         
         /// <summary>
