@@ -72,6 +72,19 @@ namespace ALROLIO.Db.Tests
         }
 
         [Fact]
+        public void PasswordWithSemicolonIsUsedWhole()
+        {
+            using (var folder = new TempFolder())
+            {
+                var settings = CreateDatabase(folder, _edition, "12;34");
+                var checker = new SqlCeConnectionChecker();
+                Assert.Null(checker.CheckConnection(settings));
+                var cut = new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = settings.ConnectionString, Password = "12" };
+                Assert.Equal(CheckConnectionErrorType.DatabaseIncorrectPasswordError, checker.CheckConnection(cut).Type);
+            }
+        }
+
+        [Fact]
         public void MissingFileIsReportedBeforeOpening()
         {
             using (var folder = new TempFolder())

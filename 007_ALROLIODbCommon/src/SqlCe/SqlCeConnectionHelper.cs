@@ -6,12 +6,6 @@ namespace ALROLIO.Db.Common.SqlCe
     public static class SqlCeConnectionHelper
     {
         /// <summary>
-        /// Always sets platform-default encryption and a password key, even when the password is
-        /// empty.
-        /// </summary>
-        private const string SqlCeConnectionStringTemplate = "Data Source={0};Encryption mode=platform default;password={1};";
-
-        /// <summary>
         /// Creates connection string for database file create by CE Context.
         /// </summary>
         public static string CreateConnectionString(IConnectionSettings connSettings)
@@ -22,12 +16,18 @@ namespace ALROLIO.Db.Common.SqlCe
         }
 
         /// <summary>
-        /// Values are inserted unescaped, so a semicolon in the path or password changes the
-        /// string's meaning.
+        /// Values are quoted by the connection string builder, so a semicolon in the path or
+        /// password keeps the string's meaning.
+        /// Always sets platform-default encryption and a password key, even when the password is
+        /// empty.
         /// </summary>
         public static string CreateConnectionString(string databasePath, string password)
         {
-            return string.Format(SqlCeConnectionStringTemplate, databasePath, password);
+            var builder = new SqlCeConnectionStringBuilder();
+            builder["Data Source"] = databasePath;
+            builder["Encryption mode"] = "platform default";
+            builder["password"] = password ?? string.Empty;
+            return builder.ConnectionString;
         }
     }
 }
