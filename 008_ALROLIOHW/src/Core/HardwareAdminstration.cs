@@ -42,7 +42,7 @@ namespace ALROLIO.HW.Core
         public const uint secuENTRY_Duo_End_Sn = 0x10807FFF;        // 276.856.831
 
         public const uint secuENTRY_Relay_Start = 0x10500001;   // 273.678.337
-        public const uint secuENTRY_Relay_End = 0x1054FFFF;
+        public const uint secuENTRY_Relay_End = secuENTRY_Relay_StartV2;
         public const uint secuENTRY_Relay_StartV2 = 0x10500031;   // 273.678.385
         public const uint secuENTRY_Relay_FPname_StartV2 = 0x10540001;
         public const uint secuENTRY_Relay_EndV2 = 0x1054FFFF; // 274.006.015
