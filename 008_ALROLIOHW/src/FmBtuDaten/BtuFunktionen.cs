@@ -219,7 +219,7 @@ namespace FmBtuDaten
 					comData.TxD_NtzD[4] = bytes[4];
 					// The CRC of the five code bytes is stored in the sixth byte; byte 5 is still
 					// empty when the CRC is computed over six bytes.
-					comData.TxD_NtzD[5] = (Convert.ToByte(crc.CrC16(comData.TxD_NtzD, 6)));
+					comData.TxD_NtzD[5] = (byte)(crc.CrC16(comData.TxD_NtzD, 6));
 				}
 
 				Array.Copy(key, comData.AesKey, key.Length);
@@ -397,9 +397,9 @@ namespace FmBtuDaten
 				short restOfBytes = (short)(length % maxwertAesArray);
 
 				// With at least one full 128-byte chunk, eight 16-byte blocks are processed per
-				// chunk (8 × 16 = 128); otherwise the count is the whole number of 16-byte blocks,
-				// e.g. 50 bytes gives 3 blocks.
-				short block = offset > 0 ? (short)(offset * 8) : (short)((length - restOfBytes) / 16);
+				// chunk (8 × 16 = 128) plus the whole 16-byte blocks after the last full chunk;
+				// otherwise the count is the whole number of 16-byte blocks, e.g. 50 bytes gives 3 blocks.
+				short block = offset > 0 ? (short)(offset * 8 + Math.Max(0, length - offset * maxDataSize) / 16) : (short)((length - restOfBytes) / 16);
 
 				readIndex = 0;
 				storeIndex = 0;
