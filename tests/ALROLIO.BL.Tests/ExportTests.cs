@@ -219,6 +219,24 @@ namespace ALROLIO.BL.Tests
             Assert.Equal(Enumerable.Repeat(new byte[] { 8, 8, 0, 17, 30 }, 16).SelectMany(r => r), image.Skip(208).Take(80));
         }
 
+        [Fact]
+        public void LockImageWithoutCalendarAdjustmentKeepsTheHolidayBlockSizes()
+        {
+            var locks = Locks();
+            var lk = NewLock(locks, "Door1", 1);
+            lk.CalendarAdjustment = false;
+            locks.SaveChanges();
+            var folder = Directory.CreateDirectory(File("bin")).FullName;
+
+            Screen<ILockBinaryExporter>().Export(Locks().Locks.ToList(), folder);
+
+            byte[] image = Decrypt(lk.AesCode_n, System.IO.File.ReadAllBytes(Directory.GetFiles(folder, "*.Lock.bin").Single()));
+            // After the control block (290 to 331) come the one-time and permanent holiday blocks,
+            // 126 bytes each as with the adjustment on, each closed by CrLf.
+            var holidays = new byte[126].Concat(new byte[] { 0x0D, 0x0A });
+            Assert.Equal(holidays.Concat(holidays), image.Skip(332).Take(256));
+        }
+
         /// <summary>
         /// The lock decrypts an exported file block by block (AES-128, ECB) with its own code.
         /// </summary>

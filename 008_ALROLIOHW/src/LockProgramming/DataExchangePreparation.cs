@@ -424,13 +424,13 @@ namespace ALROLIO.HW
             }
             else
             {
-                for (int i = 0; i < 120; i++)
+                for (int i = 0; i < 126; i++)
                 {
                     writer.Write((byte)0x00);
                 }
                 writer.Write(ALROLIO.HW.Properties.Resources.CrLf);
 
-                for (int i = 0; i < 120; i++)
+                for (int i = 0; i < 126; i++)
                 {
                     writer.Write((byte)0x00);
                 }
