@@ -666,8 +666,8 @@ namespace ALROLIO.HW.LockProgramming
                 }
                 // The CRC covers NtzD[0..40] with the template still in plain text, so it must be
                 // computed before the encryption below replaces NtzD[9..40]. Only the low byte of
-                // the CRC is stored, and Convert.ToByte throws if the CRC16 result exceeds 255.
-                pacData.TxD_NtzD[9 + 32] = Convert.ToByte(CrCSendeteil.CrC16(pacData.TxD_NtzD, 9 + 32));
+                // the CRC is stored.
+                pacData.TxD_NtzD[9 + 32] = (byte)(CrCSendeteil.CrC16(pacData.TxD_NtzD, 9 + 32) & 0xFF);
 
                 byte[] Daten = new byte[16];
                 byte[] Key = new byte[16];
@@ -3060,10 +3060,13 @@ namespace ALROLIO.HW.LockProgramming
                                     // 4 Byte Startdatum: Tag.Monat.Jahr.  und 4 Byte Enddatum
                                     Byte BuffDay1 = (byte)(Pvc.PermanentVacations[n].DateStart.Day);
                                     Byte BuffMonth1 = (byte)(Pvc.PermanentVacations[n].DateStart.Month);
-                                    // This page sends the end date as stored, without the extra
-                                    // day added on pages 0 and 1.
-                                    Byte BuffDay2 = (byte)(Pvc.PermanentVacations[n].DateEnd.Day);
-                                    Byte BuffMonth2 = (byte)(Pvc.PermanentVacations[n].DateEnd.Month);
+                                    // This page sends the end date with the extra day added, as
+                                    // on pages 0 and 1.
+                                    DateTime DatePlus = new DateTime(Pvc.PermanentVacations[n].DateEnd.Year, Pvc.PermanentVacations[n].DateEnd.Month, Pvc.PermanentVacations[n].DateEnd.Day);
+                                    //Um ein Tag erhöhen (muss bei EE so sein)
+                                    DatePlus = DatePlus.AddDays(1.0d);
+                                    Byte BuffDay2 = (byte)(DatePlus.Day);
+                                    Byte BuffMonth2 = (byte)(DatePlus.Month);
                                     pacData.TxD_NtzD[TxCnt++] = BuffDay1;
                                     pacData.TxD_NtzD[TxCnt++] = BuffMonth1;
                                     pacData.TxD_NtzD[TxCnt++] = 99;
