@@ -587,27 +587,27 @@ namespace ALROLIO.HW.LockProgramming
                     byte val;
                     byte val2;
                     byte val3;
-                    // Each recorded index sets one bit: indices below 9 go into s[2], and higher
-                    // ones go into s[1] as (index - 9) or (index - 17). s[0] is never set here.
+                    // Each recorded index sets one bit: indices below 8 go into s[2], 8 to 15 go
+                    // into s[1] as (index - 8), and 16 to 23 go into s[0] as (index - 16).
                     for (o = 0; o < k; o++)
                     {
-                        if (UserTimeZone[o] >= 0 && UserTimeZone[o] < 9)
+                        if (UserTimeZone[o] >= 0 && UserTimeZone[o] < 8)
                         {
                             val = 1;
                             val <<= UserTimeZone[o];
                             s[2] |= val;
                         }
-                        else if (UserTimeZone[o] > (byte)8 && UserTimeZone[o] < (byte)17)
+                        else if (UserTimeZone[o] > (byte)7 && UserTimeZone[o] < (byte)16)
                         {
                             val2 = 1;
-                            val2 <<= (UserTimeZone[o] - 9);
+                            val2 <<= (UserTimeZone[o] - 8);
                             s[1] |= val2;
                         }
-                        else if (UserTimeZone[o] > (byte)16 && UserTimeZone[o] < (byte)25)
+                        else if (UserTimeZone[o] > (byte)15 && UserTimeZone[o] < (byte)24)
                         {
                             val3 = 1;
-                            val3 <<= UserTimeZone[o] - 17;
-                            s[1] |= val3;
+                            val3 <<= UserTimeZone[o] - 16;
+                            s[0] |= val3;
                         }
                     }
                 }
@@ -858,8 +858,8 @@ namespace ALROLIO.HW.LockProgramming
                 result = 0;
             else if (DaysChk.UserIntervals[intsNr].DaysRange.Monday && DaysChk.UserIntervals[intsNr].DaysRange.Sunday)
                 result = 10;            // für die ZALBETOR Version 7 Tage
-            else if (!DaysChk.UserIntervals[intsNr].DaysRange.Monday && DaysChk.UserIntervals[intsNr].DaysRange.Saturday)
-                result = 9;             // für die ZALBETOR Version Mo-Fr
+            else if (!DaysChk.UserIntervals[intsNr].DaysRange.Monday && DaysChk.UserIntervals[intsNr].DaysRange.Saturday && DaysChk.UserIntervals[intsNr].DaysRange.Sunday)
+                result = 9;             // für die ZALBETOR Version Sa-So
             else if (DaysChk.UserIntervals[intsNr].DaysRange.Monday && DaysChk.UserIntervals[intsNr].DaysRange.Friday && !DaysChk.UserIntervals[intsNr].DaysRange.Saturday)
                 result = 8;             // für die ZALBETOR Version Mo-Sa
             else if (DaysChk.UserIntervals[intsNr].DaysRange.Monday)
@@ -894,8 +894,8 @@ namespace ALROLIO.HW.LockProgramming
                 result = 0;
             else if (PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Monday && PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Sunday)
                 result = 10;            // für die ZALBETOR Version 7 Tage
-            else if (!PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Monday && PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Saturday)
-                result = 9;             // für die ZALBETOR Version Mo-Fr
+            else if (!PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Monday && PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Saturday && PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Sunday)
+                result = 9;             // für die ZALBETOR Version Sa-So
             else if (PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Monday && PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Friday && !PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Saturday)
                 result = 8;             // für die ZALBETOR Version Mo-Sa
             else if (PermDays.PermanentTimer.Intervals[intsNr].DaysRange.Monday)
@@ -974,17 +974,17 @@ namespace ALROLIO.HW.LockProgramming
                 NetDtSt.GesAnzFsBenutzer = tZhlFg;
                 NetDtSt.GesLaengTemplate = tZhlPackFg;
                 // The first packet holds 9 users, the second 19 more, so up to 28 users need 2
-                // packets. Beyond that the count is ceil((users - 9) / 19). Example: 48 users give
-                // ceil(39 / 19) = 3.
+                // packets. Beyond that the count is 1 + ceil((users - 9) / 19). Example: 48 users
+                // give 1 + ceil(39 / 19) = 4.
                 if (tCd > 9)
                 {
                     if (tCd > 28) // 3 Packages
                     {
 
                         if ((ushort)(tCd - 9) % 19 > 0)
-                            NetDtSt.GesAnzPackBenutzer = (ushort)((tCd - 9) / 19 + 1);
+                            NetDtSt.GesAnzPackBenutzer = (ushort)((tCd - 9) / 19 + 2);
                         else
-                            NetDtSt.GesAnzPackBenutzer = (ushort)((tCd - 9) / 19);
+                            NetDtSt.GesAnzPackBenutzer = (ushort)((tCd - 9) / 19 + 1);
                     }
                     else
                         NetDtSt.GesAnzPackBenutzer = 2; // 2 Packages
