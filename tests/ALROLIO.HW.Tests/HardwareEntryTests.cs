@@ -77,6 +77,15 @@ namespace ALROLIO.HW.Tests
         }
 
         [Fact]
+        public void NetwDataCheck_CountsTheFirstNineUserPacket()
+        {
+            // 9 users in the first packet and 19 in each further one: 29 users need 3 packets.
+            var data = new ALROLIO.HW.LockProgramming.UserDataSet().NetwDataCheck(LockWithUsers(29), new TestCommonData());
+
+            Assert.Equal(3, data.GesAnzPackBenutzer);
+        }
+
+        [Fact]
         public void ProgramLockDelta_StoresTheDataSetIdOfTheProgrammedLock()
         {
             var lk = LockWithUsers(1);

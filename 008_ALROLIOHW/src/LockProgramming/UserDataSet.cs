@@ -1356,18 +1356,18 @@ namespace ALROLIO.HW.LockProgramming
                 NtDtAnalyse.GesLaengTemplate = GesLaenge;
                 // The first packet holds 9 users and each further packet holds 19. From 10 to 28
                 // users this gives 2 packets. For 48 users it gives (48 - 9) / 19 = 2 with a
-                // remainder, so 3 packets.
+                // remainder, so 3 further packets after the first, 4 packets in total.
                 if (AnzUser > 9)
                 {
                     if (AnzUser > 28)
                     {
                         if (((AnzUser - 9) % 19) > 0)
                         {
-                            GesAnzPackBenutzer = (UInt16)((AnzUser - 9) / 19 + 1);
+                            GesAnzPackBenutzer = (UInt16)((AnzUser - 9) / 19 + 2);
                         }
                         else
                         {
-                            GesAnzPackBenutzer = (UInt16)((AnzUser - 9) / 19);
+                            GesAnzPackBenutzer = (UInt16)((AnzUser - 9) / 19 + 1);
                         }
                     }
                     else
