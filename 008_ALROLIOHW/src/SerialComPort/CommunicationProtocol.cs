@@ -688,6 +688,10 @@ namespace ALROLIO.HW.SerialComPort
             this.anzWiedhlng = 3;
             this.antwort = true;
             _Status = 3;
+            if (_AntwZeit < 80)
+            {
+                _AntwZeit = 80;
+            }
         }
 
         /// <summary>
