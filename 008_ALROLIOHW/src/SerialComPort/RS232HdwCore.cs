@@ -51,8 +51,8 @@ namespace ALROLIO.HW.SerialComPort
         private static byte[] gucRcvDataBuf = new byte[100];
         private static int _SerRecMsgLen;
         /// <summary>
-        /// Write position in gucRcvDataBuf. It grows across DataReceived events until a frame ends
-        /// or a framing error resets it to 0.
+        /// Write position in gucRcvDataBuf. Parsed bytes are moved out at each DataReceived event,
+        /// and a frame end or a framing error resets it to 0.
         /// </summary>
         private static int _SerRecbufp;
         /// <summary>
@@ -194,6 +194,10 @@ namespace ALROLIO.HW.SerialComPort
                 int iPortAvlbLen = ComPrt.BytesToRead;
                 byte[] ExtraData = new byte[iPortAvlbLen];
                 ComPrt.Read(ExtraData, 0, iPortAvlbLen);
+                // Bytes already parsed are dropped, so only unparsed bytes stay at the buffer start.
+                Array.Copy(gucRcvDataBuf, _SerRecThresol, gucRcvDataBuf, 0, _SerRecbufp - _SerRecThresol);
+                _SerRecbufp = _SerRecbufp - _SerRecThresol;
+                _SerRecThresol = 0;
                 // New bytes are appended after those kept from earlier events.
                 Array.Copy(ExtraData, 0, gucRcvDataBuf, _SerRecbufp, ExtraData.Length);
                 _SerRecbufp = _SerRecbufp + ExtraData.Length;
@@ -204,6 +208,8 @@ namespace ALROLIO.HW.SerialComPort
                 {
                 for (int i = _SerRecThresol; i < _SerRecbufp; i++)
                 {
+                    // A 0x02 that is the last byte read waits for the next byte before it is parsed.
+                    if ((gucRcvDataBuf[i] == 0x02) && (i + 1 >= _SerRecbufp)) break;
                    _SerRecThresol++;
                     // A 0x02 not followed by 0x00 is a real start byte and restarts the parser
                     // mid-frame. A 0x02 followed by 0x00 is padded data.
@@ -348,6 +354,7 @@ namespace ALROLIO.HW.SerialComPort
                 {
                      for (int i = _SerRecThresol; i < _SerRecbufp; i++)
                      {
+                    if ((gucRcvDataBuf[i] == 0x02) && (i + 1 >= _SerRecbufp)) break;
                    _SerRecThresol++;
                     if ((gucRcvDataBuf[i] == 0x02) && (gucRcvDataBuf[i + 1] != 0x00)) _TxRxTmpLen1 = (byte)DnglRxD_Step.stp_STX;
 
