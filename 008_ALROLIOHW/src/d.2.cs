@@ -143,6 +143,12 @@ namespace ALROLIO.HW
                     MaxSerialnumberCounter = (byte)(Anzahl_der_Daten + PacketCounter);
                 }
 
+                if (MaxSerialnumberCounter > 27)
+                {
+                    RestoreCommSetting(ComPort_old);
+                    return false;
+                }
+
                 // More than 5 serials need extra packets: 6 to 16 serials use 2 packets and 17 or
                 // more use 3. With 5 or fewer, everything fits in one packet. For example, 4
                 // serials give perTimeCounter 40 + 5 * 4 = 60 and CardModeAddress 30 + 4 * 4 = 46.

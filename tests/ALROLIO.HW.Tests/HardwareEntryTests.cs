@@ -115,6 +115,30 @@ namespace ALROLIO.HW.Tests
             Assert.Equal(new[] { "INIT: MAC1-4-5-6", "Sending..." }, messages);
         }
 
+        [Fact]
+        public void ProgrammGuestCards_WithMoreSerialRowsThanTheTableHolds_FailsAndRestoresThePort()
+        {
+            // 23 normal locks, the group row and the four reserved rows need 28 of the 27 rows.
+            var card = new TestGuestCard();
+            for (int i = 0; i < 23; i++)
+            {
+                card.Locks.Add(new TestLock { SerialNumber = new byte[] { 0x10, 0x2D, 0x00, (byte)(i + 1) } });
+            }
+            string portBefore = HardwareEntry.RS232.PortName;
+            // The adapter's port, as set when the adapter is chosen; the card is programmed on COM9.
+            HardwareEntry.RS232.PortName = "COM3";
+            try
+            {
+                Assert.False(_hardware.ProgrammGuestCards(9, "123456", "0123456789ABCDEF", new IGuestCard[] { card }, 0, AppVersion.FiftySix));
+
+                Assert.Equal("COM3", HardwareEntry.RS232.PortName);
+            }
+            finally
+            {
+                HardwareEntry.RS232.PortName = portBefore;
+            }
+        }
+
         /// <summary>
         /// The simulated adapter misses the lock about one call in five
         /// (AlrolioHardwareUnitNotFoundException); the call is repeated as the user would.

@@ -90,6 +90,17 @@ namespace ALROLIO.HW.Tests
         public byte DeltaProgrammingCounter { get; set; }
     }
 
+    internal class TestGuestCard : IGuestCard
+    {
+        public int VisitorsGroupNumber { get; set; } = 1;
+        public int OperatingMode { get; set; }
+        public TimeSpan AccessTime_Start { get; set; } = new TimeSpan(8, 0, 0);
+        public TimeSpan AccessTime_End { get; set; } = new TimeSpan(18, 0, 0);
+        public DateTime AccessPeriod_Start { get; set; } = new DateTime(2024, 3, 1);
+        public DateTime AccessPeriod_End { get; set; } = new DateTime(2024, 3, 8);
+        public IList<ILock> Locks { get; set; } = new List<ILock>();
+    }
+
     /// <summary>
     /// Records the status the hardware layer reports, like the business layer's programming items.
     /// </summary>
