@@ -110,7 +110,7 @@ class fileIO
         }
 
         // Save text
-        StreamWriter sw = new StreamWriter(path);
+        StreamWriter sw = new StreamWriter(path, false, System.Text.Encoding.Default);
         sw.Write(txt);
         sw.Close();
     }
