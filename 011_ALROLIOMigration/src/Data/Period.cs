@@ -86,9 +86,9 @@ namespace ALROLIO.Migration.Data
       {
          try
          {
-            // Convert.ToByte on a char gives its character code, not the digit it shows, so '1'
-            // becomes 49. This also throws for characters above 255.
-            Day = Convert.ToByte(_day.Data[0]);
+            // The day character is read as the digit it shows, so '1' becomes 1. This throws for
+            // characters that are not digits.
+            Day = Convert.ToByte(_day.Data[0].ToString());
          }
          catch (Exception)
          {
