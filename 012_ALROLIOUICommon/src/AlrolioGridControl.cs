@@ -157,6 +157,9 @@ namespace ALROLIO.UI.Common
             // column and never marks the key as handled.
             if (e.Key != Key.Space || CurrentColumn == null || tableView.FocusedRowHandle == -1 || !AllowColumnChangeInternal((GridColumn)CurrentColumn))
                 return;
+            var fieldType = ((IDataColumnInfo)(GridColumn)CurrentColumn).FieldType;
+            if (fieldType != typeof(bool) && fieldType != typeof(bool?))
+                return;
             InvertMultiCheckingOnCurrentSelection(tableView.FocusedRowHandle, (GridColumn)CurrentColumn);
         }
         protected override void OnPreviewMouseLeftButtonDown(MouseButtonEventArgs e)
