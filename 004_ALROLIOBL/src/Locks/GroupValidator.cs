@@ -39,7 +39,7 @@ namespace ALROLIO.BL.Locks
 
                 // Reference comparison skips the entity itself, so an unchanged name on an
                 // existing group passes. Matching is exact and case-sensitive.
-                Group otherGroup = _groups.FirstOrDefault(g => g.Name == name);
+                Group otherGroup = _groups.FirstOrDefault(g => g != entity && g.Name == name);
                 if (otherGroup != null && otherGroup != entity)
                 {
                     return ValidationStrings.GroupNameExistenceError;
