@@ -215,5 +215,17 @@ namespace ALROLIO.BL.Tests
             users.LearnFs2(ben, new byte[] { 4 }, 2, true);
             Assert.NotEqual(anna.SlotNr2, ben.SlotNr2);
         }
+
+        [Fact]
+        public void CodeOfALaterUserIsReportedOnTheChangedUser()
+        {
+            var users = Screen<IUserDataService>();
+            var anna = NewUser(users, "Anna", "Berg");
+            var ben = NewUser(users, "Ben", "Dahl");
+            users.GenerateCode(ben);
+            anna.NumOpeningCode = ben.NumOpeningCode;
+
+            Assert.NotNull(((IDataErrorInfo)anna)[EntityAttributes.User_Code]);
+        }
     }
 }

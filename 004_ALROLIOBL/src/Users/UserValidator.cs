@@ -44,7 +44,7 @@ namespace ALROLIO.BL.Users
         if (result != null)
           return result;
 
-        var userE = _users.FirstOrDefault(u => u.NickName == stringValue);
+        var userE = _users.FirstOrDefault(u => u != entity && u.NickName == stringValue);
         if (userE != null && userE != entity)
           return ValidationStrings.UserNickNameExistenceError;
       }
@@ -72,7 +72,7 @@ namespace ALROLIO.BL.Users
         // same form that is stored in NumOpeningCode.
         var numCode = isDigitCode ? code : OpeningCodeConverter.SymbolsToNumbers(code);
        
-        var userE = _users.FirstOrDefault(u => u.NumOpeningCode == numCode);
+        var userE = _users.FirstOrDefault(u => u != entity && u.NumOpeningCode == numCode);
         if (userE != null && userE != entity)
           return ValidationStrings.UserCodeExistenceError;
       }
