@@ -35,7 +35,7 @@ namespace ALROLIO.Localization.LocalizationFiles.Common {
                     assembly is System.Reflection.Emit.AssemblyBuilder == false && 
                     assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && 
                     assembly.CodeBase.EndsWith(".exe"))
-                .Select(assembly => Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", string.Empty)))
+                .Select(assembly => Path.GetDirectoryName(new Uri(assembly.EscapedCodeBase).LocalPath))
                 .FirstOrDefault();
             static System.Xml.Linq.XDocument _defaultLangDoc;
             static System.Xml.Linq.XElement _defaultLangDocRoot;
