@@ -460,7 +460,7 @@ namespace ALROLIO.Localization.LocalizationFiles.HotelApp
                     assembly => !assembly.IsDynamic 
                                 && !(assembly is System.Reflection.Emit.AssemblyBuilder) 
                                 && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder"
-	                            && assembly.CodeBase.EndsWith(".exe")).Select(assembly => Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", ""))).FirstOrDefault();
+	                            && assembly.CodeBase.EndsWith(".exe")).Select(assembly => Path.GetDirectoryName(new Uri(assembly.EscapedCodeBase).LocalPath)).FirstOrDefault();
 
             private static XDocument _defaultLangDoc;
 
