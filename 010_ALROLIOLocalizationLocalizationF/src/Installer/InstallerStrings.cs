@@ -373,7 +373,7 @@ namespace ALROLIO.Localization.LocalizationFiles.Installer {
         
         private static class __ResourceManager {
             
-            private static readonly string _applicationDirectory = System.AppDomain.CurrentDomain.GetAssemblies().Where(assembly => !assembly.IsDynamic && assembly is System.Reflection.Emit.AssemblyBuilder == false && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && assembly.CodeBase.EndsWith(".exe")).Select(assembly => System.IO.Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", ""))).FirstOrDefault();
+            private static readonly string _applicationDirectory = System.AppDomain.CurrentDomain.GetAssemblies().Where(assembly => !assembly.IsDynamic && assembly is System.Reflection.Emit.AssemblyBuilder == false && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && assembly.CodeBase.EndsWith(".exe")).Select(assembly => System.IO.Path.GetDirectoryName(new System.Uri(assembly.EscapedCodeBase).LocalPath)).FirstOrDefault();
             
             private static System.Xml.Linq.XDocument _defaultLangDoc;
             
