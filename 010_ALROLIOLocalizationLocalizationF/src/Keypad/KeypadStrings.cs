@@ -1033,7 +1033,7 @@ namespace ALROLIO.Localization.LocalizationFiles.Keypad {
                     && !(assembly is System.Reflection.Emit.AssemblyBuilder)
                     && (assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder")
                     && assembly.CodeBase.EndsWith(".exe")).
-                  Select(assembly => Path.GetDirectoryName(assembly.CodeBase.Replace(@"file:///", ""))).FirstOrDefault();
+                  Select(assembly => Path.GetDirectoryName(new Uri(assembly.EscapedCodeBase).LocalPath)).FirstOrDefault();
 
                 // This call must come after the program directory is set, because every file path
                 // is built from it.
