@@ -406,7 +406,7 @@ namespace ALROLIO.Localization.LocalizationFiles.Shell {
                  .Where(assembly => (!assembly.IsDynamic) && !(assembly is System.Reflection.Emit.AssemblyBuilder) &&
                     assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" &&
                      assembly.CodeBase.EndsWith(".exe"))
-                 .Select(assembly => Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", "")))
+                 .Select(assembly => Path.GetDirectoryName(new Uri(assembly.EscapedCodeBase).LocalPath))
                  .FirstOrDefault();
 
             static XDocument _defaultLangDoc;
