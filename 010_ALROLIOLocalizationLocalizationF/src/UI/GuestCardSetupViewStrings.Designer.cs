@@ -126,7 +126,7 @@ namespace ALROLIO.Localization.LocalizationFiles.UI {
         
         private static class __ResourceManager {
             
-            private static readonly global::System.String _applicationDirectory = global::System.Linq.Enumerable.FirstOrDefault(global::System.Linq.Enumerable.Select(global::System.Linq.Enumerable.Where(global::System.AppDomain.CurrentDomain.GetAssemblies(), assembly => !assembly.IsDynamic && !(assembly is global::System.Reflection.Emit.AssemblyBuilder) && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && assembly.CodeBase.EndsWith(".exe")), assembly => global::System.IO.Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", ""))));
+            private static readonly global::System.String _applicationDirectory = global::System.Linq.Enumerable.FirstOrDefault(global::System.Linq.Enumerable.Select(global::System.Linq.Enumerable.Where(global::System.AppDomain.CurrentDomain.GetAssemblies(), assembly => !assembly.IsDynamic && !(assembly is global::System.Reflection.Emit.AssemblyBuilder) && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && assembly.CodeBase.EndsWith(".exe")), assembly => global::System.IO.Path.GetDirectoryName(new global::System.Uri(assembly.EscapedCodeBase).LocalPath)));
             
             private static global::System.Xml.Linq.XDocument _defaultLangDoc = null;
             
