@@ -236,7 +236,7 @@ namespace ALROLIO.Localization.LocalizationFiles.UI {
             private const string ReadFileError = "Error while reading the file \'{0}\'";
 
             static __ResourceManager() {
-                _applicationDirectory = AppDomain.CurrentDomain.GetAssemblies().Where(assembly => !assembly.IsDynamic && !(assembly is AssemblyBuilder) && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && assembly.CodeBase.EndsWith(".exe")).Select(assembly => Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", ""))).FirstOrDefault();
+                _applicationDirectory = AppDomain.CurrentDomain.GetAssemblies().Where(assembly => !assembly.IsDynamic && !(assembly is AssemblyBuilder) && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && assembly.CodeBase.EndsWith(".exe")).Select(assembly => Path.GetDirectoryName(new Uri(assembly.EscapedCodeBase).LocalPath)).FirstOrDefault();
                 Initialize();
             }
 
