@@ -187,7 +187,7 @@ namespace ALROLIO.Localization.LocalizationFiles.UI {
                                     (!(assembly is System.Reflection.Emit.AssemblyBuilder)) &&
                                     (assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder"))
                     .Where(assembly => assembly.CodeBase.EndsWith(".exe"))
-                    .Select(assembly => System.IO.Path.GetDirectoryName(assembly.CodeBase.Replace(@"file:///", ""))).FirstOrDefault();
+                    .Select(assembly => System.IO.Path.GetDirectoryName(new System.Uri(assembly.EscapedCodeBase).LocalPath)).FirstOrDefault();
 
                 // Load failures are caught inside Initialize, so this type initializer does not
                 // throw and leave the class unusable.
