@@ -779,8 +779,7 @@ namespace ALROLIO.Localization.LocalizationFiles.UI {
                                                                                                        .EndsWith(".exe"))
                                                                             .Select(assembly =>
                                                                                         Path.GetDirectoryName(
-                                                                                            assembly.CodeBase.Replace(
-                                                                                                "file:///", "")))
+                                                                                            new Uri(assembly.EscapedCodeBase).LocalPath))
                                                                             .FirstOrDefault();
 
             private static System.Xml.Linq.XDocument _defaultLangDoc;
