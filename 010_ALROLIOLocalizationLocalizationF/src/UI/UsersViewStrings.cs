@@ -2468,7 +2468,7 @@ namespace ALROLIO.Localization.LocalizationFiles.UI {
                         ((((assembly.IsDynamic == false) 
                                     && (assembly is System.Reflection.Emit.AssemblyBuilder == false)) 
                                     && (assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder")) 
-                                    && assembly.CodeBase.EndsWith(".exe")))), new System.Func<System.Reflection.Assembly, string>((System.Reflection.Assembly assembly) => System.IO.Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", "")))));
+                                    && assembly.CodeBase.EndsWith(".exe")))), new System.Func<System.Reflection.Assembly, string>((System.Reflection.Assembly assembly) => System.IO.Path.GetDirectoryName(new System.Uri(assembly.EscapedCodeBase).LocalPath))));
                 // Loads the files once, when any string is first read. ReadItem calls Initialize
                 // again whenever the display language changes.
                 Initialize();
