@@ -320,7 +320,7 @@ namespace ALROLIO.Localization.LocalizationFiles.Validation {
                                                         && assembly.GetType().FullName !=
                                                         "System.Reflection.Emit.InternalAssemblyBuilder"
                                                         && assembly.CodeBase.EndsWith(".exe"))
-                    .Select(assembly => Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", "")))
+                    .Select(assembly => Path.GetDirectoryName(new Uri(assembly.EscapedCodeBase).LocalPath))
                     .FirstOrDefault();
 
                 Initialize();
