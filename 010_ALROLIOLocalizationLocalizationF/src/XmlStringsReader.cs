@@ -15,7 +15,7 @@ namespace ALROLIO.Localization {
         /// <summary>
         /// The folder of the program's .exe, found as the string classes find it.
         /// </summary>
-        internal static readonly string ApplicationDirectory = AppDomain.CurrentDomain.GetAssemblies().Where(assembly => !assembly.IsDynamic && assembly is System.Reflection.Emit.AssemblyBuilder == false && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && assembly.CodeBase.EndsWith(".exe")).Select(assembly => Path.GetDirectoryName(assembly.CodeBase.Replace("file:///", ""))).FirstOrDefault();
+        internal static readonly string ApplicationDirectory = AppDomain.CurrentDomain.GetAssemblies().Where(assembly => !assembly.IsDynamic && assembly is System.Reflection.Emit.AssemblyBuilder == false && assembly.GetType().FullName != "System.Reflection.Emit.InternalAssemblyBuilder" && assembly.CodeBase.EndsWith(".exe")).Select(assembly => Path.GetDirectoryName(new Uri(assembly.EscapedCodeBase).LocalPath)).FirstOrDefault();
 
         internal const string RootElement = "Strings";
         internal const string ItemTextAttribute = "Text";
