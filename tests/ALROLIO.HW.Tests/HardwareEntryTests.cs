@@ -116,6 +116,20 @@ namespace ALROLIO.HW.Tests
         }
 
         [Fact]
+        public void NetwDataCheck_CodesASaturdayIntervalAsSaturday()
+        {
+            var common = new TestCommonData();
+            common.UserIntervals.Add(new TestInterval { DaysRange = new TestDays { Saturday = true } });
+            common.UserIntervals.Add(new TestInterval { DaysRange = new TestDays { Saturday = true, Sunday = true } });
+
+            var data = new ALROLIO.HW.LockProgramming.UserDataSet().NetwDataCheck(LockWithUsers(1), common);
+
+            // Day code 6 is Saturday, 9 Saturday and Sunday; each interval takes 5 bytes.
+            Assert.Equal(6, data.PersbezogeTimer[0]);
+            Assert.Equal(9, data.PersbezogeTimer[5]);
+        }
+
+        [Fact]
         public void ProgrammGuestCards_WithMoreSerialRowsThanTheTableHolds_FailsAndRestoresThePort()
         {
             // 23 normal locks, the group row and the four reserved rows need 28 of the 27 rows.

@@ -49,6 +49,25 @@ namespace ALROLIO.HW.Tests
         public IList<IVacation> OneTimeVacations { get; set; } = new List<IVacation>();
     }
 
+    internal class TestDays : IDaysRange
+    {
+        public bool Monday { get; set; }
+        public bool Tuesday { get; set; }
+        public bool Wednesday { get; set; }
+        public bool Thursday { get; set; }
+        public bool Friday { get; set; }
+        public bool Saturday { get; set; }
+        public bool Sunday { get; set; }
+    }
+
+    internal class TestInterval : IInterval
+    {
+        public int IntervalIndex { get; set; }
+        public DateTime StartDateTime { get; set; }
+        public DateTime EndDateTime { get; set; }
+        public IDaysRange DaysRange { get; set; }
+    }
+
     internal class TestLock : ILockDelta
     {
         public Guid DataSetId { get; set; } = Guid.NewGuid();

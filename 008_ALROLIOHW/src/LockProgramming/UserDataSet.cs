@@ -1177,7 +1177,7 @@ namespace ALROLIO.HW.LockProgramming
 
         /// <summary>
         /// Encodes the days of common interval id as one code. Monday with Sunday gives 10,
-        /// Saturday without Monday gives 9, Monday to Friday without Saturday gives 8, otherwise
+        /// Saturday and Sunday without Monday give 9, Monday to Friday without Saturday gives 8, otherwise
         /// the first set day from Monday (1) to Sunday (7) is used. No day set, or id above 23,
         /// gives 0. The checks run in order, so a range that matches an earlier rule never reaches
         /// the single-day codes.
@@ -1194,7 +1194,7 @@ namespace ALROLIO.HW.LockProgramming
             {
                 hb = 10;
             }
-            else if (TimerData.UserIntervals[id].DaysRange.Monday == false && TimerData.UserIntervals[id].DaysRange.Saturday == true)
+            else if (TimerData.UserIntervals[id].DaysRange.Monday == false && TimerData.UserIntervals[id].DaysRange.Saturday == true && TimerData.UserIntervals[id].DaysRange.Sunday == true)
             {
                 hb = 9;
             }
@@ -1252,7 +1252,7 @@ namespace ALROLIO.HW.LockProgramming
             {
                 hb = 10;
             }
-            else if (LoToProgr.PermanentTimer.Intervals[id].DaysRange.Monday == false && LoToProgr.PermanentTimer.Intervals[id].DaysRange.Saturday == true)
+            else if (LoToProgr.PermanentTimer.Intervals[id].DaysRange.Monday == false && LoToProgr.PermanentTimer.Intervals[id].DaysRange.Saturday == true && LoToProgr.PermanentTimer.Intervals[id].DaysRange.Sunday == true)
             {
                 hb = 9;
             }
