@@ -2116,7 +2116,7 @@ namespace ALROLIO.HW.LockProgramming
         private static Byte getDayRangeAsByte(Interfaces.ICommonProgrammingData LockPara, Byte nInt)
         {
             // Maps an interval's weekdays to one code. Combinations are tested first: 10 = Mon and
-            // Sun set (daily), 9 = Sat set without Mon, 8 = Mon to Fri without Sat. After that,
+            // Sun set (daily), 9 = Sat and Sun set without Mon, 8 = Mon to Fri without Sat. After that,
             // the first set single day wins, 1=Mon to 7=Sun. Example: Tue and Wed gives 2. Returns
             // 0 for no day or an index above 23.
             if (nInt <= 23)
@@ -2127,7 +2127,7 @@ namespace ALROLIO.HW.LockProgramming
                     return 10;//(die Tagebankette Mo-So wird als "Täglich" kodiert)
                 }
 
-                if (LockPara.UserIntervals[nInt].DaysRange.Monday == false && LockPara.UserIntervals[nInt].DaysRange.Saturday == true)
+                if (LockPara.UserIntervals[nInt].DaysRange.Monday == false && LockPara.UserIntervals[nInt].DaysRange.Saturday == true && LockPara.UserIntervals[nInt].DaysRange.Sunday == true)
                 {
                     return 9;
                 }
@@ -2384,7 +2384,7 @@ namespace ALROLIO.HW.LockProgramming
                     return 10;//(die Tagebankette Mo-So wird als "Täglich" kodiert)
                 }
 
-                if (LockPara.PermanentTimer.Intervals[nInt].DaysRange.Monday == false && LockPara.PermanentTimer.Intervals[nInt].DaysRange.Saturday == true)
+                if (LockPara.PermanentTimer.Intervals[nInt].DaysRange.Monday == false && LockPara.PermanentTimer.Intervals[nInt].DaysRange.Saturday == true && LockPara.PermanentTimer.Intervals[nInt].DaysRange.Sunday == true)
                 {
                     return 9;
                 }
@@ -2582,7 +2582,7 @@ namespace ALROLIO.HW.LockProgramming
                     return 10;//(die Tagebankette Mo-So wird als "Täglich" kodiert) 
                 }
 
-                if (LockPara.ALROLIOControlTimer.Intervals[nInt].DaysRange.Monday == false && LockPara.ALROLIOControlTimer.Intervals[nInt].DaysRange.Saturday == true)
+                if (LockPara.ALROLIOControlTimer.Intervals[nInt].DaysRange.Monday == false && LockPara.ALROLIOControlTimer.Intervals[nInt].DaysRange.Saturday == true && LockPara.ALROLIOControlTimer.Intervals[nInt].DaysRange.Sunday == true)
                 {
                     return 9;
                 }
