@@ -200,10 +200,10 @@ namespace ALROLIO.HW
             }
             else
             {
-                for (int index3 = 0; index3 < 120; ++index3)
+                for (int index3 = 0; index3 < 126; ++index3)
                     binaryWriter.Write((byte)0);
                 binaryWriter.Write(byte.MaxValue);
-                for (int index3 = 0; index3 < 120; ++index3)
+                for (int index3 = 0; index3 < 126; ++index3)
                     binaryWriter.Write((byte)0);
                 binaryWriter.Write(byte.MaxValue);
             }
