@@ -108,7 +108,7 @@ partial class d : p
         for (ushort blockIndex = 0; blockIndex < blockCount; blockIndex++)
         {
             Array.Copy(number, blockIndex * 16, block, 0, 16);
-            mh(block, aesCode);
+            EncryptData(block, aesCode);
             Array.Copy(block, 0, encrypted, blockIndex * 16, 16);
         }
         Array.Copy(encrypted, number, (long)length);

@@ -113,13 +113,13 @@ namespace ALROLIO.HW
          * p0 - указатель на массив, в котором лежат расшифрованные данные
          * p1 - указатель на массив, в который будет записан закодированный массив данных */
         [DllImport("BW_CRYPT.dll", EntryPoint = "encryptData")]
-        public extern static UInt16 mh(Byte[] p0, Byte[] p1);
+        public extern static UInt16 EncryptData(Byte[] p0, Byte[] p1);
 
         /** Метод для декодирования данных с электронного ключа WSK
          * p0 - указатель на массив, в котором лежат необработанные данные с ключа
          * p1 - указатель на массив, в который будет записан расшифрованный массив данных */
         [DllImport("BW_CRYPT.dll", EntryPoint = "decryptData")]
-        public extern static UInt16 mi(Byte[] p0, Byte[] p1);
+        public extern static UInt16 DecryptData(Byte[] p0, Byte[] p1);
 
         /// <summary>
         /// Builds the 12 channels once and caches them in lp. Channels 1 to 6 get prefix "009.", 7
