@@ -10,12 +10,12 @@ namespace ALROLIO.HW
     {
         public Channel[] GetAllChannels()
         {
-            return __nab4a78e7d170a1d5a43d304d();
+            return GetChannels();
         }
 
         public Adapter[] GetAllAdapters()
         {
-            return __n134754371a27225b03fea874();
+            return GetAdapters();
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace ALROLIO.HW
         /// </summary>
         public bool TestComPortAdapterManual(byte comPortNumber)
         {
-            return __n41ada064598cacdc267014e0(comPortNumber);
+            return AdapterExists(comPortNumber);
         }
     }
 }

@@ -86,9 +86,9 @@ namespace ALROLIO.HW
 
         private Byte lo;    //трансляционный адрес Комбоксов
 
-        private Channel[] lp;
+        private Channel[] _channels;
         private IList<Adapter> lq;
-        private ComPort[] lr;
+        private ComPort[] _comPorts;
         private Unit[] ls;
 
         private static readonly IDictionary<UnitType, string> lu;
@@ -122,13 +122,13 @@ namespace ALROLIO.HW
         public extern static UInt16 DecryptData(Byte[] p0, Byte[] p1);
 
         /// <summary>
-        /// Builds the 12 channels once and caches them in lp. Channels 1 to 6 get prefix "009.", 7
+        /// Builds the 12 channels once and caches them in _channels. Channels 1 to 6 get prefix "009.", 7
         /// to 12 get "010.", and the suffix is the number plus 3. So channel 1 gives "Вход 009.4
         /// №1" and channel 7 gives "Вход 010.10 №7".
         /// </summary>
-        public Channel[] __nab4a78e7d170a1d5a43d304d() // GetChannels
+        public Channel[] GetChannels()
         {
-            return lp ?? (lp = Enumerable.Range(1, 12).Select(number => new Channel
+            return _channels ?? (_channels = Enumerable.Range(1, 12).Select(number => new Channel
             {
                 ChannelId = (byte)number,
                 ChannelName = string.Format("Канал {0}", number),
@@ -136,9 +136,9 @@ namespace ALROLIO.HW
             }).ToArray());
         }
 
-        public Adapter[] __n134754371a27225b03fea874() // GetAdapters
+        public Adapter[] GetAdapters()
         {
-            return me()
+            return DetectAdapters()
                 .OrderBy(adapter => adapter.ComPortNumber)
                 .ToArray();
         }
@@ -148,7 +148,7 @@ namespace ALROLIO.HW
         /// the USB device key, then queries each matching port. A dongle only becomes an adapter if
         /// its decoded reply falls into one of the accepted word-range patterns below.
         /// </summary>
-        private IList<Adapter> me()
+        private IList<Adapter> DetectAdapters()
         {
             var comData = new ComDataSet();
             var protocol = new ComProtocol();
@@ -598,7 +598,7 @@ namespace ALROLIO.HW
         /// with a fixed serial number and version "1.0"; any further ones become Network with random
         /// serial numbers.
         /// </summary>
-        private IList<Adapter> mf() // FoundNetworkAdapters
+        private IList<Adapter> FindNetworkAdapters()
         {
             var adapters = new List<Adapter>();
 
@@ -683,11 +683,11 @@ namespace ALROLIO.HW
         }
 
         /// <summary>
-        /// Builds COM 1..99 once and caches them in lr.
+        /// Builds COM 1..99 once and caches them in _comPorts.
         /// </summary>
         public ComPort[] GetComPorts()
         {
-            return lr ?? (lr = Enumerable.Range(1, 99).Select(number => new ComPort
+            return _comPorts ?? (_comPorts = Enumerable.Range(1, 99).Select(number => new ComPort
             {
                 ComPortNumber = (byte) number,
                 Name = $"COM {number}"
@@ -698,9 +698,9 @@ namespace ALROLIO.HW
         /// Runs a full detection each time it is called. That probes and reopens every port, so it
         /// is slow and has side effects on the shared RS232 object.
         /// </summary>
-        public bool __n41ada064598cacdc267014e0(byte comPortNumber) //IsExistAdapter
+        public bool AdapterExists(byte comPortNumber)
         {
-            return __n134754371a27225b03fea874().Any(adapter => adapter.ComPortNumber == comPortNumber);
+            return GetAdapters().Any(adapter => adapter.ComPortNumber == comPortNumber);
         }
 
         /// <summary>
