@@ -28,14 +28,14 @@ namespace ALROLIO.HW
         /** Тестовая переменная для отображения содержимого в тестовых формах. */
         public static string jp;
 
-        private const string jq = "SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_067b&Pid_2303";
-        private const string jr = "SYSTEM\\CurrentControlSet\\Services\\serenum\\Enum";
+        private const string UsbDeviceKeyPath = "SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_067b&Pid_2303";
+        private const string SerenumEnumKeyPath = "SYSTEM\\CurrentControlSet\\Services\\serenum\\Enum";
 
-        private const byte js = 0x3C;
-        private const byte jt = 0x1A;
-        private const byte ju = 0x89;
-        private const byte jv = 0x5E;
-        private const byte jw = 0x48;
+        private const byte ChallengeMask0 = 0x3C;
+        private const byte ChallengeMask1 = 0x1A;
+        private const byte ChallengeMask2 = 0x89;
+        private const byte ChallengeMask3 = 0x5E;
+        private const byte ChallengeMask4 = 0x48;
         private const byte jx = 0x36;
         private const byte jy = 0x2A;
         private const byte jz = 0xA1;
@@ -259,7 +259,7 @@ namespace ALROLIO.HW
                                         if (comData.RxData[1] == 0x18)
                                         {
                                             // The challenge is masked in place with the same five
-                                            // values as the constants js..jw. The masked bytes are
+                                            // values as the constants ChallengeMask0..ChallengeMask4. The masked bytes are
                                             // then the keystream for unmasking the reply.
                                             // challenge is reused for the next port, but it is
                                             // refilled with fresh random bytes first.
