@@ -21,7 +21,7 @@ namespace ALROLIO.HW
 			// excludes the upper bound of 255.
 			for (byte I = 0; I < 4; I++)
 			{
-				Serial[I] = C.ToByte(lb.Next(1, 255));
+				Serial[I] = C.ToByte(_random.Next(1, 255));
 			}
 
 			xDatenSatz.Antwort = true; //Wird Rückantwort erwartet?
@@ -410,18 +410,18 @@ namespace ALROLIO.HW
 				for (int I = 0; I < lw.Length; I++)
 				{
 					var tmpSerial = new byte[4];
-					lb.NextBytes(tmpSerial);
+					_random.NextBytes(tmpSerial);
 					var tmpCode = new byte[16];
-					lb.NextBytes(tmpCode);
+					_random.NextBytes(tmpCode);
 					lw[I] = Tuple.Create(tmpSerial, tmpCode);
 				}
 			}
 
-			var tmpKey = lw[lb.Next(lw.Length)];
+			var tmpKey = lw[_random.Next(lw.Length)];
 			serialNumber = tmpKey.Item1;
 			code = tmpKey.Item2;
 			// About one call in four, when Next(4) returns 2, reports failure.
-			return lb.Next(4) != 2;
+			return _random.Next(4) != 2;
 		}
 
 		public bool LearnTransponder(Adapter pluggedEnrollunit, out byte[] serialNumber, out byte[] code, out int transponderType)
@@ -531,7 +531,7 @@ namespace ALROLIO.HW
 		{
 			Thread.Sleep(1000);
 			// The result is random, with failure in about one call in four, as in LearnEKey.
-			return lb.Next(4) != 2;
+			return _random.Next(4) != 2;
 		}
 
 		private void RestoreCommSetting(string portName)

@@ -668,7 +668,7 @@ namespace ALROLIO.HW
         /// <summary>
         /// Random outcomes of the simulated paths; random card bytes come from _cryptoRandom.
         /// </summary>
-        private readonly Random lb = new Random(DateTime.Now.Millisecond);
+        private readonly Random _random = new Random(DateTime.Now.Millisecond);
         private static readonly RNGCryptoServiceProvider _cryptoRandom = new RNGCryptoServiceProvider();
 
         /// <summary>
@@ -685,7 +685,7 @@ namespace ALROLIO.HW
             } while (buffer[0] == 0 || buffer[0] == 255);
             return buffer[0];
         }
-        private readonly ALROLIO.HW.Data.UnitType[] lt = new ALROLIO.HW.Data.UnitType[] { UnitType.Control, UnitType.Executive };
+        private readonly ALROLIO.HW.Data.UnitType[] _fallbackUnitTypes = new ALROLIO.HW.Data.UnitType[] { UnitType.Control, UnitType.Executive };
 
         private readonly Dictionary<string, Guid> lv = new Dictionary<string, Guid>();
 

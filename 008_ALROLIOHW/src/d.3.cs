@@ -17,7 +17,7 @@ partial class d : p
 {
     public UnitType GetUnitType(byte[] serialNumber)
     {
-        Unit unit = mj().SingleOrDefault(new Func<Unit, bool>(delegate (Unit candidate)
+        Unit unit = GetSampleUnits().SingleOrDefault(new Func<Unit, bool>(delegate (Unit candidate)
         {
             byte[] unitSerialNumber = candidate.SerialNumber;
             return new Func<byte, byte, bool>(delegate (byte o, byte i)
@@ -27,7 +27,7 @@ partial class d : p
         }));
         if (unit == null)
         {
-            return lt[lb.Next(lt.Length)];
+            return _fallbackUnitTypes[_random.Next(_fallbackUnitTypes.Length)];
         }
         return unit.UnitType;
     }
@@ -35,7 +35,7 @@ partial class d : p
     public bool ChangeAdminCode(byte comPortNumber, byte[] unitSerialNumber, string oldCode, string newCode)
     {
         Thread.Sleep(100);
-        int outcome = lb.Next(8);
+        int outcome = _random.Next(8);
         if (outcome == 2)
         {
             return false;
@@ -77,7 +77,7 @@ partial class d : p
 
     private string CreateRandomNumberText()
     {
-        return lb.Next().ToString(t.rf(31221));
+        return _random.Next().ToString(t.rf(31221));
     }
 
 

@@ -89,7 +89,7 @@ namespace ALROLIO.HW
         private Channel[] _channels;
         private IList<Adapter> lq;
         private ComPort[] _comPorts;
-        private Unit[] ls;
+        private Unit[] _sampleUnits;
 
         private static readonly IDictionary<UnitType, string> lu;
 
@@ -661,7 +661,7 @@ namespace ALROLIO.HW
                                         {
                                             0xAF, 0x22, 0x62, 0x17, 0xEA
                                         }
-                                        : mg(5),
+                                        : CreateRandomBytes(5),
                                     Name = adapters.Count == 0
                                         ? "Локальный"
                                         : ("Сетевой" + portName.ToString()), // адаптер локальный или сетевой
@@ -704,23 +704,23 @@ namespace ALROLIO.HW
         }
 
         /// <summary>
-        /// Returns length bytes filled by lb.NextBytes.
+        /// Returns length bytes filled by _random.NextBytes.
         /// </summary>
-        private byte[] mg(int length) // CreateRandomAesCode
+        private byte[] CreateRandomBytes(int length)
         {
             var bytes = new byte[length];
-            lb.NextBytes(bytes);
+            _random.NextBytes(bytes);
             return bytes;
         }
 
         /// <summary>
-        /// Does not use its arguments. It always waits one second and fails when lb.Next(10)
+        /// Does not use its arguments. It always waits one second and fails when _random.Next(10)
         /// returns 0.
         /// </summary>
         public Boolean RenameAdapter(Byte ComNumber, String name)
         {
             System.Threading.Thread.Sleep(1000);
-            if (lb.Next(10) == 0)
+            if (_random.Next(10) == 0)
             {
                 return false;
             }
@@ -729,39 +729,39 @@ namespace ALROLIO.HW
 
         #region MethodsForWorkWithUnits - методы для работы с юнитами
         //метод для выдачи списка
-        private Unit[] mj() // GetSampleUnits
+        private Unit[] GetSampleUnits()
         {
-            if (ls == null)
+            if (_sampleUnits == null)
             {
                 var units = new List<Unit>();
-                mk(units, UnitType.CardReader, 20);
-                mk(units, UnitType.CardReaderKeypad, 20);
-                mk(units, UnitType.VideoUnit, 20);
-                mk(units, UnitType.Keypad, 20);
-                mk(units, UnitType.Read, 20);
-                mk(units, UnitType.FaceRecognition, 20);
+                AddUnits(units, UnitType.CardReader, 20);
+                AddUnits(units, UnitType.CardReaderKeypad, 20);
+                AddUnits(units, UnitType.VideoUnit, 20);
+                AddUnits(units, UnitType.Keypad, 20);
+                AddUnits(units, UnitType.Read, 20);
+                AddUnits(units, UnitType.FaceRecognition, 20);
 
-                ls = units.ToArray();
+                _sampleUnits = units.ToArray();
             }
 
-            return ls;
+            return _sampleUnits;
         }
 
-        private void mk(IList<Unit> units, UnitType unitType, int count) // addUnits
+        private void AddUnits(IList<Unit> units, UnitType unitType, int count)
         {
             for (int i = 0; i < count; ++i)
             {
                 units.Add(new Unit
                 {
-                    SerialNumber = mm(units),
-                    MacAddress = mn(units),
-                    AesCode = ml(),
+                    SerialNumber = GetUniqueSerialNumber(units),
+                    MacAddress = GetUniqueMac(units),
+                    AesCode = GetRandomGuidBytes(),
                     UnitType = unitType
                 });
             }
         }
 
-        private byte[] ml() // GetRandomBytesAsGuidBytes
+        private byte[] GetRandomGuidBytes()
         {
             return Guid.NewGuid().ToByteArray();
         }
@@ -771,11 +771,11 @@ namespace ALROLIO.HW
         /// Every lambda call compares the whole array, so the inner All only repeats that one
         /// comparison.
         /// </summary>
-        private byte[] mm(IEnumerable<Unit> units) // GetUniqueSeriesNum
+        private byte[] GetUniqueSerialNumber(IEnumerable<Unit> units)
         {
             while (true)
             {
-                var serialNumber = mg(4);
+                var serialNumber = CreateRandomBytes(4);
                 if (units.All(unit =>
                     !(unit.SerialNumber.Length >= 4 && unit.SerialNumber.All(
                           b => IsByteEqual(unit.SerialNumber, serialNumber)))))
@@ -786,14 +786,14 @@ namespace ALROLIO.HW
         }
 
         /// <summary>
-        /// Uses the same retry rule as mm, applied to 6-byte MAC addresses.
+        /// Uses the same retry rule as GetUniqueSerialNumber, applied to 6-byte MAC addresses.
         /// </summary>
-        private byte[] mn(IEnumerable<Unit> units) // GetUniqueMac
+        private byte[] GetUniqueMac(IEnumerable<Unit> units)
         {
             while (true)
             {
                 byte[] macAddress;
-                lb.NextBytes(macAddress = new byte[6]);
+                _random.NextBytes(macAddress = new byte[6]);
                 if (units.All(unit =>
                     !(unit.MacAddress.Length >= 6 && unit.MacAddress.All(
                           b => IsByteEqual(unit.MacAddress, macAddress)))))
@@ -808,12 +808,12 @@ namespace ALROLIO.HW
         {
             // Waits 500..1499 ms. One call in ten returns an empty array. Otherwise the array
             // holds 0..12 units, so it can still be empty.
-            System.Threading.Thread.Sleep(500 + lb.Next(1000));
-            if (lb.Next(10) == 1)
+            System.Threading.Thread.Sleep(500 + _random.Next(1000));
+            if (_random.Next(10) == 1)
             {
                 return new Unit[] { };
             }
-            var count = lb.Next(13);
+            var count = _random.Next(13);
             return Enumerable.Range(1, count).Select(number => new Unit
             {
                 SerialNumber = new byte[] { },
@@ -830,12 +830,12 @@ namespace ALROLIO.HW
             System.Threading.Thread.Sleep(300);
             // Throws about once in 20 calls before unitType is set. Otherwise it returns true
             // about once in five.
-            if (lb.Next(20) == 1)
+            if (_random.Next(20) == 1)
             {
                 throw new AdminCodeIncorrectException();
             }
             unitType = this.GetUnitType(unitSerialNumber);
-            if (lb.Next(5) == 1)
+            if (_random.Next(5) == 1)
             {
                 return true;
             }
@@ -849,9 +849,9 @@ namespace ALROLIO.HW
 
             unitType = this.GetUnitType(unitSerialNumber);
 
-            // lb.Next(20) gives 0..19. Values 13..19 report no channel with -1, and 0..12 are
+            // _random.Next(20) gives 0..19. Values 13..19 report no channel with -1, and 0..12 are
             // returned as the channel id. deafultChannelId is ignored.
-            var channel = lb.Next(20);
+            var channel = _random.Next(20);
             if (channel > 12)
             {
                 channelId = -1;

@@ -777,13 +777,13 @@ namespace ALROLIO.HW
             {
                 // About one call in five throws AlrolioHardwareUnitNotFoundException, because
                 // Next(10) < 2 is true for 0 or 1.
-                if (lb.Next(10) < 2)
+                if (_random.Next(10) < 2)
                     throw new AlrolioHardwareUnitNotFoundException();
                 // More than five users on the lock are rejected before any progress is reported.
                 if (lockToProgram.Users.Count > 5)
                     throw new LockUserNumberExceededException(5, lockToProgram.Users.Count);
                 transmitResult.ThrowIfCancelled();
-                int progress = lb.Next(101);
+                int progress = _random.Next(101);
                 // The seed is the current millisecond, so two calls within the same millisecond
                 // produce the same sequence.
                 Random random = new Random(DateTime.Now.Millisecond);
@@ -795,7 +795,7 @@ namespace ALROLIO.HW
                     transmitResult.OnUnitTransmissionStarted(index);
                     // Each unit independently fails with about a 20% chance. One failure sets flag
                     // for the whole lock.
-                    if (lb.Next(10) < 2)
+                    if (_random.Next(10) < 2)
                     {
                         transmitResult.SetTramsmissionUnitStatus(index, LockItemTransmissionStatus.Error);
                         flag = true;
@@ -840,7 +840,7 @@ namespace ALROLIO.HW
             dataSetErrorMessage = message;
             int miliseconds = 100;
             Thread.Sleep(miliseconds);
-            if (lb.Next(5) == 0)
+            if (_random.Next(5) == 0)
             {
                 // The message is returned only together with false. On success it stays null.
                 dataSetErrorMessage = "Als fehlerhaft erkannt";

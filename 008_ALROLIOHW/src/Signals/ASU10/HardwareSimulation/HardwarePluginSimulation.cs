@@ -33,7 +33,7 @@ namespace ALROLIO.HW
 
             // Units that fail here never reach the progress callbacks or the stored data set id;
             // the caller sees only the exception.
-            if (lb.Next(10) < 2)
+            if (_random.Next(10) < 2)
             {
                 throw new AlrolioHardwareUnitNotFoundException();
             }
@@ -51,7 +51,7 @@ namespace ALROLIO.HW
             var instance = new Random(DateTime.Now.Millisecond);
             // Drawn once per call so every portion, user stage and unit stage alike, reports the
             // same battery level.
-            var fixedBatteryLevel = lb.Next(0x65);
+            var fixedBatteryLevel = _random.Next(0x65);
             
             // When only units are programmed, the user stage, its 50 portions and its Ok status
             // are all skipped.
@@ -86,7 +86,7 @@ namespace ALROLIO.HW
                     transmitResult.OnUnitTransmissionStarted(i);
                     // A simulated unit failure marks only that unit as Error; the loop continues
                     // with the remaining units.
-                    if (lb.Next(10) < 4)
+                    if (_random.Next(10) < 4)
                     {
                         transmitResult.SetTramsmissionUnitStatus(i, LockItemTransmissionStatus.Error);
                         flag = true;
