@@ -696,9 +696,9 @@ namespace ALROLIO.HW
         /// <exception cref="System.InvalidOperationException">A scan is already in progress.</exception>
         public void StartFingerprintScanning(Adapter pluggedEnrollunit)
         {
-            // A nonzero lf means a scan group is still active, and CancelFingerprintScanning
+            // A nonzero _scanGroupNumber means a scan group is still active, and CancelFingerprintScanning
             // clears it.
-            if (lf != 0)
+            if (_scanGroupNumber != 0)
             {
                 throw new InvalidOperationException(CommonResources.FingerscanScanGroupNumberNotValied);
             }
@@ -768,30 +768,30 @@ namespace ALROLIO.HW
 
             if (ComProtData.RxData[2] == 0xA1)
             {
-                le = 0;
+                _scanBufferLength = 0;
 
                 switch (ComProtData.RxData[5])
                 {
                     case 0x0A://GT_TX_SGFPM_IMAGE_OK
-                        // The assembled buffer ld must be at most 511 bytes long. Its first two
-                        // bytes give the length in little-endian order, so length = ld[0] + ld[1]
+                        // The assembled buffer _scanBuffer must be at most 511 bytes long. Its first two
+                        // bytes give the length in little-endian order, so length = _scanBuffer[0] + _scanBuffer[1]
                         // * 256.
-                        if (ld[1] <= 1)
+                        if (_scanBuffer[1] <= 1)
                         {
                             // This pre-fills FsData with 210 random bytes so that a failed capture
                             // still returns data of a fixed size.
                             res.FsData = GetRandomByteArray(210);
 
-                            var scanDataLen = ld[0] + (ld[1] * 256);
+                            var scanDataLen = _scanBuffer[0] + (_scanBuffer[1] * 256);
                             var fingerScanData = new byte[scanDataLen];
-                            Array.Copy(ld, fingerScanData, scanDataLen);
+                            Array.Copy(_scanBuffer, fingerScanData, scanDataLen);
 
                             // Bytes 6 to 21 of the reply hold a 16-byte checksum. It is compared
                             // as uppercase hex without dashes against the string returned by
-                            // nx_BKG.
+                            // GetMd5Hex.
                             var checkSumBytes = ComProtData.RxData.Skip(6).Take(16).ToArray();
 
-                            var calculatedCheckSum = nx_BKG(fingerScanData);
+                            var calculatedCheckSum = GetMd5Hex(fingerScanData);
 
                             var checkSum = System.BitConverter.ToString(checkSumBytes).Replace("-", "");
 
@@ -805,7 +805,7 @@ namespace ALROLIO.HW
                                 // and reported as a timeout.
                                 for (int j = scanDataLen - 1; j >= size; j--)
                                 {
-                                    tmp += ld[j];
+                                    tmp += _scanBuffer[j];
                                 }
 
                                 if (tmp != 0)
@@ -875,7 +875,7 @@ namespace ALROLIO.HW
                 if (res.ResultCode == FingerscanMessage.GetTemplate)
                 {
                     // SwipeNumber counts successful templates since the last cancel.
-                    res.SwipeNumber = ++lg;
+                    res.SwipeNumber = ++_swipeNumber;
                 }
             }
             else if (ComProtData.RxData[2] == 0xA2)
@@ -883,16 +883,16 @@ namespace ALROLIO.HW
                 //Zwischblöcke
                 var blkIdx = ComProtData.RxData[5];
                 // Block 1 restarts assembly at offset 0. Each block appends blkLen bytes taken
-                // from offset 7 of the reply into ld.
+                // from offset 7 of the reply into _scanBuffer.
                 var blkLen = ComProtData.RxData[6];
 
                 if (blkIdx == 1)
                 {
-                    le = 0;
+                    _scanBufferLength = 0;
                 }
 
-                Array.Copy(ComProtData.RxData, 7, ld, le, blkLen);
-                le += blkLen;
+                Array.Copy(ComProtData.RxData, 7, _scanBuffer, _scanBufferLength, blkLen);
+                _scanBufferLength += blkLen;
 
                 ComProtData.Status = 3;
             }
@@ -907,8 +907,8 @@ namespace ALROLIO.HW
         /// </summary>
         public void CancelFingerprintScanning()
         {
-            lf = 0;
-            lg = 0;
+            _scanGroupNumber = 0;
+            _swipeNumber = 0;
         }
 
         /// <summary>
@@ -936,16 +936,16 @@ namespace ALROLIO.HW
                 HardwareEntry.RS232.OpenComPort();
             }
 
-            md = !md;
+            _fingerprintMatched = !_fingerprintMatched;
 
             // The first two bytes of biocode give its total length in little-endian order. A
             // mismatch with Count returns false before anything is sent.
             short taddLng = biocode[0];
             short addLng = (short)((biocode[1] << 8) | taddLng);
-            md = false;
+            _fingerprintMatched = false;
             if (addLng != biocode.Count)
             {
-                return md;
+                return _fingerprintMatched;
             }
 
             for (int i = 0; i < addLng; i++)
@@ -1042,34 +1042,34 @@ namespace ALROLIO.HW
                                         switch (comProtData.RxData[5])
                                         {
                                             case 0x00:
-                                                md = true;
+                                                _fingerprintMatched = true;
                                                 compareResultOk = true;
                                                 break;
                                             case 0x1C:
-                                                md = false;
+                                                _fingerprintMatched = false;
                                                 break;
                                             case 0x1D:
-                                                md = false;
+                                                _fingerprintMatched = false;
                                                 break;
                                             case 0x1E:
-                                                md = false;
+                                                _fingerprintMatched = false;
                                                 break;
                                             case 0x24:
-                                                md = false;
+                                                _fingerprintMatched = false;
                                                 break;
                                             case 0x3D:
-                                                md = false;
+                                                _fingerprintMatched = false;
                                                 break;
                                             case 0x3E:
-                                                md = false;
+                                                _fingerprintMatched = false;
                                                 compareResultOk = true;
                                                 break;
                                             case 0x42:
-                                                md = false;
+                                                _fingerprintMatched = false;
                                                 compareResultOk = true;
                                                 break;
                                             default:
-                                                md = false;
+                                                _fingerprintMatched = false;
                                                 compareResultOk = true;
                                                 break;
                                         }
@@ -1078,7 +1078,7 @@ namespace ALROLIO.HW
                                     var waitTime = Convert.ToUInt32(Math.Round((DateTime.Now - new DateTime(2000, 1, 1)).TotalSeconds)) - funcTimer2;
                                     // The poll stops on a match or once 30 whole seconds have
                                     // passed since 0xA5 was sent.
-                                    if (md || (waitTime >= 30))
+                                    if (_fingerprintMatched || (waitTime >= 30))
                                     {
                                         break;
                                     }
@@ -1091,7 +1091,7 @@ namespace ALROLIO.HW
                     {
                         // A failed transmission ends the current block pass with no match. The
                         // outer loop still retries the whole transfer.
-                        md = false;
+                        _fingerprintMatched = false;
                         break;
                     }
                 }
@@ -1104,7 +1104,7 @@ namespace ALROLIO.HW
                 rxdPointerStart = 0;
             } while (!compareDataFormatError && elapsedTime < 35);
 
-            return md;
+            return _fingerprintMatched;
         }
 
         public partial class e

@@ -70,11 +70,11 @@ namespace ALROLIO.HW
         private const int la = 50;
 
         private static String lc;
-        private static byte[] ld = new byte[511];
-        private static Int32 le;
+        private static byte[] _scanBuffer = new byte[511];
+        private static Int32 _scanBufferLength;
 
-        private Int32 lf;
-        private Int32 lg;
+        private Int32 _scanGroupNumber;
+        private Int32 _swipeNumber;
         private Int32 lh;
         private Int32 li;
         private Int32 lj;
@@ -107,7 +107,7 @@ namespace ALROLIO.HW
         //сборка для формы APACS
         private bool mc;
         //сборка для формы Passage
-        private bool md;
+        private bool _fingerprintMatched;
 
         /** Метод для кодирования данных для записи в WSK
          * p0 - указатель на массив, в котором лежат расшифрованные данные

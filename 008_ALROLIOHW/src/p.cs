@@ -23,7 +23,7 @@ namespace ALROLIO.HW
         /// MD5 of the data as upper-case hex without dashes (the 16-byte checksum the enrolment
         /// unit sends with a fingerprint template).
         /// </summary>
-        protected static string nx_BKG(byte[] data)
+        protected static string GetMd5Hex(byte[] data)
         {
             using (var md5 = MD5.Create())
             {
@@ -37,7 +37,7 @@ namespace ALROLIO.HW
         /// </summary>
         protected static string na(byte[] data)
         {
-            return nx_BKG(data);
+            return GetMd5Hex(data);
         }
 
         /// <summary>
