@@ -141,31 +141,31 @@ namespace ALROLIO.HW
 			xDatenSatz.TxD_STB = 0xA6;
 
 			// Blocknummer, höherwertiges Byte zuerst
-			byte[] blockNo = BitConverter.GetBytes(li);
+			byte[] blockNo = BitConverter.GetBytes(_blockNumber);
 			if (!BitConverter.IsLittleEndian)
 				Array.Reverse(blockNo);
 			xDatenSatz.TxD_NtzD[0] = blockNo[1];
 			xDatenSatz.TxD_NtzD[1] = blockNo[0];
 
-			// Every block but the last copies 32 payload bytes. The last copies ll bytes, so
-			// TxD_len is 8 + ll. Example: ll = 10 gives a frame length of 18. The counters li and
-			// lh persist across calls, so each call sends only the next block, and callers must
+			// Every block but the last copies 32 payload bytes. The last copies _lastPacketLength bytes, so
+			// TxD_len is 8 + _lastPacketLength. Example: _lastPacketLength = 10 gives a frame length of 18. The counters _blockNumber and
+			// _transferOffset persist across calls, so each call sends only the next block, and callers must
 			// repeat the call until all blocks are sent.
-			if (li < lk)
+			if (_blockNumber < _fullPacketCount)
 			{
 				xDatenSatz.TxD_len = 40;
-				Array.Copy(TxDEG, lh, xDatenSatz.TxD_NtzD, 2, 32);
-				lh += 32;
+				Array.Copy(TxDEG, _transferOffset, xDatenSatz.TxD_NtzD, 2, 32);
+				_transferOffset += 32;
 			}
 			else
 			{
-				xDatenSatz.TxD_len = C.ToByte(8 + ll);
-				Array.Copy(TxDEG, lh, xDatenSatz.TxD_NtzD, 2, ll);
-				lh += ll;
+				xDatenSatz.TxD_len = C.ToByte(8 + _lastPacketLength);
+				Array.Copy(TxDEG, _transferOffset, xDatenSatz.TxD_NtzD, 2, _lastPacketLength);
+				_transferOffset += _lastPacketLength;
 			}
 			// The block number advances only after the frame is built, so the number sent is the
 			// one this block was copied under, even when the transmit fails.
-			li++;
+			_blockNumber++;
 
 			Rueckmeldung = 255;
 			if (x_Prot.Data_Transmit(xDatenSatz) == 1)
@@ -507,12 +507,12 @@ namespace ALROLIO.HW
 			xDatenSatz.ConectType = 0;
 			xDatenSatz.ProtklType = 3;
 
-			// mc is reset first so that a failed attempt never leaves an earlier success in place.
-			mc = false;
+			// _remoteAllocated is reset first so that a failed attempt never leaves an earlier success in place.
+			_remoteAllocated = false;
 			byte ComPort = pluggedDongle.ComPortNumber;
 			// The code is sent only after both preparatory steps return 1. stopListenMode runs only when that
 			// branch was entered.
-			if (scan_Locks(ComPort, tmpLock) == 1 && get_ListenMode(ComPort, ln, 0) == 1)
+			if (scan_Locks(ComPort, tmpLock) == 1 && get_ListenMode(ComPort, _strongestLockMac, 0) == 1)
 			{
 				Thread.Sleep(1000);
 				// Pairing succeeds only when the 4 bytes returned by the lock match the e-key
@@ -520,11 +520,11 @@ namespace ALROLIO.HW
 				// ekeySerialNumber must have 4 bytes.
 				if (EgKSetCode(ComPort, lockMacAddress, ref XORCode) == 1 && ekeySerialNumber.SequenceEqual(XORCode))
 				{
-					mc = true;
+					_remoteAllocated = true;
 				}
 				stopListenMode(ComPort);
 			}
-			return mc;
+			return _remoteAllocated;
 		}
 
 		public bool SynchronizeEKey(Adapter pluggedDongle, byte[] serialNumber)

@@ -75,16 +75,16 @@ namespace ALROLIO.HW
 
         private Int32 _scanGroupNumber;
         private Int32 _swipeNumber;
-        private Int32 lh;
-        private Int32 li;
+        private Int32 _transferOffset;
+        private Int32 _blockNumber;
         private Int32 lj;
-        private Int32 lk;
+        private Int32 _fullPacketCount;
 
-        private Byte ll; //статус связи: 0-  не подключен к COM-порту; 1 - подключен
-        private static byte[,] lm = new byte[13, 7];
-        private static byte[] ln = new byte[6]; //Массив для записи адреса локации и принятых с нее данных
+        private Byte _lastPacketLength; //статус связи: 0-  не подключен к COM-порту; 1 - подключен
+        private static byte[,] _foundLocks = new byte[13, 7];
+        private static byte[] _strongestLockMac = new byte[6]; //Массив для записи адреса локации и принятых с нее данных
 
-        private Byte lo;    //трансляционный адрес Комбоксов
+        private Byte _strongestSignalLevel;    //трансляционный адрес Комбоксов
 
         private Channel[] _channels;
         private IList<Adapter> lq;
@@ -105,7 +105,7 @@ namespace ALROLIO.HW
         private const int mb = 0x10;
 
         //сборка для формы APACS
-        private bool mc;
+        private bool _remoteAllocated;
         //сборка для формы Passage
         private bool _fingerprintMatched;
 

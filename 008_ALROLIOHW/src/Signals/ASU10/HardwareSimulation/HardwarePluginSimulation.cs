@@ -438,10 +438,10 @@ namespace ALROLIO.HW
             ushort stepRep = 0;
             double fProgressAcum = 0;
 
-            // lk holds only the count of full packets and ll the remainder, before the count is
+            // _fullPacketCount holds only the count of full packets and _lastPacketLength the remainder, before the count is
             // rounded up.
-            lk = t_number_paket;
-            ll = tNumOfPkt;
+            _fullPacketCount = t_number_paket;
+            _lastPacketLength = tNumOfPkt;
 
             
             // A partial last packet adds one message, so 100 bytes are sent as 4 messages.
@@ -469,7 +469,7 @@ namespace ALROLIO.HW
             }
 
             // Progress steps are based on the full packet count, not the rounded-up message count.
-            t_number_paket = lk;
+            t_number_paket = _fullPacketCount;
             
             double fNumber_paket = Convert.ToDouble(t_number_paket);
             // With 3 full packets the share per packet is 33.33 and the step rounds to 33; with
@@ -599,8 +599,8 @@ namespace ALROLIO.HW
 
                 if (result_code == 0x1)
                 {
-                    lh = 0;
-                    li = 0;
+                    _transferOffset = 0;
+                    _blockNumber = 0;
 
                     // One request per message; result 2 is handled as the final packet and leads
                     // to the 100% report.
@@ -804,7 +804,7 @@ namespace ALROLIO.HW
             }
 
             // Reset before each scan so the strongest lock is taken from this reply only.
-            lo = 0;
+            _strongestSignalLevel = 0;
 
             byte retVal = comProtocol.Data_Transmit(comData);
 
@@ -823,20 +823,20 @@ namespace ALROLIO.HW
                 for (int lockIdx = 0; lockIdx < lockCount; lockIdx++)
                 {
                     // signal level followed by the MAC address of the found lock
-                    lm[lockIdx, 0] = comData.RxData[index++];
+                    _foundLocks[lockIdx, 0] = comData.RxData[index++];
                     for (int j = 1; j < 7; j++)
                     {
-                        lm[lockIdx, j] = comData.RxData[index++];
-                        foundMac[j - 1] = lm[lockIdx, j];
+                        _foundLocks[lockIdx, j] = comData.RxData[index++];
+                        foundMac[j - 1] = _foundLocks[lockIdx, j];
                     }
 
-                    // Keeps the highest first record byte in lo and that lock's MAC in ln.
-                    if (lo < lm[lockIdx, 0])
+                    // Keeps the highest first record byte in _strongestSignalLevel and that lock's MAC in _strongestLockMac.
+                    if (_strongestSignalLevel < _foundLocks[lockIdx, 0])
                     {
-                        lo = lm[lockIdx, 0];
+                        _strongestSignalLevel = _foundLocks[lockIdx, 0];
                         for (int j = 0; j < 6; j++)
                         {
-                            ln[j] = lm[lockIdx, j + 1];
+                            _strongestLockMac[j] = _foundLocks[lockIdx, j + 1];
                         }
                     }
 
