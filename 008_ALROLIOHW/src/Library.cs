@@ -404,20 +404,20 @@ namespace ALROLIO.HW
 			Thread.Sleep(1000);
 
 			// Beim ersten Aufruf einen Vorrat an simulierten Schlüsseln anlegen
-			if (lw == null)
+			if (_simulatedEKeys == null)
 			{
-				lw = new Tuple<byte[], byte[]>[5];
-				for (int I = 0; I < lw.Length; I++)
+				_simulatedEKeys = new Tuple<byte[], byte[]>[5];
+				for (int I = 0; I < _simulatedEKeys.Length; I++)
 				{
 					var tmpSerial = new byte[4];
 					_random.NextBytes(tmpSerial);
 					var tmpCode = new byte[16];
 					_random.NextBytes(tmpCode);
-					lw[I] = Tuple.Create(tmpSerial, tmpCode);
+					_simulatedEKeys[I] = Tuple.Create(tmpSerial, tmpCode);
 				}
 			}
 
-			var tmpKey = lw[_random.Next(lw.Length)];
+			var tmpKey = _simulatedEKeys[_random.Next(_simulatedEKeys.Length)];
 			serialNumber = tmpKey.Item1;
 			code = tmpKey.Item2;
 			// About one call in four, when Next(4) returns 2, reports failure.

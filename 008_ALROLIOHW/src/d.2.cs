@@ -687,7 +687,7 @@ namespace ALROLIO.HW
         }
         private readonly ALROLIO.HW.Data.UnitType[] _fallbackUnitTypes = new ALROLIO.HW.Data.UnitType[] { UnitType.Control, UnitType.Executive };
 
-        private readonly Dictionary<string, Guid> lv = new Dictionary<string, Guid>();
+        private readonly Dictionary<string, Guid> _dataSetIds = new Dictionary<string, Guid>();
 
         /// <summary>
         /// Starts the fingerprint scanning on the specified fingerscan adapter.

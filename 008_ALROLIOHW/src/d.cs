@@ -93,13 +93,13 @@ namespace ALROLIO.HW
 
         private static readonly IDictionary<UnitType, string> lu;
 
-        private Tuple<Byte[], Byte[]>[] lw; //запись данных в DataDevice: данные и приемник
+        private Tuple<Byte[], Byte[]>[] _simulatedEKeys; //запись данных в DataDevice: данные и приемник
 
         private const int lx = 0x04;
         private const int ly = 0x10;
 
         /*данные, принятые последним сеансом связи: байты 1-5; байты 6-21; слово статуса*/
-        private Tuple<Byte[], Byte[], int>[] lz;
+        private Tuple<Byte[], Byte[], int>[] _lastSessionData;
 
         private const int ma = 0xA;
         private const int mb = 0x10;

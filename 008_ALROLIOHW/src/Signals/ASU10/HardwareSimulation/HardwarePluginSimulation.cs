@@ -163,18 +163,18 @@ namespace ALROLIO.HW
             
             // An unknown serial gets a new Guid on every call and it is not stored, so two calls
             // return different ids.
-            if (!lv.ContainsKey(serialNumberString))
+            if (!_dataSetIds.ContainsKey(serialNumberString))
             {
                 return new Guid?(Guid.NewGuid());
             }
         
-            return new Guid?(lv[serialNumberString]);
+            return new Guid?(_dataSetIds[serialNumberString]);
         }
 
         private void SetDataSetId(byte[] lockSerialNumber, Guid dataSetId)
         {
             string key = GetLockSerialNumberString(lockSerialNumber);
-            lv[key] = dataSetId;
+            _dataSetIds[key] = dataSetId;
         }
 
         private string GetLockSerialNumberString(byte[] lockSerialNumber)
