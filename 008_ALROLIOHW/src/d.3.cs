@@ -123,8 +123,8 @@ partial class d : p
         {
             return false;
         }
-        jo = false;
-        jp = null;
+        AdminCodeChanged = false;
+        NewAdminCode = null;
         byte[] aesCode_n = GetAesCode(lockToProgram);
         byte[] array2 = new byte[(int)GetPaddedLength(ref array)];
         Array.Clear(array2, 0, array2.Length);
@@ -135,8 +135,8 @@ partial class d : p
         file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
-            jo = true;
-            jp = newAdminCode;
+            AdminCodeChanged = true;
+            NewAdminCode = newAdminCode;
             IList<d.e> list = mx(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
             foreach (int item2 in Enumerable.Range(0, lockToProgram.Units.Count))
             {
@@ -154,8 +154,8 @@ partial class d : p
             transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
             return true;
         }
-        jo = false;
-        jp = null;
+        AdminCodeChanged = false;
+        NewAdminCode = null;
         IList<d.e> list2 = mx(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
         foreach (int item3 in Enumerable.Range(0, lockToProgram.Units.Count))
         {
@@ -178,8 +178,8 @@ partial class d : p
     {
         byte[] item = BuildLockDataSet(adminCode, databaseIndentifier, unitSerialNumber, overwriteFingerscans, programmingData, lockToProgram, transmitResult, keypadStrings, version, adminCodeChange, oldAdminCode, newAdminCode);
         byte[] array = item;
-        jo = false;
-        jp = null;
+        AdminCodeChanged = false;
+        NewAdminCode = null;
         byte[] aesCode_n = GetAesCode(lockToProgram);
         byte[] array2 = new byte[(int)GetPaddedLength(ref array)];
         Array.Clear(array2, 0, array2.Length);
@@ -190,8 +190,8 @@ partial class d : p
         file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
-            jo = true;
-            jp = newAdminCode;
+            AdminCodeChanged = true;
+            NewAdminCode = newAdminCode;
             List<d.e> list = nc(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
             foreach (int item2 in Enumerable.Range(0, lockToProgram.Units.Count))
             {
@@ -209,8 +209,8 @@ partial class d : p
             transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
             return true;
         }
-        jo = false;
-        jp = null;
+        AdminCodeChanged = false;
+        NewAdminCode = null;
         List<d.e> list2 = nc(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
         foreach (int item3 in Enumerable.Range(0, lockToProgram.Units.Count))
         {

@@ -20,13 +20,13 @@ namespace ALROLIO.HW
     internal partial class d : p
     {
         /** Тестовая переменная, содержимое которой отображается в тестовых формах. */
-        public static FaceDataSet jm = new FaceDataSet();
+        public static FaceDataSet LastFaceData = new FaceDataSet();
         /** Класс для данных, переданных в IC DUO */
-        public static List<FaceDataSet> jn = new List<FaceDataSet>();
+        public static List<FaceDataSet> FaceDataSets = new List<FaceDataSet>();
         /** Статус получения списка данных WSK DUO */
-        public static bool jo;
+        public static bool AdminCodeChanged;
         /** Тестовая переменная для отображения содержимого в тестовых формах. */
-        public static string jp;
+        public static string NewAdminCode;
 
         private const string UsbDeviceKeyPath = "SYSTEM\\CurrentControlSet\\Enum\\USB\\Vid_067b&Pid_2303";
         private const string SerenumEnumKeyPath = "SYSTEM\\CurrentControlSet\\Services\\serenum\\Enum";

@@ -616,7 +616,7 @@ namespace ALROLIO.HW
 
                                         if (string.Compare(u, faceID_Str) == 0)
                                         {
-                                            jm.VirtualUsername = faceID_Str;
+                                            LastFaceData.VirtualUsername = faceID_Str;
                                             // Each matching face unit gets a fresh random 16-byte
                                             // key from the cryptographic generator. The same key
                                             // is written into the user record and stored with the
@@ -626,15 +626,15 @@ namespace ALROLIO.HW
                                             {
                                                 rng.GetBytes(tFACE_Key);
                                             }
-                                            jm.FACE_Key = tFACE_Key;
-                                            jm.SerialNumber = userDataSet.Units[ii].SerialNumber;
-                                            jm.MacId = userDataSet.Units[ii].MacAddress;
-                                            jn.Add(new FaceDataSet
+                                            LastFaceData.FACE_Key = tFACE_Key;
+                                            LastFaceData.SerialNumber = userDataSet.Units[ii].SerialNumber;
+                                            LastFaceData.MacId = userDataSet.Units[ii].MacAddress;
+                                            FaceDataSets.Add(new FaceDataSet
                                             {
-                                                SerialNumber = jm.SerialNumber,
-                                                MacId = jm.MacId,
-                                                FACE_Key = jm.FACE_Key,
-                                                VirtualUsername = jm.VirtualUsername
+                                                SerialNumber = LastFaceData.SerialNumber,
+                                                MacId = LastFaceData.MacId,
+                                                FACE_Key = LastFaceData.FACE_Key,
+                                                VirtualUsername = LastFaceData.VirtualUsername
                                             });
                                             ExistingUser_P3 = true;
                                         }
@@ -730,13 +730,13 @@ namespace ALROLIO.HW
                                 writer.Write(ALROLIO.HW.Properties.Resources.CrLf);
 
                             }
-                            else if (ExistingUser_P3 == true && jn.Count > 0)
+                            else if (ExistingUser_P3 == true && FaceDataSets.Count > 0)
                             {
 
                                 key_Type = 5;
                                 writer.Write(key_Type);
                                 writer.Write(ALROLIO.HW.Properties.Resources.CrLf);
-                                foreach (byte face_key in jm.FACE_Key)
+                                foreach (byte face_key in LastFaceData.FACE_Key)
                                 {
                                     writer.Write(face_key);
                                 }

@@ -461,22 +461,22 @@ namespace ALROLIO.HW
                                         string str6 = uidByLock + "_" + string.Format("{0:00}", (object)lockToProgram.Units[(int)index3].SerialNumber[2]) + "_" + string.Format("{0:00}", (object)lockToProgram.Units[(int)index3].SerialNumber[3]);
                                         if (string.Compare(str4, str6) == 0)
                                         {
-                                            jm.VirtualUsername = str6;
+                                            LastFaceData.VirtualUsername = str6;
                                             byte[] numArray13 = new byte[16];
                                             // A fresh 16-byte key from the cryptographic RNG is
                                             // generated on every build, so rebuilding gives a face
                                             // user a new key.
                                             using (RNGCryptoServiceProvider random = new RNGCryptoServiceProvider())
                                                 random.GetBytes(numArray13);
-                                            jm.FACE_Key = numArray13;
-                                            jm.SerialNumber = lockToProgram.Units[(int)index3].SerialNumber;
-                                            jm.MacId = lockToProgram.Units[(int)index3].MacAddress;
-                                            jn.Add(new FaceDataSet()
+                                            LastFaceData.FACE_Key = numArray13;
+                                            LastFaceData.SerialNumber = lockToProgram.Units[(int)index3].SerialNumber;
+                                            LastFaceData.MacId = lockToProgram.Units[(int)index3].MacAddress;
+                                            FaceDataSets.Add(new FaceDataSet()
                                             {
-                                                SerialNumber = jm.SerialNumber,
-                                                MacId = jm.MacId,
-                                                FACE_Key = jm.FACE_Key,
-                                                VirtualUsername = jm.VirtualUsername
+                                                SerialNumber = LastFaceData.SerialNumber,
+                                                MacId = LastFaceData.MacId,
+                                                FACE_Key = LastFaceData.FACE_Key,
+                                                VirtualUsername = LastFaceData.VirtualUsername
                                             });
                                             faceKeyAssigned = true;
                                         }
@@ -549,12 +549,12 @@ namespace ALROLIO.HW
                                     binaryWriter.Write(num19);
                                 binaryWriter.Write(byte.MaxValue);
                             }
-                            else if (faceKeyAssigned && jn.Count > 0)
+                            else if (faceKeyAssigned && FaceDataSets.Count > 0)
                             {
                                 data1 = (byte)5;
                                 binaryWriter.Write(data1);
                                 binaryWriter.Write(byte.MaxValue);
-                                foreach (byte num19 in jm.FACE_Key)
+                                foreach (byte num19 in LastFaceData.FACE_Key)
                                     binaryWriter.Write(num19);
                                 binaryWriter.Write(byte.MaxValue);
                             }

@@ -492,13 +492,13 @@ namespace ALROLIO.HW
             char[] char_Encode;
 
             byte[] adminCode_byte = new byte[6];
-            // For the two named unit types jp replaces the given admin code whenever jo is set and
-            // jp is present.
-            if (jo && jp != null)
+            // For the two named unit types NewAdminCode replaces the given admin code whenever AdminCodeChanged is set and
+            // NewAdminCode is present.
+            if (AdminCodeChanged && NewAdminCode != null)
             {
                 if (unitType == "Signal ASU14-DT" || unitType == "Signal ASU15")
                 {
-                    char_Encode = jp.ToCharArray();
+                    char_Encode = NewAdminCode.ToCharArray();
                     adminCode_byte = o.File_AdminConvert(char_Encode);
                 }
                 else
