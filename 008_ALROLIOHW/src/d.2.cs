@@ -1107,7 +1107,7 @@ namespace ALROLIO.HW
             return _fingerprintMatched;
         }
 
-        public partial class e
+        public partial class UnitFile
         {
             private string _first;
             private string _second;

@@ -129,26 +129,26 @@ partial class d : p
         byte[] array2 = new byte[(int)GetPaddedLength(ref array)];
         Array.Clear(array2, 0, array2.Length);
         Array.Copy(array, array2, array.Length);
-        string file = na(array2);
+        string file = GetChecksum(array2);
         EncryptBlocks(ref array2, aesCode_n);
-        string text = na(array2);
+        string text = GetChecksum(array2);
         file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
             AdminCodeChanged = true;
             NewAdminCode = newAdminCode;
-            IList<d.e> list = mx(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+            IList<d.UnitFile> list = WriteUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
             foreach (int item2 in Enumerable.Range(0, lockToProgram.Units.Count))
             {
                 transmitResult.SetTramsmissionUnitStatus(item2, LockItemTransmissionStatus.Ok);
             }
             string text2 = macString(lockToProgram);
-            nb(folderPath, lockToProgram, version, file, text, list, text2);
+            WriteExportSummary(folderPath, lockToProgram, version, file, text, list, text2);
             fileNames.Add(string.Format(t.rf(31217), file));
             fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-            foreach (d.e e in list)
+            foreach (d.UnitFile e in list)
             {
-                fileNames.Add(e.ux);
+                fileNames.Add(e.FileName);
             }
             SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
             transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
@@ -156,18 +156,18 @@ partial class d : p
         }
         AdminCodeChanged = false;
         NewAdminCode = null;
-        IList<d.e> list2 = mx(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+        IList<d.UnitFile> list2 = WriteUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
         foreach (int item3 in Enumerable.Range(0, lockToProgram.Units.Count))
         {
             transmitResult.SetTramsmissionUnitStatus(item3, LockItemTransmissionStatus.Ok);
         }
         string text3 = macString(lockToProgram);
-        nb(folderPath, lockToProgram, version, file, text, list2, text3);
+        WriteExportSummary(folderPath, lockToProgram, version, file, text, list2, text3);
         fileNames.Add(string.Format(t.rf(31217), file));
         fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-        foreach (d.e e2 in list2)
+        foreach (d.UnitFile e2 in list2)
         {
-            fileNames.Add(e2.ux);
+            fileNames.Add(e2.FileName);
         }
         SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
         transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
@@ -184,26 +184,26 @@ partial class d : p
         byte[] array2 = new byte[(int)GetPaddedLength(ref array)];
         Array.Clear(array2, 0, array2.Length);
         Array.Copy(array, array2, array.Length);
-        string file = na(array2);
+        string file = GetChecksum(array2);
         EncryptBlocks(ref array2, aesCode_n);
-        string text = na(array2);
+        string text = GetChecksum(array2);
         file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
             AdminCodeChanged = true;
             NewAdminCode = newAdminCode;
-            List<d.e> list = nc(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+            List<d.UnitFile> list = WriteDeltaUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
             foreach (int item2 in Enumerable.Range(0, lockToProgram.Units.Count))
             {
                 transmitResult.SetTramsmissionUnitStatus(item2, LockItemTransmissionStatus.Ok);
             }
             string text2 = macString(lockToProgram);
-            nb(folderPath, lockToProgram, version, file, text, list, text2);
+            WriteExportSummary(folderPath, lockToProgram, version, file, text, list, text2);
             fileNames.Add(string.Format(t.rf(31217), file));
             fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-            foreach (d.e e in list)
+            foreach (d.UnitFile e in list)
             {
-                fileNames.Add(e.ux);
+                fileNames.Add(e.FileName);
             }
             SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
             transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);
@@ -211,18 +211,18 @@ partial class d : p
         }
         AdminCodeChanged = false;
         NewAdminCode = null;
-        List<d.e> list2 = nc(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+        List<d.UnitFile> list2 = WriteDeltaUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
         foreach (int item3 in Enumerable.Range(0, lockToProgram.Units.Count))
         {
             transmitResult.SetTramsmissionUnitStatus(item3, LockItemTransmissionStatus.Ok);
         }
         string text3 = macString(lockToProgram);
-        nb(folderPath, lockToProgram, version, file, text, list2, text3);
+        WriteExportSummary(folderPath, lockToProgram, version, file, text, list2, text3);
         fileNames.Add(string.Format(t.rf(31217), file));
         fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-        foreach (d.e e2 in list2)
+        foreach (d.UnitFile e2 in list2)
         {
-            fileNames.Add(e2.ux);
+            fileNames.Add(e2.FileName);
         }
         SetDataSetId(unitSerialNumber, lockToProgram.DataSetId);
         transmitResult.SetTramsmissionStatus(LockItemTransmissionStatus.Ok);

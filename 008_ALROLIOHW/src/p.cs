@@ -35,7 +35,7 @@ namespace ALROLIO.HW
         /// Checksum text of export data; the checksum of the encrypted bytes names each exported
         /// file.
         /// </summary>
-        protected static string na(byte[] data)
+        protected static string GetChecksum(byte[] data)
         {
             return GetMd5Hex(data);
         }

@@ -18,11 +18,11 @@ namespace ALROLIO.HW
     {
         /// <summary>
         /// A written unit file: First unit name, Second unit MAC, Third unit type, Fourth checksum of
-        /// the plain data, Fifth checksum of the encrypted data; ux is the file name.
+        /// the plain data, Fifth checksum of the encrypted data; FileName is the file name.
         /// </summary>
-        public partial class e
+        public partial class UnitFile
         {
-            public string ux { get; set; }
+            public string FileName { get; set; }
         }
 
         /// <summary>
@@ -30,7 +30,7 @@ namespace ALROLIO.HW
         /// serial number, MAC, admin code and database identifier (and, for keypads, the keypad
         /// texts), padded to 16 bytes and encrypted with the lock's AES code.
         /// </summary>
-        private IList<d.e> mx(string adminCode, string databaseIdentifier, string folderPath, ILock lockToProgram, byte[] aesCode, IDictionary<string, string> keypadStrings)
+        private IList<d.UnitFile> WriteUnitFiles(string adminCode, string databaseIdentifier, string folderPath, ILock lockToProgram, byte[] aesCode, IDictionary<string, string> keypadStrings)
         {
             DataFileSetting dfSet = new DataFileSetting();
             MemoryStream strm = new MemoryStream();
@@ -56,9 +56,9 @@ namespace ALROLIO.HW
         /// <summary>
         /// The unit files of a delta export: as for a full export, for every unit of the lock.
         /// </summary>
-        private List<d.e> nc(string adminCode, string databaseIdentifier, string folderPath, ILockDelta lockToProgram, byte[] aesCode, IDictionary<string, string> keypadStrings)
+        private List<d.UnitFile> WriteDeltaUnitFiles(string adminCode, string databaseIdentifier, string folderPath, ILockDelta lockToProgram, byte[] aesCode, IDictionary<string, string> keypadStrings)
         {
-            return mx(adminCode, databaseIdentifier, folderPath, lockToProgram, aesCode, keypadStrings).ToList();
+            return WriteUnitFiles(adminCode, databaseIdentifier, folderPath, lockToProgram, aesCode, keypadStrings).ToList();
         }
 
         /// <summary>
@@ -100,27 +100,27 @@ namespace ALROLIO.HW
         /// Pads the payload to whole 16-byte blocks, encrypts it and writes it, named after the
         /// checksum of the plain padded bytes, as the lock image.
         /// </summary>
-        private d.e WriteUnitFile(DrvPayload payload, byte[] aesCode)
+        private d.UnitFile WriteUnitFile(DrvPayload payload, byte[] aesCode)
         {
             byte[] data = payload.Data;
             byte[] padded = new byte[(int)GetPaddedLength(ref data)];
             Array.Copy(data, padded, data.Length);
 
-            string plainChecksum = na(padded);
+            string plainChecksum = GetChecksum(padded);
             EncryptBlocks(ref padded, aesCode);
-            string encryptedChecksum = na(padded);
+            string encryptedChecksum = GetChecksum(padded);
 
             string fileName = string.Format(Properties.Resources.File1_BinaryName, plainChecksum);
             File.WriteAllBytes(Path.Combine(payload.FolderPath, fileName), padded);
 
-            return new d.e
+            return new d.UnitFile
             {
                 First = payload.Unit.Name,
                 Second = BitConverter.ToString(payload.Unit.MacAddress).Replace('-', ':'),
                 Third = payload.Unit.Type.ToString(),
                 Fourth = plainChecksum,
                 Fifth = encryptedChecksum,
-                ux = fileName
+                FileName = fileName
             };
         }
 
@@ -131,10 +131,10 @@ namespace ALROLIO.HW
         /// part before the first dot is the hex MD5 of the plain data before encryption). file is
         /// that checksum of the image, which names the image file.
         /// </summary>
-        private void nb(string folderPath, ILock lockToProgram, AppVersion version, string file, string text, IList<d.e> unitFiles, string mac)
+        private void WriteExportSummary(string folderPath, ILock lockToProgram, AppVersion version, string file, string text, IList<d.UnitFile> unitFiles, string mac)
         {
             var units = new XElement("Units", Unit("Lock", lockToProgram.Name, mac.Replace('-', ':'), string.Format(Properties.Resources.File1_BinaryName, file)));
-            units.Add(unitFiles.Select(unitFile => Unit(unitFile.Third, unitFile.First, unitFile.Second, unitFile.ux)));
+            units.Add(unitFiles.Select(unitFile => Unit(unitFile.Third, unitFile.First, unitFile.Second, unitFile.FileName)));
 
             new XDocument(units).Save(Path.Combine(folderPath, lockToProgram.Name + ".xml"));
         }
