@@ -1109,40 +1109,40 @@ namespace ALROLIO.HW
 
         public partial class UnitFile
         {
-            private string _first;
-            private string _second;
-            private string _third;
-            private string _fourth;
-            private string _fifth;
+            private string _name;
+            private string _mac;
+            private string _type;
+            private string _plainChecksum;
+            private string _encryptedChecksum;
 
-            public string First
+            public string Name
             {
-                get { return _first; }
-                set { _first = value; }
+                get { return _name; }
+                set { _name = value; }
             }
 
-            public string Second
+            public string Mac
             {
-                get { return _second; }
-                set { _second = value; }
+                get { return _mac; }
+                set { _mac = value; }
             }
 
-            public string Third
+            public string Type
             {
-                get { return _third; }
-                set { _third = value; }
+                get { return _type; }
+                set { _type = value; }
             }
 
-            public string Fourth
+            public string PlainChecksum
             {
-                get { return _fourth; }
-                set { _fourth = value; }
+                get { return _plainChecksum; }
+                set { _plainChecksum = value; }
             }
 
-            public string Fifth
+            public string EncryptedChecksum
             {
-                get { return _fifth; }
-                set { _fifth = value; }
+                get { return _encryptedChecksum; }
+                set { _encryptedChecksum = value; }
             }
         }
     }

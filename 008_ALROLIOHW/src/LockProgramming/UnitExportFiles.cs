@@ -17,8 +17,8 @@ namespace ALROLIO.HW
     partial class d
     {
         /// <summary>
-        /// A written unit file: First unit name, Second unit MAC, Third unit type, Fourth checksum of
-        /// the plain data, Fifth checksum of the encrypted data; FileName is the file name.
+        /// A written unit file: Name unit name, Mac unit MAC, Type unit type, PlainChecksum checksum of
+        /// the plain data, EncryptedChecksum checksum of the encrypted data; FileName is the file name.
         /// </summary>
         public partial class UnitFile
         {
@@ -115,11 +115,11 @@ namespace ALROLIO.HW
 
             return new d.UnitFile
             {
-                First = payload.Unit.Name,
-                Second = BitConverter.ToString(payload.Unit.MacAddress).Replace('-', ':'),
-                Third = payload.Unit.Type.ToString(),
-                Fourth = plainChecksum,
-                Fifth = encryptedChecksum,
+                Name = payload.Unit.Name,
+                Mac = BitConverter.ToString(payload.Unit.MacAddress).Replace('-', ':'),
+                Type = payload.Unit.Type.ToString(),
+                PlainChecksum = plainChecksum,
+                EncryptedChecksum = encryptedChecksum,
                 FileName = fileName
             };
         }
@@ -134,7 +134,7 @@ namespace ALROLIO.HW
         private void WriteExportSummary(string folderPath, ILock lockToProgram, AppVersion version, string file, string text, IList<d.UnitFile> unitFiles, string mac)
         {
             var units = new XElement("Units", Unit("Lock", lockToProgram.Name, mac.Replace('-', ':'), string.Format(Properties.Resources.File1_BinaryName, file)));
-            units.Add(unitFiles.Select(unitFile => Unit(unitFile.Third, unitFile.First, unitFile.Second, unitFile.FileName)));
+            units.Add(unitFiles.Select(unitFile => Unit(unitFile.Type, unitFile.Name, unitFile.Mac, unitFile.FileName)));
 
             new XDocument(units).Save(Path.Combine(folderPath, lockToProgram.Name + ".xml"));
         }
