@@ -267,7 +267,7 @@ namespace ALROLIO.HW.LockProgramming
         /// 8. Otherwise the first set day from Monday (1) to Sunday (7) is used, and 0 when no day
         /// is set. Both loops only repeat the same test, so the result depends on interval j alone.
         /// </summary>
-        private static byte de(ICommonProgrammingData ltimData, byte j)
+        private static byte GetUserIntervalDayType(ICommonProgrammingData ltimData, byte j)
         {
             byte dytype = 0;
             for (byte i = j; i <= j; i++)
@@ -375,7 +375,7 @@ namespace ALROLIO.HW.LockProgramming
 
                 for (byte i = 0; i < TimerData.UserIntervals.Count; i++)
                 {
-                    ptyp = de(TimerData, i);
+                    ptyp = GetUserIntervalDayType(TimerData, i);
                     if (ptyp != 0)
                     {
                         Strtm[j++] = ptyp;
@@ -402,7 +402,7 @@ namespace ALROLIO.HW.LockProgramming
         /// <summary>
         /// Same day-type mapping as the user intervals, here for the permanent timer intervals.
         /// </summary>
-        private byte df(ILock ltimData, byte j)
+        private byte GetPermanentIntervalDayType(ILock ltimData, byte j)
         {
             byte dytype = 0;
             for (byte i = j; i <= j; i++)
@@ -507,7 +507,7 @@ namespace ALROLIO.HW.LockProgramming
 
                 for (byte i = 0; i < TimerData.PermanentTimer.Intervals.Count; i++)
                 {
-                    ptyp = df(TimerData, i);
+                    ptyp = GetPermanentIntervalDayType(TimerData, i);
                     if (ptyp != 0)
                     {
                         Strtm[j++] = ptyp;
@@ -536,7 +536,7 @@ namespace ALROLIO.HW.LockProgramming
         /// <summary>
         /// Same day-type mapping, here for the control timer intervals.
         /// </summary>
-        private byte dg(ILock ltimData, byte j)
+        private byte GetControlIntervalDayType(ILock ltimData, byte j)
         {
             byte dytype = 0;
             for (byte i = j; i <= j; i++)
@@ -649,7 +649,7 @@ namespace ALROLIO.HW.LockProgramming
                 {
                     if (TimerData.ALROLIOControlTimer.Intervals[i] != null)
                     {
-                        ptyp = dg(TimerData, i);
+                        ptyp = GetControlIntervalDayType(TimerData, i);
                         if (ptyp != 0)
                         {
                             Strtm[j++] = ptyp;
