@@ -18,11 +18,11 @@ namespace ALROLIO.HW.LockProgramming
         // wird für die Zusammenstellung der Memory-Daten benötigt
         // entsprechende Zeilen-Nummerierungen. Jede Zeile liefert "19" Bytes (= ein "Block")
 
-        private const ushort dx = 1056;
+        private const ushort TemplatePacketSize = 1056;
         /// <summary>
         /// Each row of the memory data is one block of 19 bytes.
         /// </summary>
-        private const ushort dy = 19;
+        private const ushort MemoryBlockSize = 19;
 
         #endregion
 
@@ -996,12 +996,12 @@ namespace ALROLIO.HW.LockProgramming
 
                 if (tZhlPackFg > 0)
                 {
-                    // The template length is divided into packets of dx bytes, rounded up.
+                    // The template length is divided into packets of TemplatePacketSize bytes, rounded up.
                     // Example: 2000 bytes give 2 packets.
-                    if ((ushort)(tZhlPackFg % dx) > 0)
-                        NetDtSt.GesAnzPackTemplates = (ushort)(tZhlPackFg / dx + 1);
+                    if ((ushort)(tZhlPackFg % TemplatePacketSize) > 0)
+                        NetDtSt.GesAnzPackTemplates = (ushort)(tZhlPackFg / TemplatePacketSize + 1);
                     else
-                        NetDtSt.GesAnzPackTemplates = (ushort)(tZhlPackFg / dx);
+                        NetDtSt.GesAnzPackTemplates = (ushort)(tZhlPackFg / TemplatePacketSize);
                 }
                 else
                     NetDtSt.GesAnzPackTemplates = 0;
