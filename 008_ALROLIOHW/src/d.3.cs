@@ -238,29 +238,29 @@ partial class d : p
     {
         if (rawType == 0)
         {
-            return (byte)b.Lock;
+            return (byte)RawUnitType.Lock;
         }
         if (rawType == 1)
         {
-            return (byte)b.WallReader;
+            return (byte)RawUnitType.WallReader;
         }
         if (rawType == 2)
         {
-            return (byte)b.GuestNode;
+            return (byte)RawUnitType.GuestNode;
         }
         if (rawType == 3)
         {
-            return (byte)b.GuestLock;
+            return (byte)RawUnitType.GuestLock;
         }
         if (rawType == 4)
         {
-            return (byte)b.WallReaderSC;
+            return (byte)RawUnitType.WallReaderSC;
         }
         if (rawType != 5)
         {
-            return (byte)b.WallReader;
+            return (byte)RawUnitType.WallReader;
         }
-        return (byte)b.EcoNode_v07_DELTA;
+        return (byte)RawUnitType.EcoNode_v07_DELTA;
     }
 }
 }

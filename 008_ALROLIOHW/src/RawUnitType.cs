@@ -3,7 +3,7 @@ namespace ALROLIO.HW
     /// <summary>
     /// Raw unit kinds as a lock reports them (MapRawUnitType in d.3.cs).
     /// </summary>
-    internal enum b : byte
+    internal enum RawUnitType : byte
     {
         Lock = 0,
         WallReader = 1,
