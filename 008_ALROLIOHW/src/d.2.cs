@@ -12,7 +12,7 @@ using ALROLIO.HW.LockProgramming;
 
 namespace ALROLIO.HW
 {
-    partial class d : p
+    partial class d : HardwareCoreBase
     {
         /// <summary>
         /// Programs guest cards using the specified parameters.

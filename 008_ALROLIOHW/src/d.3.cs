@@ -13,7 +13,7 @@ using Microsoft.VisualBasic;
 
 
 namespace ALROLIO.HW {
-partial class d : p
+partial class d : HardwareCoreBase
 {
     public UnitType GetUnitType(byte[] serialNumber)
     {

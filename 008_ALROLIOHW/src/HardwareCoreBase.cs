@@ -9,7 +9,7 @@ namespace ALROLIO.HW
     /// SimulatedLockProgrammer.cs, DataExchangePreparation.cs) call these helpers without declaring
     /// them.
     /// </summary>
-    internal class p
+    internal class HardwareCoreBase
     {
         /// <summary>
         /// True when both arrays hold the same bytes.
