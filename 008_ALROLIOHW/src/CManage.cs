@@ -3,10 +3,10 @@ using ALROLIO.HW.Data;
 namespace ALROLIO.HW
 {
     /// <summary>
-    /// The management object HardwareEntry forwards its calls to: the class d under the names
+    /// The management object HardwareEntry forwards its calls to: the class HardwareCore under the names
     /// HardwareEntry uses.
     /// </summary>
-    internal class CManage : d
+    internal class CManage : HardwareCore
     {
         public Channel[] GetAllChannels()
         {

@@ -10,7 +10,7 @@ namespace ALROLIO.HW
     /// <summary>
     /// The hotel setup export and the hotel keys (opening codes of the room users).
     /// </summary>
-    partial class d
+    partial class HardwareCore
     {
         /// <summary>
         /// Writes the hotel setup as a binary file: per level its number, real room count and room

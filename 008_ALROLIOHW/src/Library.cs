@@ -8,7 +8,7 @@ using static ALROLIO.HW.HardwareEntry;
 
 namespace ALROLIO.HW
 {
-	partial class d
+	partial class HardwareCore
 	{
 		public byte EgSetAlRdLamp(byte ComPort, ref byte[] Data, ref byte ALA, ref byte ALB, ref byte Lampe)
 		{

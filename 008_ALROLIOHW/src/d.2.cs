@@ -12,7 +12,7 @@ using ALROLIO.HW.LockProgramming;
 
 namespace ALROLIO.HW
 {
-    partial class d : HardwareCoreBase
+    partial class HardwareCore : HardwareCoreBase
     {
         /// <summary>
         /// Programs guest cards using the specified parameters.

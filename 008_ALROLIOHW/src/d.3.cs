@@ -13,7 +13,7 @@ using Microsoft.VisualBasic;
 
 
 namespace ALROLIO.HW {
-partial class d : HardwareCoreBase
+partial class HardwareCore : HardwareCoreBase
 {
     public UnitType GetUnitType(byte[] serialNumber)
     {
@@ -137,7 +137,7 @@ partial class d : HardwareCoreBase
         {
             AdminCodeChanged = true;
             NewAdminCode = newAdminCode;
-            IList<d.UnitFile> list = WriteUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+            IList<HardwareCore.UnitFile> list = WriteUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
             foreach (int item2 in Enumerable.Range(0, lockToProgram.Units.Count))
             {
                 transmitResult.SetTramsmissionUnitStatus(item2, LockItemTransmissionStatus.Ok);
@@ -146,7 +146,7 @@ partial class d : HardwareCoreBase
             WriteExportSummary(folderPath, lockToProgram, version, file, text, list, text2);
             fileNames.Add(string.Format(t.rf(31217), file));
             fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-            foreach (d.UnitFile e in list)
+            foreach (HardwareCore.UnitFile e in list)
             {
                 fileNames.Add(e.FileName);
             }
@@ -156,7 +156,7 @@ partial class d : HardwareCoreBase
         }
         AdminCodeChanged = false;
         NewAdminCode = null;
-        IList<d.UnitFile> list2 = WriteUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+        IList<HardwareCore.UnitFile> list2 = WriteUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
         foreach (int item3 in Enumerable.Range(0, lockToProgram.Units.Count))
         {
             transmitResult.SetTramsmissionUnitStatus(item3, LockItemTransmissionStatus.Ok);
@@ -165,7 +165,7 @@ partial class d : HardwareCoreBase
         WriteExportSummary(folderPath, lockToProgram, version, file, text, list2, text3);
         fileNames.Add(string.Format(t.rf(31217), file));
         fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-        foreach (d.UnitFile e2 in list2)
+        foreach (HardwareCore.UnitFile e2 in list2)
         {
             fileNames.Add(e2.FileName);
         }
@@ -192,7 +192,7 @@ partial class d : HardwareCoreBase
         {
             AdminCodeChanged = true;
             NewAdminCode = newAdminCode;
-            List<d.UnitFile> list = WriteDeltaUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+            List<HardwareCore.UnitFile> list = WriteDeltaUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
             foreach (int item2 in Enumerable.Range(0, lockToProgram.Units.Count))
             {
                 transmitResult.SetTramsmissionUnitStatus(item2, LockItemTransmissionStatus.Ok);
@@ -201,7 +201,7 @@ partial class d : HardwareCoreBase
             WriteExportSummary(folderPath, lockToProgram, version, file, text, list, text2);
             fileNames.Add(string.Format(t.rf(31217), file));
             fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-            foreach (d.UnitFile e in list)
+            foreach (HardwareCore.UnitFile e in list)
             {
                 fileNames.Add(e.FileName);
             }
@@ -211,7 +211,7 @@ partial class d : HardwareCoreBase
         }
         AdminCodeChanged = false;
         NewAdminCode = null;
-        List<d.UnitFile> list2 = WriteDeltaUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+        List<HardwareCore.UnitFile> list2 = WriteDeltaUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
         foreach (int item3 in Enumerable.Range(0, lockToProgram.Units.Count))
         {
             transmitResult.SetTramsmissionUnitStatus(item3, LockItemTransmissionStatus.Ok);
@@ -220,7 +220,7 @@ partial class d : HardwareCoreBase
         WriteExportSummary(folderPath, lockToProgram, version, file, text, list2, text3);
         fileNames.Add(string.Format(t.rf(31217), file));
         fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-        foreach (d.UnitFile e2 in list2)
+        foreach (HardwareCore.UnitFile e2 in list2)
         {
             fileNames.Add(e2.FileName);
         }

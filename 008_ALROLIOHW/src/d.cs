@@ -17,7 +17,7 @@ namespace ALROLIO.HW
     /** Этот класс предоставляет инструменты для настройки и управления координаторами и блоками. Блоки представлены классом [Unit] (ALROLIO.HW.Data.Unit.html) .
   * Каждый канал включает в себя один или несколько комплектов WSK, которые непосредственно связаны с координатором или подключены к сети с помощью NWSK.
  */
-    internal partial class d : HardwareCoreBase
+    internal partial class HardwareCore : HardwareCoreBase
     {
         /** Тестовая переменная, содержимое которой отображается в тестовых формах. */
         public static FaceDataSet LastFaceData = new FaceDataSet();

@@ -18,7 +18,7 @@ namespace ALROLIO.HW
     /// This class prepares data in a binary file 
     /// for sending via the serial interface.
     /// </summary>
-    partial class d
+    partial class HardwareCore
     {
 
 

@@ -14,7 +14,7 @@ using ALROLIO.Versioning;
 
 namespace ALROLIO.HW
 {
-    internal partial class d
+    internal partial class HardwareCore
     {
         /// <summary>
         /// Builds the byte block sent to one lock. Every field is followed by a 0xFF separator, and

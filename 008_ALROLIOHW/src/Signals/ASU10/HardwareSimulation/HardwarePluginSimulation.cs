@@ -15,7 +15,7 @@ namespace ALROLIO.HW
     /// <summary>
     /// Behavior of the hardware interface will be simulated, the sending of packages and callbacks will be simulated
     /// </summary>
-    partial class d
+    partial class HardwareCore
     {
         public bool ProgramLockDelta(ALROLIO.HW.Data.Adapter pluggedDongle, byte comPortNumber, string adminCode,
             string databaseIndentifier, byte[] unitSerialNumber, byte[] unitMacAddress, bool overwriteFingerscans, ICommonProgrammingData programmingData,
