@@ -5,7 +5,7 @@ using System.Security.Cryptography;
 namespace ALROLIO.HW
 {
     /// <summary>
-    /// Base of the class HardwareCore, whose parts (d.cs, d.2.cs, d.3.cs, Library.cs, HardwarePluginSimulation.cs,
+    /// Base of the class HardwareCore, whose parts (HardwareCore.cs, HardwareCore.GuestCardsAndFingerprints.cs, HardwareCore.Export.cs, Library.cs, HardwarePluginSimulation.cs,
     /// SimulatedLockProgrammer.cs, DataExchangePreparation.cs) call these helpers without declaring
     /// them.
     /// </summary>

@@ -1,7 +1,7 @@
 namespace ALROLIO.HW
 {
     /// <summary>
-    /// Raw unit kinds as a lock reports them (MapRawUnitType in d.3.cs).
+    /// Raw unit kinds as a lock reports them (MapRawUnitType in HardwareCore.Export.cs).
     /// </summary>
     internal enum RawUnitType : byte
     {

@@ -1,5 +1,5 @@
 // Stand-in for Res\driver_ftdi\FTDIUnins223.exe, the USB-serial driver uninstaller that adapter
-// detection (008 d.cs) starts with "/s" when it finds no adapter. No such driver is installed here:
+// detection (008 HardwareCore.cs) starts with "/s" when it finds no adapter. No such driver is installed here:
 // it removes nothing and ends with exit code 0.
 namespace FTDIUninstaller
 {

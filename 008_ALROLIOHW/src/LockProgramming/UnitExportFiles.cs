@@ -11,7 +11,7 @@ using ALROLIO.Versioning;
 namespace ALROLIO.HW
 {
     /// <summary>
-    /// The export files besides the lock image (ExportLock / ExportLockDelta in d.3.cs): one
+    /// The export files besides the lock image (ExportLock / ExportLockDelta in HardwareCore.Export.cs): one
     /// encrypted file per unit of the lock and a summary file.
     /// </summary>
     partial class HardwareCore
