@@ -2,7 +2,7 @@
  * Stand-in for BW_CRYPT.dll, the native crypto library of the lock adapter (not in the sources).
  * The program calls encryptData(data, key) and decryptData(data, key): AES-128 on one 16-byte
  * block, with a 16-byte key, in place on data. Both return 0.
- * Built by 008_ALROLIOHW/ALROLIO.HW.csproj (gcc) as libBW_CRYPT.so, which Mono loads for
+ * Built by ALROLIO.HW/ALROLIO.HW.csproj (gcc) as libBW_CRYPT.so, which Mono loads for
  * [DllImport("BW_CRYPT.dll")].
  */
 #include <stdint.h>
