@@ -172,21 +172,6 @@ namespace ALROLIO.BL.Tests
         }
 
         [Fact]
-        public void NameOfALaterOffsetTimerIsReportedOnTheRenamedOffsetTimer()
-        {
-            var timers = Screen<ITimerDataService>();
-            var early = timers.CreateOffsetTimer();
-            early.Name = "Early";
-            timers.AddOffsetTimer(early);
-            var late = timers.CreateOffsetTimer();
-            late.Name = "Late";
-            timers.AddOffsetTimer(late);
-            early.Name = "Late";
-
-            Assert.NotNull(((IDataErrorInfo)early)[EntityAttributes.OffsetTimer_Name]);
-        }
-
-        [Fact]
         public void NameOfALaterTimerIsReportedOnTheRenamedTimer()
         {
             var timers = Screen<ITimerDataService>();
@@ -199,6 +184,17 @@ namespace ALROLIO.BL.Tests
             office.Name = "Night";
 
             Assert.NotNull(((IDataErrorInfo)office)[EntityAttributes.Timer_Name]);
+
+            // Offset timers have a validator of their own.
+            var early = timers.CreateOffsetTimer();
+            early.Name = "Early";
+            timers.AddOffsetTimer(early);
+            var late = timers.CreateOffsetTimer();
+            late.Name = "Late";
+            timers.AddOffsetTimer(late);
+            early.Name = "Late";
+
+            Assert.NotNull(((IDataErrorInfo)early)[EntityAttributes.OffsetTimer_Name]);
         }
 
         [Fact]
