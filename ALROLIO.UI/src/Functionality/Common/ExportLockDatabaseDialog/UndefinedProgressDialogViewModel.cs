@@ -71,9 +71,7 @@ namespace ALROLIO.UI.Functionality.Common.ExportLockDatabaseDialog
             }
             catch (Exception ex)
             {
-                Message = ex.Message;
-                UINotifications.ShowError(ex.Message);
-                Close();
+                ProgressCallback(false, false, ex.Message);
             }
         }
         
