@@ -3,8 +3,8 @@ using ALROLIO.HW.Data;
 namespace ALROLIO.HW
 {
     /// <summary>
-    /// The management object HardwareEntry forwards its calls to: the class HardwareCore under the names
-    /// HardwareEntry uses.
+    /// The management object HardwareEntry forwards its calls to: the class HardwareCore under the
+    /// names HardwareEntry uses.
     /// </summary>
     internal class CManage : HardwareCore
     {

@@ -129,15 +129,15 @@ partial class HardwareCore : HardwareCoreBase
         byte[] array2 = new byte[(int)GetPaddedLength(ref array)];
         Array.Clear(array2, 0, array2.Length);
         Array.Copy(array, array2, array.Length);
-        string file = GetChecksum(array2);
+        string file = GetMd5Hex(array2);
         EncryptBlocks(ref array2, aesCode_n);
-        string text = GetChecksum(array2);
+        string text = GetMd5Hex(array2);
         file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
             AdminCodeChanged = true;
             NewAdminCode = newAdminCode;
-            IList<HardwareCore.UnitFile> list = WriteUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+            IList<UnitFile> list = WriteUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
             foreach (int item2 in Enumerable.Range(0, lockToProgram.Units.Count))
             {
                 transmitResult.SetTramsmissionUnitStatus(item2, LockItemTransmissionStatus.Ok);
@@ -146,7 +146,7 @@ partial class HardwareCore : HardwareCoreBase
             WriteExportSummary(folderPath, lockToProgram, version, file, text, list, text2);
             fileNames.Add(string.Format(t.rf(31217), file));
             fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-            foreach (HardwareCore.UnitFile e in list)
+            foreach (UnitFile e in list)
             {
                 fileNames.Add(e.FileName);
             }
@@ -156,7 +156,7 @@ partial class HardwareCore : HardwareCoreBase
         }
         AdminCodeChanged = false;
         NewAdminCode = null;
-        IList<HardwareCore.UnitFile> list2 = WriteUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+        IList<UnitFile> list2 = WriteUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
         foreach (int item3 in Enumerable.Range(0, lockToProgram.Units.Count))
         {
             transmitResult.SetTramsmissionUnitStatus(item3, LockItemTransmissionStatus.Ok);
@@ -165,7 +165,7 @@ partial class HardwareCore : HardwareCoreBase
         WriteExportSummary(folderPath, lockToProgram, version, file, text, list2, text3);
         fileNames.Add(string.Format(t.rf(31217), file));
         fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-        foreach (HardwareCore.UnitFile e2 in list2)
+        foreach (UnitFile e2 in list2)
         {
             fileNames.Add(e2.FileName);
         }
@@ -184,15 +184,15 @@ partial class HardwareCore : HardwareCoreBase
         byte[] array2 = new byte[(int)GetPaddedLength(ref array)];
         Array.Clear(array2, 0, array2.Length);
         Array.Copy(array, array2, array.Length);
-        string file = GetChecksum(array2);
+        string file = GetMd5Hex(array2);
         EncryptBlocks(ref array2, aesCode_n);
-        string text = GetChecksum(array2);
+        string text = GetMd5Hex(array2);
         file1Write(folderPath, file, array2);
         if (adminCodeChange && newAdminCode != null)
         {
             AdminCodeChanged = true;
             NewAdminCode = newAdminCode;
-            List<HardwareCore.UnitFile> list = WriteDeltaUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+            List<UnitFile> list = WriteDeltaUnitFiles(newAdminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
             foreach (int item2 in Enumerable.Range(0, lockToProgram.Units.Count))
             {
                 transmitResult.SetTramsmissionUnitStatus(item2, LockItemTransmissionStatus.Ok);
@@ -201,7 +201,7 @@ partial class HardwareCore : HardwareCoreBase
             WriteExportSummary(folderPath, lockToProgram, version, file, text, list, text2);
             fileNames.Add(string.Format(t.rf(31217), file));
             fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-            foreach (HardwareCore.UnitFile e in list)
+            foreach (UnitFile e in list)
             {
                 fileNames.Add(e.FileName);
             }
@@ -211,7 +211,7 @@ partial class HardwareCore : HardwareCoreBase
         }
         AdminCodeChanged = false;
         NewAdminCode = null;
-        List<HardwareCore.UnitFile> list2 = WriteDeltaUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
+        List<UnitFile> list2 = WriteDeltaUnitFiles(adminCode, databaseIndentifier, folderPath, lockToProgram, aesCode_n, keypadStrings);
         foreach (int item3 in Enumerable.Range(0, lockToProgram.Units.Count))
         {
             transmitResult.SetTramsmissionUnitStatus(item3, LockItemTransmissionStatus.Ok);
@@ -220,7 +220,7 @@ partial class HardwareCore : HardwareCoreBase
         WriteExportSummary(folderPath, lockToProgram, version, file, text, list2, text3);
         fileNames.Add(string.Format(t.rf(31217), file));
         fileNames.Add(string.Format(t.rf(31172), lockToProgram.Name));
-        foreach (HardwareCore.UnitFile e2 in list2)
+        foreach (UnitFile e2 in list2)
         {
             fileNames.Add(e2.FileName);
         }

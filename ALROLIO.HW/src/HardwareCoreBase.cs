@@ -5,9 +5,10 @@ using System.Security.Cryptography;
 namespace ALROLIO.HW
 {
     /// <summary>
-    /// Base of the class HardwareCore, whose parts (HardwareCore.cs, HardwareCore.GuestCardsAndFingerprints.cs, HardwareCore.Export.cs, Library.cs, HardwarePluginSimulation.cs,
-    /// SimulatedLockProgrammer.cs, DataExchangePreparation.cs) call these helpers without declaring
-    /// them.
+    /// Base of the class HardwareCore, whose parts (HardwareCore.cs,
+    /// HardwareCore.GuestCardsAndFingerprints.cs, HardwareCore.Export.cs, Library.cs,
+    /// HardwarePluginSimulation.cs, SimulatedLockProgrammer.cs, DataExchangePreparation.cs) call
+    /// these helpers without declaring them.
     /// </summary>
     internal class HardwareCoreBase
     {
@@ -21,7 +22,8 @@ namespace ALROLIO.HW
 
         /// <summary>
         /// MD5 of the data as upper-case hex without dashes (the 16-byte checksum the enrolment
-        /// unit sends with a fingerprint template).
+        /// unit sends with a fingerprint template; the checksums that name and describe the export
+        /// files).
         /// </summary>
         protected static string GetMd5Hex(byte[] data)
         {
@@ -29,15 +31,6 @@ namespace ALROLIO.HW
             {
                 return BitConverter.ToString(md5.ComputeHash(data)).Replace("-", "");
             }
-        }
-
-        /// <summary>
-        /// Checksum text of export data; the checksum of the encrypted bytes names each exported
-        /// file.
-        /// </summary>
-        protected static string GetChecksum(byte[] data)
-        {
-            return GetMd5Hex(data);
         }
 
         /// <summary>

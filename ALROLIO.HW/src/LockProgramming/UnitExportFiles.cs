@@ -11,14 +11,14 @@ using ALROLIO.Versioning;
 namespace ALROLIO.HW
 {
     /// <summary>
-    /// The export files besides the lock image (ExportLock / ExportLockDelta in HardwareCore.Export.cs): one
-    /// encrypted file per unit of the lock and a summary file.
+    /// The export files besides the lock image (ExportLock / ExportLockDelta in
+    /// HardwareCore.Export.cs): one encrypted file per unit of the lock and a summary file.
     /// </summary>
     partial class HardwareCore
     {
         /// <summary>
-        /// A written unit file: Name unit name, Mac unit MAC, Type unit type, PlainChecksum checksum of
-        /// the plain data, EncryptedChecksum checksum of the encrypted data; FileName is the file name.
+        /// A written unit file: its unit's name, MAC and type, the checksums of the plain and of the
+        /// encrypted data, and the file name.
         /// </summary>
         public partial class UnitFile
         {
@@ -30,7 +30,7 @@ namespace ALROLIO.HW
         /// serial number, MAC, admin code and database identifier (and, for keypads, the keypad
         /// texts), padded to 16 bytes and encrypted with the lock's AES code.
         /// </summary>
-        private IList<HardwareCore.UnitFile> WriteUnitFiles(string adminCode, string databaseIdentifier, string folderPath, ILock lockToProgram, byte[] aesCode, IDictionary<string, string> keypadStrings)
+        private IList<UnitFile> WriteUnitFiles(string adminCode, string databaseIdentifier, string folderPath, ILock lockToProgram, byte[] aesCode, IDictionary<string, string> keypadStrings)
         {
             DataFileSetting dfSet = new DataFileSetting();
             MemoryStream strm = new MemoryStream();
@@ -56,7 +56,7 @@ namespace ALROLIO.HW
         /// <summary>
         /// The unit files of a delta export: as for a full export, for every unit of the lock.
         /// </summary>
-        private List<HardwareCore.UnitFile> WriteDeltaUnitFiles(string adminCode, string databaseIdentifier, string folderPath, ILockDelta lockToProgram, byte[] aesCode, IDictionary<string, string> keypadStrings)
+        private List<UnitFile> WriteDeltaUnitFiles(string adminCode, string databaseIdentifier, string folderPath, ILockDelta lockToProgram, byte[] aesCode, IDictionary<string, string> keypadStrings)
         {
             return WriteUnitFiles(adminCode, databaseIdentifier, folderPath, lockToProgram, aesCode, keypadStrings).ToList();
         }
@@ -100,20 +100,20 @@ namespace ALROLIO.HW
         /// Pads the payload to whole 16-byte blocks, encrypts it and writes it, named after the
         /// checksum of the plain padded bytes, as the lock image.
         /// </summary>
-        private HardwareCore.UnitFile WriteUnitFile(DrvPayload payload, byte[] aesCode)
+        private UnitFile WriteUnitFile(DrvPayload payload, byte[] aesCode)
         {
             byte[] data = payload.Data;
             byte[] padded = new byte[(int)GetPaddedLength(ref data)];
             Array.Copy(data, padded, data.Length);
 
-            string plainChecksum = GetChecksum(padded);
+            string plainChecksum = GetMd5Hex(padded);
             EncryptBlocks(ref padded, aesCode);
-            string encryptedChecksum = GetChecksum(padded);
+            string encryptedChecksum = GetMd5Hex(padded);
 
             string fileName = string.Format(Properties.Resources.File1_BinaryName, plainChecksum);
             File.WriteAllBytes(Path.Combine(payload.FolderPath, fileName), padded);
 
-            return new HardwareCore.UnitFile
+            return new UnitFile
             {
                 Name = payload.Unit.Name,
                 Mac = BitConverter.ToString(payload.Unit.MacAddress).Replace('-', ':'),
@@ -131,7 +131,7 @@ namespace ALROLIO.HW
         /// part before the first dot is the hex MD5 of the plain data before encryption). file is
         /// that checksum of the image, which names the image file.
         /// </summary>
-        private void WriteExportSummary(string folderPath, ILock lockToProgram, AppVersion version, string file, string text, IList<HardwareCore.UnitFile> unitFiles, string mac)
+        private void WriteExportSummary(string folderPath, ILock lockToProgram, AppVersion version, string file, string text, IList<UnitFile> unitFiles, string mac)
         {
             var units = new XElement("Units", Unit("Lock", lockToProgram.Name, mac.Replace('-', ':'), string.Format(Properties.Resources.File1_BinaryName, file)));
             units.Add(unitFiles.Select(unitFile => Unit(unitFile.Type, unitFile.Name, unitFile.Mac, unitFile.FileName)));
