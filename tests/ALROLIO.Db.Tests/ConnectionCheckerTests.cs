@@ -67,5 +67,15 @@ namespace ALROLIO.Db.Tests
             Assert.NotNull(error);
             Assert.Contains(error.Type, new[] { CheckConnectionErrorType.ServerUnavailableError, CheckConnectionErrorType.ConnectionIncorrectError });
         }
+
+        [Fact]
+        public void MalformedConnectionStringIsAnIncorrectConnection()
+        {
+            var settings = new ConnectionSettings { LocalDatabaseMode = true, ConnectionString = "Data Source", Password = "123456" };
+
+            Assert.Equal(CheckConnectionErrorType.ConnectionIncorrectError, new SqlCeConnectionChecker().CheckConnection(settings).Type);
+            Assert.Equal(CheckConnectionErrorType.ConnectionIncorrectError, new SqliteConnectionChecker(HotelSetupContext.DbType).CheckConnection(settings).Type);
+            Assert.Equal(CheckConnectionErrorType.ConnectionIncorrectError, new SqlServerConnectionChecker().CheckConnection(settings).Type);
+        }
     }
 }

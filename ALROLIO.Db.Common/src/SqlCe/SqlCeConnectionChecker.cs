@@ -21,13 +21,13 @@ namespace ALROLIO.Db.Common.SqlCe
                 return CheckConnectionError.ConnectionEmptyError();
             }
 
-            // Only the password comes from settings; it overrides any password in the stored
-            // string.
-            var connBuilder = new SqlCeConnectionStringBuilder(connection.ConnectionString);
-            connBuilder.Password = connection.Password;
-
             try
             {
+                // Only the password comes from settings; it overrides any password in the stored
+                // string.
+                var connBuilder = new SqlCeConnectionStringBuilder(connection.ConnectionString);
+                connBuilder.Password = connection.Password;
+
                 if (isNew)
                 {
                     return CheckNewConnectionPath(connBuilder.DataSource);

@@ -26,17 +26,18 @@ namespace ALROLIO.Db.Common.SqlServer
                 return CheckConnectionError.ConnectionEmptyError();
             }
 
-            var connBuilder = new SqlConnectionStringBuilder(connection.ConnectionString);
-            // With Windows authentication no password is applied, so a stored password is ignored.
-            if (!connBuilder.IntegratedSecurity)
-            {
-                connBuilder.Password = connection.Password ?? string.Empty;
-            }
-
             // Any other failure, such as a malformed connection string, is reported as an
             // incorrect connection.
             try
             {
+                var connBuilder = new SqlConnectionStringBuilder(connection.ConnectionString);
+                // With Windows authentication no password is applied, so a stored password is
+                // ignored.
+                if (!connBuilder.IntegratedSecurity)
+                {
+                    connBuilder.Password = connection.Password ?? string.Empty;
+                }
+
                 if (isNew)
                 {
                     return CheckNewConnection(connBuilder);

@@ -32,12 +32,12 @@ namespace ALROLIO.Db.Common.Sqlite
                 return CheckConnectionError.ConnectionEmptyError();
             }
 
-            var connBuilder = new SQLiteConnectionStringBuilder(connection.ConnectionString);
-            // Set password even if it does nto exist for checking if it exists in database.
-            connBuilder.Password = connection.Password;
-
             try
             {
+                var connBuilder = new SQLiteConnectionStringBuilder(connection.ConnectionString);
+                // Set password even if it does nto exist for checking if it exists in database.
+                connBuilder.Password = connection.Password;
+
                 if (isNew)
                 {
                     return CheckNewConnectionPath(connBuilder.DataSource);
