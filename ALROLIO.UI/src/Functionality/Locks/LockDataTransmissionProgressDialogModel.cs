@@ -907,12 +907,18 @@ namespace ALROLIO.UI.Functionality.Locks
                 return;
             }
 
-            // Terminal stages close without asking. In any other stage, declining the prompt keeps
-            // the window open and processing continues.
-            if (GetCurrentStage() != ProcessingStage.Finished &&
-                GetCurrentStage() != ProcessingStage.Failed &&
-                GetCurrentStage() != ProcessingStage.Canceled &&
-                !UINotifications.RequireConfirmation(LocksViewStrings.TransmissionProgressDialog_CancelTransmissionConfirmation))
+            // Terminal stages close without asking, and nothing is left to cancel, so a finished
+            // transmission is not marked cancelled.
+            if (GetCurrentStage() == ProcessingStage.Finished ||
+                GetCurrentStage() == ProcessingStage.Failed ||
+                GetCurrentStage() == ProcessingStage.Canceled)
+            {
+                return;
+            }
+
+            // In any other stage, declining the prompt keeps the window open and processing
+            // continues.
+            if (!UINotifications.RequireConfirmation(LocksViewStrings.TransmissionProgressDialog_CancelTransmissionConfirmation))
             {
                 closeArguments.Cancel = true;
 
