@@ -749,8 +749,9 @@ namespace ALROLIO.HW
                 DateTime s_Time = DateTime.Now;
 
                 // This busy-waits for up to 40,000,000 ticks, which is 4 seconds, for Status 1.
-                // ComProtData is a fresh local here, so only something inside ComDataSet could
-                // change its Status during the wait.
+                // Status and RxData are InterfaceSetup's static fields, shared by every ComDataSet:
+                // creating ComProtData set Status to 3, and RS232HdwCore's DataReceived handler
+                // sets it to 1 (FDONE) once a frame has arrived.
                 if ((s_Time.Ticks - startTime.Ticks) > 40000000 || ComProtData.Status == 1)
                 {
                     break;
