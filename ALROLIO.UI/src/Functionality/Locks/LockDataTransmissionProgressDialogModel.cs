@@ -346,7 +346,7 @@ namespace ALROLIO.UI.Functionality.Locks
         }
 
         /// <summary>
-        /// Only locks whose status is still Unknown are overwritten; locks that already have a
+        /// Only locks whose status is still NotStarted are overwritten; locks that already have a
         /// result keep it.
         /// </summary>
         private void SetUnitsError(ALROLIO.Common.Exceptions.AlrolioException error)
